@@ -5,8 +5,7 @@ using UnityEngine;
 
 using DG.Tweening;
 
-using HSGlobals.GameGlobals;
-using HyperSentinel.Json;
+using static HSGlobals.GameGlobals;
 
 /// <summary>
 /// Boss enemy that drifts toward random points while the player is in range, fires laser bursts

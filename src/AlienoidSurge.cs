@@ -2,7 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using HSGlobals.GameGlobals;
+using HSGlobals;
+using static HSGlobals.GameGlobals;
 using UnityEngine;
 
 /// <summary>

@@ -90,7 +90,7 @@ public class BattleOrb : MonoBehaviour
         _moveDirection = _direction;
 
         // Only LEFT flips the sprite; setting RIGHT later does not unflip it.
-        if (_renderer != null && _direction == HSGlobals.GameGlobals.HorizontalDirection.LEFT)
+        if (_renderer != null && _direction == HSGlobals.GameGlobals.HorizontalDirection.Left)
         {
             _renderer.flipX = true;
         }
@@ -136,7 +136,7 @@ public class BattleOrb : MonoBehaviour
 
         // LEFT gives +1, so with the default 75 the first waypoint sits 75 right and 37.5 up from
         // the start; RIGHT mirrors every offset.
-        var directionModifier = _moveDirection == HSGlobals.GameGlobals.HorizontalDirection.LEFT ? 1f : -1f;
+        var directionModifier = _moveDirection == HSGlobals.GameGlobals.HorizontalDirection.Left ? 1f : -1f;
         var diameter = _moveCircleDiameter * directionModifier;
         
         //Position 1

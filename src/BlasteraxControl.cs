@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 using HyperSentinel.Controller;
 using UnityEngine;
 
@@ -512,7 +512,7 @@ public class BlasteraxControl : MonoBehaviour
 		// Each hit during a boss battle counts as a target for player one's multiplier.
 		if (_gameplayManager.CurrentState == GameplayManager.GameplayState.BossBattle)
 		{
-			var playerData = PlayerSettingManager.Instance.Player(PlayerNumber.One);
+			var playerData = PlayerSettingManager.Instance.Player(PlayerNumber);
 			playerData.CurrentMultiplier.TargetDestroyed(1);
 		}
 

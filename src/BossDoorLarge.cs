@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 
 /// <summary>
 /// Opens the door by setting the Animator's "Open" bool, which the controller must define.

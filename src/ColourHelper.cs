@@ -110,9 +110,9 @@ public static class ColourHelper
 	}
 
 	/// <summary>
-	/// Keeps c's RGB and replaces only its alpha, also given on a 0–255 scale: 128 gives ≈ 0.502.
+	/// Keeps c's RGB and replaces only its alpha, also given on a 0–255 scale: 128 gives ≈ 0.502, the default 255 gives 1.
 	/// </summary>
-	public static Color RGBToUnity(Color c, int a)
+	public static Color RGBToUnity(this Color c, int a = 255)
 	{
 		return new Color(c.r, c.g, c.b, (float)a/255);
 	}

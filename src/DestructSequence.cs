@@ -2,7 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using HyperSentinel.Controller;
-using HSGlobals.GameGlobals;
+using HSGlobals;
+using static HSGlobals.GameGlobals;
 using UnityEngine;
 
 public class DestructSequence : MonoBehaviour

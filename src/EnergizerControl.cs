@@ -1,5 +1,6 @@
 using DG.Tweening;
-using HSGlobals.GameGlobals;
+using HSGlobals;
+using static HSGlobals.GameGlobals;
 using HyperSentinel.Controller;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using DG.Tweening;
-using HSGlobals.GameGlobals;
+using HSGlobals;
+using static HSGlobals.GameGlobals;
 using UnityEngine;
 using System.Collections;
 using HyperSentinel.Controller;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 using GlobalExtensions;
 
 /// <summary>

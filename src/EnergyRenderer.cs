@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 
 /// <summary>
 /// One bar of the gauge; _EnergyBarLevel is the energy at which this bar counts as filled.

@@ -3,7 +3,7 @@ using UnityEngine;
 using DG.Tweening;
 using DG.Tweening.Core;
 
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 
 /// <summary>
 /// A shield that bobs vertically and cycles its green channel. Once its collider reports off, it

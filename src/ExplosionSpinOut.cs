@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using DG.Tweening;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 using UnityEngine;
 
 public class ExplosionSpinOut : MonoBehaviour

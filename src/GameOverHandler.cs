@@ -4,7 +4,7 @@ using DG.Tweening;
 using UnityEngine;
 
 using HyperSentinel;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 using HyperSentinel.Controller;
 using HyperSentinel.Localization;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using DG.Tweening;
 using HyperSentinel;
 using HyperSentinel.Controller;
-using HyperSentinel.Event;
 using HyperSentinel.Localization;
 using HyperSentinel.Mixer;
 
@@ -689,7 +688,7 @@ public class GameplayManager : MonoBehaviour
         yield return new WaitForSeconds(0.25f);
         if (ScoreHandler.instance != null)
         {
-            ScoreHandler.instance.UpdateScore(500, showSound:false);
+            ScoreHandler.instance.UpdateScore(500);
         }
         yield return new WaitForSeconds(0.5f);
         _curtainRender.AnimateRandomColour(20);
@@ -1087,7 +1086,7 @@ public class GameplayManager : MonoBehaviour
         if (shadowChild != null)
         {
             var shadowRenderer = shadowChild.GetComponent<SpriteRenderer>();
-            SpriteHelper.SetAlpha(shadowRenderer, 0.8f, animate:false);
+            SpriteHelper.SetAlpha(shadowRenderer, 0.8f);
         }
     }
     private void GameOver()
@@ -1167,7 +1166,7 @@ public class GameplayManager : MonoBehaviour
         Vector3 moveBy = new Vector3();
         // The ship and camera move the same distance in the direction the ship faces. Blendable
         // moves let this stack with any other tweens running on those transforms.
-        if (_sentinelMotion.CurrentDirection == HSGlobals.GameGlobals.HorizontalDirection.Right)
+        if (_sentinelMotion.CurrentDirection == SentinelMotion.Direction.Right)
         {
             moveBy = new Vector3(warpDistance, 0f, 0f);
         }

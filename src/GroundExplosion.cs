@@ -1,6 +1,6 @@
 using System.Collections;
 using DG.Tweening;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 using UnityEngine;
 
 public class GroundExplosion : MonoBehaviour

@@ -158,7 +158,7 @@ public class Horde : MonoBehaviour, IPoolableGameObject, IMixerTaggable {
         float targetX = 0.0f;
         float targetY = 0.0f;
 
-        if (SentinelMotion.instance.CurrentDirection == HSGlobals.GameGlobals.Direction.Left) {
+        if (SentinelMotion.instance.CurrentDirection == SentinelMotion.Direction.Left) {
             readyX = _gameCamera.transform.position.x + fOrthoWidth;
             // Left-moving raiders stop 150 units inside the min bound, while right-moving ones go
             // 150 beyond the max bound.

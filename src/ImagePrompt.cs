@@ -3,6 +3,7 @@ using DG.Tweening;
 using GlobalExtensions;
 using HyperSentinel;
 using HyperSentinel.Localization;
+using HSGlobals;
 
 [RequireComponent(typeof(SpriteRenderer))]
 public class ImagePrompt : MonoBehaviour

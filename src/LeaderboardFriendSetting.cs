@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using HyperSentinel.Player;
-using HyperSentinel.Save;
 using HSGlobals;
 
 /// <summary>

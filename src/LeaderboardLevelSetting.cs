@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using HyperSentinel.Localization;
-using HyperSentinel.Player;
-using HyperSentinel.Save;
 using HyperSentinel.Leaderboard;
 using HSGlobals;
 

@@ -288,7 +288,7 @@ public class LeaderboardLoader : MonoBehaviour
 
         if (CurrentLevel == LevelNumber_Overall)
         {
-            if (LeaderboardType == HSGlobals.GameGlobals.LeaderboardType.Global)
+            if (LeaderboardType == HSGlobals.GameGlobals.LeaderboardType.Player)
             {
                 Debug.Log("****RequestScoreboardGlobal");
                 LeaderboardController.GetController.Leaderboard.RequestScoreboardGlobal(pageStart, pageEnd, ScoreboardResultCallback);
@@ -301,7 +301,7 @@ public class LeaderboardLoader : MonoBehaviour
         }
         else
         {
-            if (LeaderboardType == HSGlobals.GameGlobals.LeaderboardType.Global)
+            if (LeaderboardType == HSGlobals.GameGlobals.LeaderboardType.Player)
             {
                 Debug.Log("****RequestScoreboard");
                 LeaderboardController.GetController.Leaderboard.RequestScoreboard(GameMode, SkillLevel, CurrentLevel, pageStart, pageEnd, ScoreboardResultCallback);

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using HyperSentinel.Leaderboard;
-using HyperSentinel.Player;
-using HyperSentinel.Save;
 using HyperSentinel.Localization;
 using HSGlobals;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using HyperSentinel.Localization;
-using HyperSentinel.Player;
-using HyperSentinel.Save;
 using HSGlobals;
 
 /// <summary>

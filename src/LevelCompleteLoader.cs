@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Stores;
 using DG.Tweening;
 
 public class LevelCompleteLoader : MonoBehaviour

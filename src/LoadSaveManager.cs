@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
-using UI;
 
 class LoadSaveManager {
     public static bool _loadingOrSaving;

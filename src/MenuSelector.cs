@@ -4,7 +4,6 @@ using DG.Tweening;
 using HSGlobals;
 
 using HyperSentinel.Localization;
-using HyperSentinel.Scripts.Utility;
 
 
 /// <summary>

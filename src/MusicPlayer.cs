@@ -35,7 +35,7 @@ public class MusicPlayer : MonoBehaviour
 	public void Play(string musicName, float volume = 1f)
     {
         // With music volume None nothing plays, and the music already playing keeps running.
-        if (PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber).MusicVolume == VolumeLevel.None)
+        if (PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber).MusicVolume == GameGlobals.VolumeLevel.Off_0)
         {
             return;
         }

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 using UnityEngine;
 
 public class ParticleBurstAnimator : ExplosionEffect

@@ -12,7 +12,7 @@ using UnityEngine.SocialPlatforms;
 /// Leaderboard backed by Play Games. Every call returns early, doing nothing and invoking no
 /// callback, unless the local user is authenticated.
 /// </summary>
-public class PlatformLeaderBoard : ILeaderboard
+public class PlatformLeaderBoard : HyperSentinel.Leaderboard.ILeaderboard
 {
     private const string GlobalLeaderboardId = "YOUR_GLOBAL_LEADERBOARD_ID";
 

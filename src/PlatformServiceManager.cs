@@ -133,7 +133,7 @@ class PlatformServiceManager : MonoBehaviour
             case "100%Retro": return "ACHIEVEMENT_ID_COMPLETE_RETRO";
             case "100%Hyper": return "ACHIEVEMENT_ID_COMPLETE_HYPER";
             case "HighScoreArcade": return "ACHIEVEMENT_ID_HIGH_SCORE_ARCADE";
-            case "HighScoreHorde": return "ACHIEVEMENT_ID_HIGH_SCORE_HORDE";
+            case "SurvivalLegend": return "ACHIEVEMENT_ID_HIGH_SCORE_HORDE";
             case "HighScoreBossRun": return "ACHIEVEMENT_ID_HIGH_SCORE_BOSS_RUN";
             case "HighScoreHero": return "ACHIEVEMENT_ID_HIGH_SCORE_HERO";
         }

@@ -80,6 +80,7 @@ public class PlayerSettingManager
         else
         {
             m_PlayerSettings[PlatformUserManager.GetActiveUser().playerNumber - 1] = new PlayerSettings();
+            HSGlobals.GameGlobals.medalManager.medalsRecord.SetStorage(m_PlayerSettings[PlatformUserManager.GetActiveUser().playerNumber - 1].MedalsRecordArray);
         }
 
         // The callback passed to Load must not be null, or this throws when loading finishes.

@@ -189,7 +189,7 @@ public class PowerUp : MonoBehaviour, IPowerUpBehaviour, IMixerTaggable
         else
         {
             // Create the sprite object for the collection texture... for the default case
-            if (PowerUpType != GameGlobals.PowerUpTypes.Default && CollectedTexture != null)
+            if (PowerUpType != GameGlobals.PowerUpTypes.None && CollectedTexture != null)
                 collectedSprite = SpriteHelper.CreateGameObjectFromTexture("PowerUpCollection", CollectedTexture);
         }
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 
 /// <summary>
 /// Body segment attachment that fires single shots in a random direction from the segment's

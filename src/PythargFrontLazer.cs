@@ -1,7 +1,7 @@
 #region Using Statements
 
 using UnityEngine;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 
 #endregion
 

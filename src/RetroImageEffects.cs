@@ -13,7 +13,7 @@ public class RetroImageEffects : MonoBehaviour {
 
 	static bool spectrumModeOn {
 		get{
-			PlayerGraphicSettings p = PlayerSettingManager.Instance.Player (GameGlobals.PlayerNumber);
+			HyperSentinel.PlayerSettings p = PlayerSettingManager.Instance.Player (GameGlobals.PlayerNumber);
 			return p.GraphicsMode == GameGlobals.GraphicsMode.Spectrum;
 		}
 	}
@@ -22,14 +22,14 @@ public class RetroImageEffects : MonoBehaviour {
     {
         get
         {
-            PlayerGraphicSettings p = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber);
+            HyperSentinel.PlayerSettings p = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber);
             return p.GraphicsMode == GameGlobals.GraphicsMode.C64;
         }
     }
 
     public bool crtEffectOn{
 		get{
-			PlayerGraphicSettings p = PlayerSettingManager.Instance.Player (GameGlobals.PlayerNumber);
+			HyperSentinel.PlayerSettings p = PlayerSettingManager.Instance.Player (GameGlobals.PlayerNumber);
 			return p.GraphicsMode == GameGlobals.GraphicsMode.CRT;
 		}
 	}

@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using HyperSentinel.Controller;
 using HyperSentinel.Mixer;
-using Cores.FinalEnemies;
 
 public class SentinelCollider : MonoBehaviour {
 	

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using DG.Tweening;
 
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 
 /// <summary>
 /// Plays the warp-in and warp-out sequences. IsWarping is set when a warp starts and cleared by

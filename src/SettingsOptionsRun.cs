@@ -73,14 +73,14 @@ public class SettingsOptionsRun : MonoBehaviour {
                 VolumeLevel musicCurrent = PlayerSettingManager.Instance.Player(PlayerNumber).MusicVolume;
                 // Clamps at Off: stepping left from Off stays Off, so the cast never goes below
                 // the lowest level.
-                VolumeLevel musicPrevious = musicCurrent == VolumeLevel.Off ? VolumeLevel.Off : (VolumeLevel) ((int) musicCurrent - 1);
+                VolumeLevel musicPrevious = musicCurrent == VolumeLevel.Off_0 ? VolumeLevel.Off_0 : (VolumeLevel) ((int) musicCurrent - 1);
                 RenderMusicVolume(musicPrevious);
 
                 break;
 
             case MenuOptionType.Sound:
                 VolumeLevel currentSoundVolume = PlayerSettingManager.Instance.Player(PlayerNumber).SoundVolume;
-                VolumeLevel previousSoundVolume = currentSoundVolume == VolumeLevel.Off ? VolumeLevel.Off : (VolumeLevel) ((int) currentSoundVolume - 1);
+                VolumeLevel previousSoundVolume = currentSoundVolume == VolumeLevel.Off_0 ? VolumeLevel.Off_0 : (VolumeLevel) ((int) currentSoundVolume - 1);
                 RenderSoundVolume(previousSoundVolume);
                 break;
         }
@@ -91,9 +91,8 @@ public class SettingsOptionsRun : MonoBehaviour {
 
         switch (optionType) {
             case MenuOptionType.Graphics:
-                // Calls MoveLeft, the same as OptionLeft, so right and left on Graphics step the
-                // same way.
-                GraphicsMode settingValue = GetAvailableGraphicsModes().MoveLeft(PlayerSettingManager.Instance.Player(PlayerNumber).GraphicsMode);
+                // Calls MoveRight, so right steps the opposite way to OptionLeft's MoveLeft.
+                GraphicsMode settingValue = GetAvailableGraphicsModes().MoveRight(PlayerSettingManager.Instance.Player(PlayerNumber).GraphicsMode);
                 RenderGraphicsMode(settingValue);
 
                 break;
@@ -102,14 +101,14 @@ public class SettingsOptionsRun : MonoBehaviour {
                 VolumeLevel musicCurrent = PlayerSettingManager.Instance.Player(PlayerNumber).MusicVolume;
                 // Wraps: stepping right from High returns to Off, so repeated presses cycle
                 // through every level.
-                VolumeLevel musicNext =  musicCurrent == VolumeLevel.High ? VolumeLevel.Off : (VolumeLevel) ((int) musicCurrent + 1);
+                VolumeLevel musicNext =  musicCurrent == VolumeLevel.High ? VolumeLevel.Off_0 : (VolumeLevel) ((int) musicCurrent + 1);
                 RenderMusicVolume(musicNext);
 
                 break;
 
             case MenuOptionType.Sound:
                 VolumeLevel currentSoundVolume = PlayerSettingManager.Instance.Player(PlayerNumber).SoundVolume;
-                VolumeLevel nextSoundVolume =  currentSoundVolume == VolumeLevel.High ? VolumeLevel.Off : (VolumeLevel) ((int) currentSoundVolume + 1);
+                VolumeLevel nextSoundVolume =  currentSoundVolume == VolumeLevel.High ? VolumeLevel.Off_0 : (VolumeLevel) ((int) currentSoundVolume + 1);
                 RenderSoundVolume(nextSoundVolume);
                 break;
         }
@@ -192,7 +191,7 @@ public class SettingsOptionsRun : MonoBehaviour {
         MusicPlayer musicPlayer = AudioUtils.GetMusicPlayer();
 
         // Off stops the music outright rather than playing at zero volume.
-        if (PlayerSettingManager.Instance.Player(PlayerNumber).MusicVolume == VolumeLevel.Off) {
+        if (PlayerSettingManager.Instance.Player(PlayerNumber).MusicVolume == VolumeLevel.Off_0) {
             musicPlayer.Stop();
         }
         else {
@@ -239,7 +238,7 @@ public class SettingsOptionsRun : MonoBehaviour {
 
         // Sound volume is applied through AudioListener.volume, which scales everything the
         // listener hears.
-        if (PlayerSettingManager.Instance.Player(PlayerNumber).SoundVolume == VolumeLevel.Off)
+        if (PlayerSettingManager.Instance.Player(PlayerNumber).SoundVolume == VolumeLevel.Off_0)
         {
             // Set the Volume Listener
             AudioListener.volume = 0f;

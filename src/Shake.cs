@@ -35,7 +35,7 @@ public class Shake : MonoBehaviour
             return;
         });
     }
-    public void AnimateShake(float duration, float strength, int vibrato, ShakeCallback onComplete)
+    public void AnimateShake(float duration, float strength, int vibrato, ShakeCallback onComplete = null)
     {
         if (DOTween.IsTweening(ShakeID))
         {

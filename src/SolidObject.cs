@@ -104,9 +104,8 @@ public class SolidObject : MonoBehaviour
         if (!ColliderAlwaysEnabled)
         {
             var skillLevel = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber).SkillLevel;
-            // Wimp and the QA skill levels start with a trigger collider, which means no physical
-            // collision.
-            _collider.isTrigger = skillLevel == GameGlobals.SkillLevel.Wimp || skillLevel == GameGlobals.SkillLevel.QALevels || skillLevel == GameGlobals.SkillLevel.QALevelPlusInvincible;
+            // The QA skill levels start with a trigger collider, which means no physical collision.
+            _collider.isTrigger = skillLevel == GameGlobals.SkillLevel.QALevels || skillLevel == GameGlobals.SkillLevel.QALevelPlusInvincible;
         }
     }
 

@@ -7,7 +7,7 @@ public class SoundFxPlayer : MonoBehaviour
 {
     public void Start()
     {
-        if (PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber).SoundVolume == HSGlobals.VolumeLevel.Off)
+        if (PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber).SoundVolume == HSGlobals.GameGlobals.VolumeLevel.Off_0)
         {
             AudioListener.volume = 0.0f;
         }

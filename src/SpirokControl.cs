@@ -3,9 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using HyperSentinel.Controller;
-using HSGlobals.GameGlobals;
+using static HSGlobals.GameGlobals;
 using HyperSentinel;
-using OnScreenTouchControl;
 
 /// <summary>
 /// Boss controller: flies down to the centre line, then steers toward the player each physics step,
@@ -424,9 +423,8 @@ public class SpirokControl : MonoBehaviour
 			SpirokBeamLazer lazer = gun.GetComponent<SpirokBeamLazer>();
 			if ( lazer != null )
 			{
-				// Beam guns have no delay, and gun 0 goes left here, the reverse of the laser
-				// order.
-				StartCoroutine( lazer.Activate( 0.0f, i == 0 ? SpirokBeamLazer.SpirokBeamPosition.Left : SpirokBeamLazer.SpirokBeamPosition.Right ) );
+				// Beam guns have no delay; gun 0 goes to the top edge and gun 1 to the bottom.
+				StartCoroutine( lazer.Activate( 0.0f, i == 0 ? SpirokBeamLazer.SpirokBeamPosition.Top : SpirokBeamLazer.SpirokBeamPosition.Bottom ) );
 			}
 
 			_attachedGuns.Add( gun );

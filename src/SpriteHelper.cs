@@ -99,7 +99,7 @@ public static class SpriteHelper
     /// GetComponentsInChildren also returns the renderer on this object and skips inactive
     /// children.
     /// </summary>
-    public static void SetAlpha(SpriteRenderer renderer, float alpha, bool includeChildren = true)
+    public static void SetAlpha(this SpriteRenderer renderer, float alpha, bool includeChildren = true)
     {
         Color c = renderer.color;
         c.a = alpha;
@@ -163,7 +163,7 @@ public static class SpriteHelper
         }
     }
 
-    public static void AnimateFadeInFromScale(SpriteRenderer renderer, float duration, float fromScale)
+    public static void AnimateFadeInFromScale(SpriteRenderer renderer, float duration, float fromScale = 0.75f)
     {
         SpriteHelper.SetAlpha(renderer, 0);
         renderer.DOFade(1, duration);

@@ -389,7 +389,7 @@ public class SurgeManager : MonoBehaviour
             for (var i = 0; i < rows; i++)
             {
                 var type = Powerdroid.GetAvailableType();
-                if (type != HSGlobals.GameGlobals.PowerdroidTypes.Unknown)
+                if (type != HSGlobals.GameGlobals.PowerdroidTypes.None)
                 {
                     var newDroid = Instantiate(PowerdroidPrefab);
                     newDroid.PowerdroidType = type;
@@ -415,7 +415,7 @@ public class SurgeManager : MonoBehaviour
                 oHorde._ExplosionType = EnemyExplosion.EnemyExplosionTypes.PurpleBlast;
                 // The launch type follows the current mixer mode, not whether a viewer triggered
                 // this spawn.
-                oHorde._launchType = _gameplayManager.IsMixerOn ? Horde.LaunchType.Mixer : Horde.LaunchType.Surge;
+                oHorde._launchType = _gameplayManager.IsMixerOn ? Horde.LaunchType.SentinelRelative : Horde.LaunchType.CarrierRelative;
                 oHorde.Run();
             }
         }
@@ -442,7 +442,7 @@ public class SurgeManager : MonoBehaviour
         if (newRocket != null)
         {
             ((IMixerTaggable)newRocket).PlayerStat = mixerPlayer;
-            newRocket._launchType = _gameplayManager.IsMixerOn ? SpinnerRocket.LaunchType.Mixer : SpinnerRocket.LaunchType.Surge;
+            newRocket._launchType = _gameplayManager.IsMixerOn ? SpinnerRocket.LaunchType.SentinelRelative : SpinnerRocket.LaunchType.CarrierRelative;
             newRocket.Run();
         }
     }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using DG.Tweening.Plugins.Core.PathCore;
 using HSGlobals;
-using Stores;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -607,13 +607,13 @@ public class TrianoidControl : MonoBehaviour {
       switch (Random.Range(0, 3)) {
       case 0:
         GroundExplosion.CreateExplosion(_renderer, GroundExplosion.ParticleAnimationType.HunterHit,
-                                                   playSound: true);
+                                                   true);
         break;
       case 1:
-        GroundExplosion.CreateExplosion(_renderer, GroundExplosion.ParticleAnimationType.Fire, playSound: true);
+        GroundExplosion.CreateExplosion(_renderer, GroundExplosion.ParticleAnimationType.Fire, true);
         break;
       case 2:
-        GroundExplosion.CreateExplosion(_renderer, GroundExplosion.ParticleAnimationType.Smoke2, playSound: true);
+        GroundExplosion.CreateExplosion(_renderer, GroundExplosion.ParticleAnimationType.Smoke2, true);
         break;
       }
     }

@@ -382,17 +382,17 @@ namespace HSGlobals
 
 
         //Store Management
-        private static HSGlobals.StoreManager _storeManager;
+        private static global::StoreManager _storeManager;
         /// <summary>
         /// Created on first access, not when the class is initialised.
         /// </summary>
-        public static HSGlobals.StoreManager storeManager
+        public static global::StoreManager storeManager
         {
             get
             {
                 if (_storeManager == null)
                 {
-                    _storeManager = new HSGlobals.StoreManager();
+                    _storeManager = new global::StoreManager();
                 }
 
                 return _storeManager;

@@ -1,0 +1,4 @@
+namespace HSGlobals
+{
+    public delegate void VoidCallback();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A cannon mounted on a Spinner.
+/// </summary>
+public interface ICannon
+{
+    bool IsDestroyed { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A dropped power-up; Animate starts its drop animation.
+/// </summary>
+public interface IPowerUpBehaviour
+{
+    void Animate();
+}
