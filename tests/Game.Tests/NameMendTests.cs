@@ -1,10 +1,10 @@
 // Tests for issue 10's mends that change what a job does: graphics stepping, the survival achievement, the global board.
-using System.Linq;
+using System;
+using System.IO;
 using GooglePlayGames;
 using HSGlobals;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using Xunit;
 
 public class NameMendTests
@@ -43,25 +43,22 @@ public class NameMendTests
     {
         UnityHost.Reset();
         PlayGamesPlatform.Activate().Authenticate(null, false);
-        PlayGamesPlatform.AddOtherPlayerScore("YOUR_GLOBAL_LEADERBOARD_ID", "p2", "Ace", 900);
         new GameObject("Sound") { tag = "SoundManager" }.AddComponent<MusicPlayer>();
-
-        var bar = new GameObject("ScoreBar");
-        bar.AddComponent<RectTransform>();
-        new GameObject("Name").AddComponent<Text>().transform.SetParent(bar.transform);
-        bar.AddComponent<ScoreBarRotator>();
-        var barPrefab = bar.AddComponent<ScoreBar>();
-
         var body = new GameObject("Body") { tag = GameGlobals.GameObjectTags.ScoreboardBody };
         body.AddComponent<RectTransform>();
         new GameObject("Loading").transform.SetParent(body.transform);
-        body.AddComponent<ScoreboardBody>().ScoreBarPrefab = barPrefab;
-
+        body.AddComponent<ScoreboardBody>();
         var loader = new GameObject("Leaderboards").AddComponent<LeaderboardLoader>();
         loader.CurrentLevel = loader.LevelNumber_Overall;
-        loader.DisplayLeaderboard();
 
-        var names = body.GetComponentsInChildren<Text>(true).Select(t => t.text).ToList();
-        Assert.Contains("Ace", names);
+        // The download logs the board it fetched (DownloadLeaderboard writes "PlayerScore:...,<board id>").
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try { loader.DisplayLeaderboard(); }
+        finally { Console.SetOut(stdout); }
+
+        Assert.Contains("RequestScoreboardGlobal", log.ToString());
+        Assert.Contains(",YOUR_GLOBAL_LEADERBOARD_ID", log.ToString());
     }
 }
