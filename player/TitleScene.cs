@@ -1,0 +1,98 @@
+// The title scene's setup: cameras, sound, text renderer, sign-in, system prompt, fader, logos, title manager,
+// "press any button" prompt, menu input and the main and settings menus. The other title menus come from AddTitleMenus.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using MenuType = HSGlobals.GameGlobals.MenuType;
+using Opt = HSGlobals.GameGlobals.MenuOptionType;
+
+public static partial class Scenes
+{
+    static partial void RegisterTitle()
+    {
+        SceneManager.Register("Scenes/Title", BuildTitle);
+        SceneManager.Register("Title", BuildTitle);
+    }
+
+    /// The other title menus (mission select, medal info, store, profile, controls), made with Menu and Option.
+    static partial void AddTitleMenus();
+
+    static void BuildTitle()
+    {
+        Obj("Main Camera", null, "MainCamera").AddComponent<Camera>();
+        Obj("HUD Camera", null, "HUD").AddComponent<Camera>();
+        GameObject sound = Obj("SoundManager", null, "SoundManager");
+        sound.AddComponent<MusicPlayer>();
+        sound.AddComponent<SoundFxPlayer>();
+        Obj("MusicTheme", sound).AddComponent<AudioSource>();
+        Obj("Charset").AddComponent<Charset>();
+        Obj("PlatformServiceManager").AddComponent(typeof(TitleManager).Assembly.GetType("PlatformServiceManager"));
+        GameObject prompt = Obj("SystemPrompt", null, "SystemPrompt");
+        prompt.AddComponent<SystemPromptHandler>();
+        Obj("Curtain", prompt).AddComponent<SpriteRenderer>();
+
+        GameObject fadeCanvas = Obj("FaderCanvas");
+        Obj("Image", fadeCanvas).AddComponent<Image>();
+        Obj("SceneFader").AddComponent<SceneFader>().FaderCanvasPrefab = fadeCanvas.AddComponent<Canvas>();
+
+        GameObject title = Obj("HyperSentinelTitle");
+        title.AddComponent<TitleLoader>();
+        foreach (string logo in new[] { "HyperLogo", "SentinelLogo", "DemoLogo" })
+            Obj(logo, title).AddComponent<SpriteRenderer>();
+
+        TitleManager manager = Obj("TitleManager").AddComponent<TitleManager>();
+        Obj("InitialEngagementPrompt").AddComponent<InitialEngagementPrompt>()._TitleManager = manager;
+        Obj("OptionInput").AddComponent<OptionInput>();
+
+        MenuSelector main = Menu<MainOptionsRun>("MenuMain", MenuType.Main, MenuType.Profile);
+        Option(main, Opt.Play);
+        Option(main, Opt.Leaderboards);
+        Option(main, Opt.Options, "OptionSettings");
+        Option(main, Opt.Tutorial, "OptionHelp");
+        Option(main, Opt.DLC);
+        Option(main, Opt.Kickstarter);
+        Option(main, Opt.Profile);
+
+        MenuSelector settings = Menu<SettingsOptionsRun>("MenuSettings", MenuType.Settings, MenuType.Main);
+        Option(settings, Opt.Graphics).AddComponent<GraphicsSetting>();
+        Option(settings, Opt.Music).AddComponent<MusicSetting>();
+        Option(settings, Opt.Sound).AddComponent<SoundSetting>();
+        Option(settings, Opt.Controls);
+        Option(settings, Opt.Credits);
+
+        AddTitleMenus();
+    }
+
+    /// A menu: a MenuSelector of the given type (Back goes to backTo) with its option handler T; add options with Option.
+    public static MenuSelector Menu<T>(string name, MenuType type, MenuType backTo, GameObject parent = null) where T : Component
+    {
+        GameObject go = Obj(name, parent);
+        go.AddComponent<T>();
+        MenuSelector menu = go.AddComponent<MenuSelector>();
+        menu.MenuType = type;
+        menu.BackToMenuType = backTo;
+        return menu;
+    }
+
+    /// An option under the menu (named "Option<type>" unless named), below the last one and linked to it for Up/Down;
+    /// the first is the menu's initial option. Its text key is the type's name in lower case.
+    public static GameObject Option(MenuSelector menu, Opt type, string name = null)
+    {
+        OptionAction[] above = menu.GetComponentsInChildren<OptionAction>(true);
+        GameObject go = Obj(name ?? "Option" + type, menu.gameObject);
+        go.transform.localPosition = new Vector3(0f, -20f * above.Length);
+        go.AddComponent<SpriteRenderer>();
+        OptionAction action = go.AddComponent<OptionAction>();
+        action.OptionType = type;
+        go.AddComponent<OptionRender>().OptionText = type.ToString().ToLowerInvariant();
+        go.AddComponent<OptionBoundingBox>();
+        if (above.Length == 0)
+            menu.InitialOption = type;
+        else
+        {
+            action.PreviousOption = above[above.Length - 1].OptionType;
+            above[above.Length - 1].NextOption = type;
+        }
+        return go;
+    }
+}
