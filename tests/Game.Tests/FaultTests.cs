@@ -1,0 +1,122 @@
+// Tests for issue 11's faults: the store starts unpaid from the title's load, a profile switch signs in and loads,
+// the end-game screen survives level 12, a collected power-up's graphic is shown.
+using System.Linq;
+using System.Reflection;
+using GooglePlayGames;
+using HSGlobals;
+using HyperSentinel;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FaultTests
+    {
+        // The title's objects that the prompt and the load look up.
+        static TitleManager Title()
+        {
+            Scenes.Obj("SoundManager", null, "SoundManager").AddComponent<MusicPlayer>();
+            TitleManager title = Scenes.Obj("TitleManager").AddComponent<TitleManager>();
+            Scenes.Obj("InitialEngagementPrompt").AddComponent<InitialEngagementPrompt>()._TitleManager = title;
+            return title;
+        }
+
+        // As at a fresh start of the game: no store manager yet, nothing bought.
+        static void ForgetStore()
+        {
+            typeof(GameGlobals).GetField("_storeManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            StoreManager.m_controller = null;
+            StoreManager.IsSurvivalPurchased = StoreManager.IsBossRunPurchased = StoreManager.IsRetroGraphicsPurchased = false;
+        }
+
+        static bool CanStart(PlayerSettings player, GameGlobals.GameMode mode)
+        {
+            player.GameMode = mode;
+            return player.IsStartGameValid();
+        }
+
+        [Fact]
+        public void FaultStoreStartsUnpaidFromTheTitleLoad()
+        {
+            TestSupport.Fresh();
+            ForgetStore();
+            try
+            {
+                Title().StartLoad();
+                Assert.NotNull(StoreManager.m_controller);
+                Product[] products = StoreManager.m_controller.products.all;
+                Assert.Equal(new[] { StoreManager.kProductIDSurvival, StoreManager.kProductIDBossRun, StoreManager.kProductIDRetroGraphics }, products.Select(p => p.definition.id));
+                Assert.DoesNotContain(products, p => p.hasReceipt);
+
+                PlayerSettings player = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber);
+                player.MissionRecords.HordeMissionData(player.SkillLevel)[0].IsUnlocked = true;
+                player.MissionRecords.BossRunMissionData(player.SkillLevel)[0].IsUnlocked = true;
+                Assert.True(StoreManager.PurchaseSurvival() & StoreManager.PurchaseBossRun() & StoreManager.PurchaseRetroGraphics());
+                Assert.False(StoreManager.IsSurvivalPurchased || StoreManager.IsBossRunPurchased || StoreManager.IsRetroGraphicsPurchased);
+                Assert.False(CanStart(player, GameGlobals.GameMode.Horde));
+                Assert.False(CanStart(player, GameGlobals.GameMode.BossRun));
+
+                UnityPurchasing.TestCompletePurchase(StoreManager.kProductIDSurvival);
+                Assert.True(CanStart(player, GameGlobals.GameMode.Horde));
+                Assert.False(CanStart(player, GameGlobals.GameMode.BossRun));
+            }
+            finally
+            {
+                ForgetStore();
+            }
+        }
+
+        [Fact]
+        public void FaultSwitchProfileSignsInAndStartsTheLoad()
+        {
+            TestSupport.Fresh();
+            SceneManager.Register("Scenes/Title", () => Title());
+            InitialEngagementPrompt.SwitchProfile();
+            UnityHost.Step();
+            InitialEngagementPrompt prompt = Object.FindObjectOfType<InitialEngagementPrompt>();
+            Assert.NotNull(prompt);
+
+            UnityHost.TapKey("Return");
+            UnityHost.Step();
+            Assert.True(PlayGamesPlatform.Instance.localUser.authenticated);
+            Assert.False(InitialEngagementPrompt._userSwitch);
+            Assert.False(prompt && prompt.gameObject.activeSelf);
+            UnityHost.Step();
+            Assert.Null(Object.FindObjectOfType<InitialEngagementPrompt>());
+        }
+
+        [Fact]
+        public void FaultEndGameScoreAfterLevel12()
+        {
+            TestSupport.Fresh();
+            Scenes.Obj("SoundManager", null, "SoundManager").AddComponent<SoundFxPlayer>();
+            PlayerSettings player = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber);
+            player.GameMode = GameGlobals.GameMode.Arcade;
+            player.CurrentLevel = 12;
+            EndGameScoreLoader loader = Scenes.Obj("EndGameScore").AddComponent<EndGameScoreLoader>();
+
+            typeof(EndGameScoreLoader).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(loader, null);
+            Assert.Equal(12, player.CurrentLevel);
+        }
+
+        [Fact]
+        public void FaultCollectedPowerUpGraphicIsShown()
+        {
+            TestSupport.Fresh();
+            GameObject go = Scenes.Obj("power-up");
+            go.AddComponent<SpriteRenderer>();
+            PowerUp powerUp = go.AddComponent<PowerUp>();
+            powerUp.PowerUpType = GameGlobals.PowerUpTypes.Energy;
+            powerUp.CollectedTexture = Resources.Load<Texture2D>("Images/collected");
+            UnityHost.Step();
+
+            powerUp.Collected();
+            UnityHost.Step();
+            GameObject shown = GameObject.Find("PowerUpCollection");
+            Assert.NotNull(shown);
+            Assert.True(shown.transform.localScale.x > 1f);
+        }
+    }
+}

@@ -1,0 +1,114 @@
+using System.IO;
+using HSGlobals;
+using HyperSentinel;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Opt = HSGlobals.GameGlobals.MenuOptionType;
+
+// The title scene through the start's own setup and typed commands.
+public class TitleSceneTests
+{
+    static void Run(params string[] commands)
+    {
+        foreach (string c in commands) Program.RunCommand(c);
+    }
+
+    static MenuSelector Menu(string name) { return GameObject.Find(name).GetComponent<MenuSelector>(); }
+
+    static PlayerSettings Player { get { return PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber); } }
+
+    /// The start's first scene, a key press at "press any button", then the main menu's delay and slide.
+    static void ToMainMenu()
+    {
+        SceneManager.LoadScene(Program.FirstScene);
+        Run("wait 0.5", "Space", "wait 1.5");
+    }
+
+    static void ToSettings()
+    {
+        ToMainMenu();
+        Run("DownArrow", "DownArrow", "Return", "wait 1");
+    }
+
+    [Fact]
+    public void TitleReachesMainMenuAfterKeyPress()
+    {
+        TestSupport.Fresh();
+        SceneManager.LoadScene(Program.FirstScene);
+        Run("wait 2");
+        Assert.NotNull(GameObject.Find("InitialEngagementPrompt"));
+        Assert.False(Menu("MenuMain").IsSelected);
+
+        Run("Space", "wait 0.5");
+        Assert.Null(GameObject.Find("InitialEngagementPrompt"));
+        Assert.False(Menu("MenuMain").IsSelected);
+        Run("wait 1");
+        Assert.True(Menu("MenuMain").IsSelected);
+        Assert.Equal(Opt.Play, Menu("MenuMain").CurrentOptionAction.OptionType);
+    }
+
+    [Fact]
+    public void OptionRunsAndSwapsMenus()
+    {
+        TestSupport.Fresh();
+        ToMainMenu();
+        Run("DownArrow", "DownArrow", "UpArrow", "DownArrow");
+        Assert.Equal(Opt.Options, Menu("MenuMain").CurrentOptionAction.OptionType);
+        Run("Return", "wait 1");
+        Assert.False(Menu("MenuMain").IsSelected);
+        Assert.True(Menu("MenuSettings").IsSelected);
+        Assert.Equal(Opt.Graphics, Menu("MenuSettings").CurrentOptionAction.OptionType);
+    }
+
+    [Fact]
+    public void VolumeChangeIsSavedAndLoadedBack()
+    {
+        string dir = TestSupport.Fresh();
+        ToSettings();
+        Run("DownArrow", "LeftArrow", "LeftArrow", "DownArrow", "RightArrow", "Escape", "wait 1");
+        Assert.Equal(GameGlobals.VolumeLevel.Low_2, Player.MusicVolume);
+        Assert.Equal(GameGlobals.VolumeLevel.Normal_5, Player.SoundVolume);
+
+        UnityHost.Reset();
+        Application.persistentDataPath = dir;
+        InitialEngagementPrompt._firstLaunchOrRelaunch = true;
+        PlayerSettingManager.Instance.ResetPlayerData(GameGlobals.PlayerNumber, false);
+        Assert.Equal(GameGlobals.VolumeLevel.Normal, Player.MusicVolume);
+        ToMainMenu();
+        Assert.True(Menu("MenuMain").IsSelected);
+        Assert.Equal(GameGlobals.VolumeLevel.Low_2, Player.MusicVolume);
+        Assert.Equal(GameGlobals.VolumeLevel.Normal_5, Player.SoundVolume);
+    }
+
+    [Fact]
+    public void VolumeClampsAtBothEnds()
+    {
+        TestSupport.Fresh();
+        ToSettings();
+        Run("DownArrow");
+        for (int i = 0; i < 12; i++) Run("LeftArrow", "wait 0.3");
+        Assert.Equal(GameGlobals.VolumeLevel.Off_0, Player.MusicVolume);
+        for (int i = 0; i < 12; i++) Run("RightArrow", "wait 0.3");
+        Assert.Equal(GameGlobals.VolumeLevel.High, Player.MusicVolume);
+        Run("DownArrow", "Return", "wait 0.3", "Return");
+        Assert.Equal(GameGlobals.VolumeLevel.Normal_6, Player.SoundVolume);
+    }
+
+    [Fact]
+    public void BackFromSettingsSaves()
+    {
+        string dir = TestSupport.Fresh();
+        ToSettings();
+        Assert.False(File.Exists(Path.Combine(dir, "1_save.dat")));
+        Run("DownArrow", "DownArrow", "LeftArrow", "Escape", "wait 1");
+        Assert.True(File.Exists(Path.Combine(dir, "1_save.dat")));
+        Assert.True(Menu("MenuMain").IsSelected);
+
+        PlayerSettingManager.Instance.ResetPlayerData(GameGlobals.PlayerNumber, false);
+        bool loaded = false;
+        PlayerSettingManager.Instance.Load(GameGlobals.PlayerNumber, () => loaded = true);
+        Assert.True(loaded);
+        Assert.Equal(GameGlobals.VolumeLevel.Low_3, Player.SoundVolume);
+    }
+}
