@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    public const string FirstScene = "Scenes/Title";
+    public const string FirstScene = "Scenes/Loading";
 
     public static int Main(string[] args)
     {

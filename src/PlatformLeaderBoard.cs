@@ -100,7 +100,7 @@ public class PlatformLeaderBoard : HyperSentinel.Leaderboard.ILeaderboard
 
     public bool Errored()
     {
-        return false;
+        return !PlayGamesPlatform.Instance.localUser.authenticated || (_latestDownloadLeaderboard != null && _latestDownloadLeaderboard.errorCondition != DownloadLeaderboard.Errors.None);
     }
 
     /// <summary>
@@ -280,9 +280,10 @@ class DownloadLeaderboard
     public DownloadLeaderboard(string leaderboardName, ScoreType scoreType, long leaderboardStart, long leaderboardEnd, LeadeboardResultDelegate resultDelegate)
     {
         _resultsDelegate = resultDelegate;
+        _leaderboardStart = (int)leaderboardStart;
 
-        // Only the count, end - start, is sent. The start position is not passed.
-        PlayGamesPlatform.Instance.LoadScores(leaderboardName, (LeaderboardStart)scoreType, (int)(leaderboardEnd-leaderboardStart), LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, OnLeaderboardDownloaded);
+        // The top scores down to the end position are fetched; rows ranked above the start are dropped in OnUsersLoaded.
+        PlayGamesPlatform.Instance.LoadScores(leaderboardName, (LeaderboardStart)scoreType, (int)leaderboardEnd, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, OnLeaderboardDownloaded);
     }
 
 
@@ -349,6 +350,7 @@ class DownloadLeaderboard
 
         foreach (IScore score in _scoreData.Scores)
         {
+            if (score.rank < _leaderboardStart) continue;
             IUserProfile userprofile;
             if (!lookup.TryGetValue(score.userID, out userprofile))
             {

@@ -184,13 +184,13 @@ public class PowerUp : MonoBehaviour, IPowerUpBehaviour, IMixerTaggable
             }
 
             if (collectedTexture != null)
-                collectedSprite = SpriteHelper.CreateGameObjectFromTexture("PowerUpCollection", collectedTexture, true);
+                collectedSprite = SpriteHelper.CreateGameObjectFromTexture("PowerUpCollection", collectedTexture);
         }
         else
         {
             // Create the sprite object for the collection texture... for the default case
             if (PowerUpType != GameGlobals.PowerUpTypes.None && CollectedTexture != null)
-                collectedSprite = SpriteHelper.CreateGameObjectFromTexture("PowerUpCollection", CollectedTexture, true);
+                collectedSprite = SpriteHelper.CreateGameObjectFromTexture("PowerUpCollection", CollectedTexture);
         }
 
         if (collectedSprite != null)

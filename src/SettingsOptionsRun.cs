@@ -99,16 +99,15 @@ public class SettingsOptionsRun : MonoBehaviour {
 
             case MenuOptionType.Music:
                 VolumeLevel musicCurrent = PlayerSettingManager.Instance.Player(PlayerNumber).MusicVolume;
-                // Wraps: stepping right from High returns to Off, so repeated presses cycle
-                // through every level.
-                VolumeLevel musicNext =  musicCurrent == VolumeLevel.High ? VolumeLevel.Off_0 : (VolumeLevel) ((int) musicCurrent + 1);
+                // Clamps at High: stepping right from High stays High.
+                VolumeLevel musicNext =  musicCurrent == VolumeLevel.High ? VolumeLevel.High : (VolumeLevel) ((int) musicCurrent + 1);
                 RenderMusicVolume(musicNext);
 
                 break;
 
             case MenuOptionType.Sound:
                 VolumeLevel currentSoundVolume = PlayerSettingManager.Instance.Player(PlayerNumber).SoundVolume;
-                VolumeLevel nextSoundVolume =  currentSoundVolume == VolumeLevel.High ? VolumeLevel.Off_0 : (VolumeLevel) ((int) currentSoundVolume + 1);
+                VolumeLevel nextSoundVolume =  currentSoundVolume == VolumeLevel.High ? VolumeLevel.High : (VolumeLevel) ((int) currentSoundVolume + 1);
                 RenderSoundVolume(nextSoundVolume);
                 break;
         }

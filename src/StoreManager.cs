@@ -107,8 +107,6 @@ public class StoreManager : UnityEngine.Purchasing.IStoreListener
 		{
 			return;
 		}
-		// The first read creates the store manager, which starts the billing service.
-		StoreManager store = GameGlobals.storeManager;
 	}
 
 	/// <summary>

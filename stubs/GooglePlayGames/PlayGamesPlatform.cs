@@ -52,6 +52,7 @@ namespace GooglePlayGames
         static readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
         static readonly Dictionary<string, string> userNames = new Dictionary<string, string>();
         static readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
+        static readonly List<Action> answers = new List<Action>();
 
         readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
         readonly SavedGameClient savedGame;
@@ -65,8 +66,10 @@ namespace GooglePlayGames
                 boards.Clear();
                 userNames.Clear();
                 achievements.Clear();
+                answers.Clear();
                 if (instance != null) instance.user.authenticated = false;
             };
+            UnityHost.BeforeFrame += () => { Action[] due = answers.ToArray(); answers.Clear(); foreach (Action a in due) try { a(); } catch (Exception e) { Debug.LogException(e); } };
         }
 
         PlayGamesPlatform()
@@ -161,6 +164,9 @@ namespace GooglePlayGames
 
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
+            // The service answers over the network: the scores arrive at the start of the next frame.
+            Action<LeaderboardScoreData> answer = callback;
+            callback = d => answers.Add(() => answer(d));
             if (!ServiceAvailable || !user.authenticated || string.IsNullOrEmpty(leaderboardId))
             {
                 Log("scores of '" + leaderboardId + "' unavailable");

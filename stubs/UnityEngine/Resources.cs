@@ -18,7 +18,8 @@ namespace UnityEngine
             string dir = Path.GetDirectoryName(full), file = Path.GetFileName(full);
             string found = File.Exists(full) ? full : !Directory.Exists(dir) ? null :
                 Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == file).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
-            if (found == null) return null;
+            // An image the project keeps under Resources/Images is a texture: a blank placeholder here.
+            if (found == null) return path.StartsWith("Images/") ? new Texture2D(1, 1) { name = file } : null;
             return new TextAsset { name = file, text = File.ReadAllText(found) };
         }
 

@@ -14,13 +14,17 @@ namespace Game.Tests
 {
     public class FaultTests
     {
-        // The title's objects that the prompt and the load look up.
-        static TitleManager Title()
+        // The start's title scene, then a key press at "press any button".
+        static void PressAtTitle(bool switchProfile)
         {
-            Scenes.Obj("SoundManager", null, "SoundManager").AddComponent<MusicPlayer>();
-            TitleManager title = Scenes.Obj("TitleManager").AddComponent<TitleManager>();
-            Scenes.Obj("InitialEngagementPrompt").AddComponent<InitialEngagementPrompt>()._TitleManager = title;
-            return title;
+            if (switchProfile)
+                InitialEngagementPrompt.SwitchProfile();
+            else
+                SceneManager.LoadScene("Scenes/Title");
+            UnityHost.RunSeconds(0.5f);
+            Assert.NotNull(GameObject.Find("InitialEngagementPrompt"));
+            UnityHost.TapKey("Space");
+            UnityHost.Step();
         }
 
         // As at a fresh start of the game: no store manager yet, nothing bought.
@@ -44,7 +48,7 @@ namespace Game.Tests
             ForgetStore();
             try
             {
-                Title().StartLoad();
+                PressAtTitle(false);
                 Assert.NotNull(StoreManager.m_controller);
                 Product[] products = StoreManager.m_controller.products.all;
                 Assert.Equal(new[] { StoreManager.kProductIDSurvival, StoreManager.kProductIDBossRun, StoreManager.kProductIDRetroGraphics }, products.Select(p => p.definition.id));
@@ -72,19 +76,11 @@ namespace Game.Tests
         public void FaultSwitchProfileSignsInAndStartsTheLoad()
         {
             TestSupport.Fresh();
-            SceneManager.Register("Scenes/Title", () => Title());
-            InitialEngagementPrompt.SwitchProfile();
-            UnityHost.Step();
-            InitialEngagementPrompt prompt = Object.FindObjectOfType<InitialEngagementPrompt>();
-            Assert.NotNull(prompt);
-
-            UnityHost.TapKey("Return");
-            UnityHost.Step();
+            PressAtTitle(true);
             Assert.True(PlayGamesPlatform.Instance.localUser.authenticated);
             Assert.False(InitialEngagementPrompt._userSwitch);
-            Assert.False(prompt && prompt.gameObject.activeSelf);
             UnityHost.Step();
-            Assert.Null(Object.FindObjectOfType<InitialEngagementPrompt>());
+            Assert.Null(GameObject.Find("InitialEngagementPrompt"));
         }
 
         [Fact]
@@ -105,6 +101,7 @@ namespace Game.Tests
         public void FaultCollectedPowerUpGraphicIsShown()
         {
             TestSupport.Fresh();
+            Scenes.Obj("GameWorld").AddComponent<GameWorld>().VerticalBounds = 100;
             GameObject go = Scenes.Obj("power-up");
             go.AddComponent<SpriteRenderer>();
             PowerUp powerUp = go.AddComponent<PowerUp>();

@@ -9,19 +9,31 @@ using Opt = HSGlobals.GameGlobals.MenuOptionType;
 // The title scene through the start's own setup and typed commands.
 public class TitleSceneTests
 {
+    /// Typed commands; a key is followed by 0.3 s, as menu moves repeat at most every 0.25 s (OptionInput).
     static void Run(params string[] commands)
     {
-        foreach (string c in commands) Program.RunCommand(c);
+        foreach (string c in commands)
+        {
+            Program.RunCommand(c);
+            if (!c.StartsWith("wait")) Program.RunCommand("wait 0.3");
+        }
     }
 
     static MenuSelector Menu(string name) { return GameObject.Find(name).GetComponent<MenuSelector>(); }
 
     static PlayerSettings Player { get { return PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber); } }
 
-    /// The start's first scene, a key press at "press any button", then the main menu's delay and slide.
+    /// As a new start: the sign-in service not yet set up, then the start's first scene.
+    static void StartTitle()
+    {
+        typeof(TitleManager).Assembly.GetType("PlatformServiceManager").GetField("isGooglePlayInitialised").SetValue(null, false);
+        SceneManager.LoadScene(Program.FirstScene);
+    }
+
+    /// The title, a key press at "press any button", then the main menu's delay and slide.
     static void ToMainMenu()
     {
-        SceneManager.LoadScene(Program.FirstScene);
+        StartTitle();
         Run("wait 0.5", "Space", "wait 1.5");
     }
 
@@ -35,8 +47,10 @@ public class TitleSceneTests
     public void TitleReachesMainMenuAfterKeyPress()
     {
         TestSupport.Fresh();
-        SceneManager.LoadScene(Program.FirstScene);
+        StartTitle();
         Run("wait 2");
+        Assert.True(GooglePlayGames.PlayGamesPlatform.Instance.localUser.authenticated);
+        Assert.Equal("change profile", HyperSentinel.Localization.LocalizationManager.Instance.Value("profile"));
         Assert.NotNull(GameObject.Find("InitialEngagementPrompt"));
         Assert.False(Menu("MenuMain").IsSelected);
 
@@ -87,11 +101,11 @@ public class TitleSceneTests
         TestSupport.Fresh();
         ToSettings();
         Run("DownArrow");
-        for (int i = 0; i < 12; i++) Run("LeftArrow", "wait 0.3");
+        for (int i = 0; i < 12; i++) Run("LeftArrow");
         Assert.Equal(GameGlobals.VolumeLevel.Off_0, Player.MusicVolume);
-        for (int i = 0; i < 12; i++) Run("RightArrow", "wait 0.3");
+        for (int i = 0; i < 12; i++) Run("RightArrow");
         Assert.Equal(GameGlobals.VolumeLevel.High, Player.MusicVolume);
-        Run("DownArrow", "Return", "wait 0.3", "Return");
+        Run("DownArrow", "Return", "Return");
         Assert.Equal(GameGlobals.VolumeLevel.Normal_6, Player.SoundVolume);
     }
 

@@ -1,0 +1,75 @@
+// The title scene's other menus: mission select with its mission board, medal info, the store and the controls
+// screen. Prefabs are templates kept under an inactive object; sprites are named blank placeholders (no art).
+using UnityEngine;
+using MenuType = HSGlobals.GameGlobals.MenuType;
+using Opt = HSGlobals.GameGlobals.MenuOptionType;
+
+public static partial class Scenes
+{
+    static partial void AddTitleMenus()
+    {
+        GameObject prefabs = Obj("Prefabs");
+        prefabs.SetActive(false);
+
+        MenuSelector missions = Menu<MissionSelectOptionsRun>("MenuMissionSelect", MenuType.MissionSelect, MenuType.Main);
+        Option(missions, Opt.MissionPlay);
+        Option(missions, Opt.LevelSelect).AddComponent<LevelSetting>();
+        Option(missions, Opt.GameMode).AddComponent<GameModeSetting>();
+        Option(missions, Opt.Skill).AddComponent<SkillSetting>();
+        Option(missions, Opt.Medals);
+        GameObject board = Obj("MissionPanel", missions.gameObject);
+        Obj("LevelCompletion", board, "CompletionPanel").AddComponent<LevelCompletionPanel>();
+        Obj("MedalCompletion", board, "CompletionPanel").AddComponent<MedalCompletionPanel>();
+        Obj("TotalCompletion", board, "CompletionPanel").AddComponent<TotalCompletionPanel>();
+        GameObject row = Obj("MissionElement", prefabs);
+        Obj("Level", row);
+        Obj("Medals", row);
+        foreach (string pip in new[] { "ArcadeMode", "SurgeMode", "BossMode" })
+            Obj(pip, row).AddComponent<SpriteRenderer>();
+        MissionPanelElement element = row.AddComponent<MissionPanelElement>();
+        element.MissionElementMedalPrefab = MedalIcon(prefabs);
+        element.GameModeCompleteSprite = Placeholder("ModeComplete");
+        element.GameModeUnlockedSprite = Placeholder("ModeUnlocked");
+        element.GameModeLockedSprite = Placeholder("ModeLocked");
+        board.AddComponent<MissionPanel>().MissionElementPrefab = row;
+
+        MenuSelector medals = Menu<MedalInfoOptionsRun>("MenuMedalInfo", MenuType.MedalInfo, MenuType.MissionSelect);
+        Option(medals, Opt.MedalInfoLevelSelect).AddComponent<MedalLevelSetting>();
+        for (int i = 1; i <= 5; i++)
+        {
+            GameObject option = Option(medals, Opt.MedalInfoMedalSelect1 + i - 1);
+            Obj("MenuOption", option).AddComponent<SpriteRenderer>();
+            MedalTypeSetting medal = option.AddComponent<MedalTypeSetting>();
+            medal.MedalNumber = i;
+            medal.MedalComplete = Placeholder("MedalComplete");
+            medal.MedalIncomplete = Placeholder("MedalIncomplete");
+        }
+        GameObject info = Obj("MedalInfoPanel", medals.gameObject);
+        MedalIcon(info);
+        Obj("MedalDescription", info).AddComponent<MedalDescription>();
+        info.AddComponent<MedalInfoPanel>();
+
+        MenuSelector store = Menu<MenuStoreOptionsRun>("MenuStore", MenuType.Store, MenuType.Main);
+        foreach (Opt product in new[] { Opt.IAP_Survival, Opt.IAP_Boss, Opt.IAP_RetroGraphics })
+        {
+            WrappedText price = Obj("PriceText", Option(store, product)).AddComponent<WrappedText>();
+            price.UsingLocalizationKey = false;
+            price.MaxCharWidth = 20;
+        }
+
+        Menu<MenuControlsOptionRun>("MenuControls", MenuType.ControlsDisplay, MenuType.Settings);
+    }
+
+    /// A medal icon (MissionElementMedal) showing the won or not-won placeholder sprite.
+    static GameObject MedalIcon(GameObject parent)
+    {
+        GameObject go = Obj("MissionElementMedal", parent);
+        go.AddComponent<SpriteRenderer>();
+        MissionElementMedal medal = go.AddComponent<MissionElementMedal>();
+        medal.CompleteMedal = Placeholder("MedalComplete");
+        medal.IncompleteMedal = Placeholder("MedalIncomplete");
+        return go;
+    }
+
+    static Sprite Placeholder(string name) { return Resources.Load<Sprite>(name); }
+}
