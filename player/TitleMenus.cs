@@ -1,5 +1,5 @@
 // The title scene's other menus: mission select with its mission board, medal info, the store and the controls
-// screen. Prefabs are templates kept under an inactive object; sprites are named blank placeholders (no art).
+// screen. Prefabs come from Prefab (OtherScenes.cs); sprites are named blank placeholders (no art).
 using UnityEngine;
 using MenuType = HSGlobals.GameGlobals.MenuType;
 using Opt = HSGlobals.GameGlobals.MenuOptionType;
@@ -8,9 +8,6 @@ public static partial class Scenes
 {
     static partial void AddTitleMenus()
     {
-        GameObject prefabs = Obj("Prefabs");
-        prefabs.SetActive(false);
-
         MenuSelector missions = Menu<MissionSelectOptionsRun>("MenuMissionSelect", MenuType.MissionSelect, MenuType.Main);
         Option(missions, Opt.MissionPlay);
         Option(missions, Opt.LevelSelect).AddComponent<LevelSetting>();
@@ -21,13 +18,13 @@ public static partial class Scenes
         Obj("LevelCompletion", board, "CompletionPanel").AddComponent<LevelCompletionPanel>();
         Obj("MedalCompletion", board, "CompletionPanel").AddComponent<MedalCompletionPanel>();
         Obj("TotalCompletion", board, "CompletionPanel").AddComponent<TotalCompletionPanel>();
-        GameObject row = Obj("MissionElement", prefabs);
+        GameObject row = Prefab("MissionElement");
         Obj("Level", row);
         Obj("Medals", row);
         foreach (string pip in new[] { "ArcadeMode", "SurgeMode", "BossMode" })
             Obj(pip, row).AddComponent<SpriteRenderer>();
         MissionPanelElement element = row.AddComponent<MissionPanelElement>();
-        element.MissionElementMedalPrefab = MedalIcon(prefabs);
+        element.MissionElementMedalPrefab = MedalIcon(Prefab("MissionElementMedal"));
         element.GameModeCompleteSprite = Placeholder("ModeComplete");
         element.GameModeUnlockedSprite = Placeholder("ModeUnlocked");
         element.GameModeLockedSprite = Placeholder("ModeLocked");
@@ -45,7 +42,7 @@ public static partial class Scenes
             medal.MedalIncomplete = Placeholder("MedalIncomplete");
         }
         GameObject info = Obj("MedalInfoPanel", medals.gameObject);
-        MedalIcon(info);
+        MedalIcon(Obj("MissionElementMedal", info));
         Obj("MedalDescription", info).AddComponent<MedalDescription>();
         info.AddComponent<MedalInfoPanel>();
 
@@ -61,9 +58,8 @@ public static partial class Scenes
     }
 
     /// A medal icon (MissionElementMedal) showing the won or not-won placeholder sprite.
-    static GameObject MedalIcon(GameObject parent)
+    static GameObject MedalIcon(GameObject go)
     {
-        GameObject go = Obj("MissionElementMedal", parent);
         go.AddComponent<SpriteRenderer>();
         MissionElementMedal medal = go.AddComponent<MissionElementMedal>();
         medal.CompleteMedal = Placeholder("MedalComplete");

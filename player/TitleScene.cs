@@ -1,8 +1,7 @@
-// The title scene's setup: cameras, sound, text renderer, sign-in, system prompt, fader, logos, title manager,
-// "press any button" prompt, menu input and the main and settings menus. The other title menus come from AddTitleMenus.
+// The title scene's setup: camera, sound and fader (SceneBasics), HUD camera, text renderer, sign-in, system prompt,
+// logos, title manager, "press any button" prompt, menu input, the main and settings menus; the other menus: AddTitleMenus.
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using MenuType = HSGlobals.GameGlobals.MenuType;
 using Opt = HSGlobals.GameGlobals.MenuOptionType;
 
@@ -19,21 +18,14 @@ public static partial class Scenes
 
     static void BuildTitle()
     {
-        Obj("Main Camera", null, "MainCamera").AddComponent<Camera>();
+        SceneBasics("MusicTheme");
         Obj("HUD Camera", null, "HUD").AddComponent<Camera>();
-        GameObject sound = Obj("SoundManager", null, "SoundManager");
-        sound.AddComponent<MusicPlayer>();
-        sound.AddComponent<SoundFxPlayer>();
-        Obj("MusicTheme", sound).AddComponent<AudioSource>();
         Obj("Charset").AddComponent<Charset>();
         Obj("PlatformServiceManager").AddComponent(typeof(TitleManager).Assembly.GetType("PlatformServiceManager"));
         GameObject prompt = Obj("SystemPrompt", null, "SystemPrompt");
         prompt.AddComponent<SystemPromptHandler>();
         Obj("Curtain", prompt).AddComponent<SpriteRenderer>();
-
-        GameObject fadeCanvas = Obj("FaderCanvas");
-        Obj("Image", fadeCanvas).AddComponent<Image>();
-        Obj("SceneFader").AddComponent<SceneFader>().FaderCanvasPrefab = fadeCanvas.AddComponent<Canvas>();
+        Obj("Button", prompt).AddComponent<ImagePrompt>();
 
         GameObject title = Obj("HyperSentinelTitle");
         title.AddComponent<TitleLoader>();

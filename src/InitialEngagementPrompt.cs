@@ -94,6 +94,8 @@ public class InitialEngagementPrompt : MonoBehaviour
 
     void Start_WaitingForSignIn()
     {
+        _state = InitialEngagementState.WaitingForSignIn;
+        GooglePlayGames.PlayGamesPlatform.Instance.Authenticate((bool success) => { OnSignInCompleteDelegate(success ? 1 : 0, PlatformUserManager.GetActiveUser().playerNumber); }, false);
     }
 
     void Start_SignedIn()

@@ -184,13 +184,13 @@ public class PowerUp : MonoBehaviour, IPowerUpBehaviour, IMixerTaggable
             }
 
             if (collectedTexture != null)
-                collectedSprite = SpriteHelper.CreateGameObjectFromTexture("PowerUpCollection", collectedTexture);
+                collectedSprite = SpriteHelper.CreateGameObjectFromTexture("PowerUpCollection", collectedTexture, true);
         }
         else
         {
             // Create the sprite object for the collection texture... for the default case
             if (PowerUpType != GameGlobals.PowerUpTypes.None && CollectedTexture != null)
-                collectedSprite = SpriteHelper.CreateGameObjectFromTexture("PowerUpCollection", CollectedTexture);
+                collectedSprite = SpriteHelper.CreateGameObjectFromTexture("PowerUpCollection", CollectedTexture, true);
         }
 
         if (collectedSprite != null)

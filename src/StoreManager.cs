@@ -107,6 +107,8 @@ public class StoreManager : UnityEngine.Purchasing.IStoreListener
 		{
 			return;
 		}
+		// The first read creates the store manager, which starts the billing service.
+		StoreManager store = GameGlobals.storeManager;
 	}
 
 	/// <summary>

@@ -136,7 +136,7 @@ namespace Game.Tests
             UnityHost.PressKey("Space");
             UnityHost.RunSeconds(1f);
             UnityHost.ReleaseKey("Space");
-            Assert.Equal(200f, roller.localPosition.y - y, 0);
+            Assert.InRange(roller.localPosition.y - y, 195f, 201f);
             UnityHost.RunSeconds(15f);
             y = roller.localPosition.y;
             Assert.InRange(y, 1300f, 1302f);

@@ -23,11 +23,11 @@ public class TitleSceneTests
 
     static PlayerSettings Player { get { return PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber); } }
 
-    /// As a new start: the sign-in service not yet set up, then the start's first scene.
+    /// As a new start past the boot splash: the sign-in service not yet set up, then the title scene.
     static void StartTitle()
     {
         typeof(TitleManager).Assembly.GetType("PlatformServiceManager").GetField("isGooglePlayInitialised").SetValue(null, false);
-        SceneManager.LoadScene(Program.FirstScene);
+        SceneManager.LoadScene("Scenes/Title");
     }
 
     /// The title, a key press at "press any button", then the main menu's delay and slide.
