@@ -1,6 +1,5 @@
 // The setups of the boot splash, help, leaderboard and credits scenes (see Scenes.cs): only the objects their scripts
 // look up. Prefabs (help pages, score bar, fader canvas) sit under an inactive holder, so they neither run nor are found.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -111,7 +110,7 @@ public static partial class Scenes
         prompt.AddComponent<SystemPromptHandler>();
         prompt.AddComponent<OptionSystemButton>();
         Obj("Curtain", prompt).AddComponent<SpriteRenderer>();
-        Prompt("Button", prompt, "");
+        Obj("Button", prompt).AddComponent<ImagePrompt>();
 
         Obj("LeaderboardLoader").AddComponent<LeaderboardLoader>();
         GameObject body = Obj("ScoreboardBody", null, "ScoreboardBody");

@@ -2,8 +2,6 @@
 // scene and runs the frame loop on typed commands (a key name taps that key; `wait S` runs S seconds; `quit`).
 using System;
 using System.IO;
-using System.Linq;
-using Object = UnityEngine.Object;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -30,17 +28,8 @@ public static class Program
                 continue;
             if (!RunCommand(line))
                 break;
-            Console.WriteLine("## " + line + " -> " + SceneManager.ActiveSceneName + " " + DbgState());
         }
         return 0;
-    }
-
-    static string DbgState()
-    {
-        var pages = string.Join(",", Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("HelpPage") && t.parent == null).Select(t => t.name));
-        var roller = GameObject.Find("Roller");
-        var rows = GameObject.Find("ScoreboardBody");
-        return pages + (roller != null ? " roller y=" + roller.transform.localPosition.y : "") + (rows != null ? " rows=" + string.Join("|", rows.GetComponentsInChildren<ScoreBar>().Select(b => string.Join(" ", new[]{"Pos","Score","Name"}.Select(c => b.transform.Find(c).GetComponent<UnityEngine.UI.Text>().text)))) + " prompt=" + HSGlobals.GameGlobals.IsSystemPromptDisplayed : "");
     }
 
     /// Runs one typed command; false when the start should stop.

@@ -1,5 +1,5 @@
-// The title scene's other menus: mission select with its mission board, medal info, the store and the controls
-// screen. Prefabs come from Prefab (OtherScenes.cs); sprites are named blank placeholders (no art).
+// The title scene's other menus: mission select with its mission board and sounds, medal info, the store and the
+// controls screen. Prefabs come from Prefab (OtherScenes.cs); sprites are named blank placeholders (no art).
 using UnityEngine;
 using MenuType = HSGlobals.GameGlobals.MenuType;
 using Opt = HSGlobals.GameGlobals.MenuOptionType;
@@ -8,6 +8,9 @@ public static partial class Scenes
 {
     static partial void AddTitleMenus()
     {
+        GameObject sound = GameObject.FindGameObjectWithTag("SoundManager");
+        foreach (string fx in new[] { "PlayGame", "OptionReject" })
+            Obj(fx, sound).AddComponent<AudioSource>();
         MenuSelector missions = Menu<MissionSelectOptionsRun>("MenuMissionSelect", MenuType.MissionSelect, MenuType.Main);
         Option(missions, Opt.MissionPlay);
         Option(missions, Opt.LevelSelect).AddComponent<LevelSetting>();

@@ -55,7 +55,7 @@ public class NameMendTests
         var log = new StringWriter();
         var stdout = Console.Out;
         Console.SetOut(log);
-        try { loader.DisplayLeaderboard(); }
+        try { loader.DisplayLeaderboard(); UnityHost.Step(); }
         finally { Console.SetOut(stdout); }
 
         Assert.Contains("RequestScoreboardGlobal", log.ToString());

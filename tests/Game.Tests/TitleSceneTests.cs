@@ -73,6 +73,8 @@ public class TitleSceneTests
         Assert.False(Menu("MenuMain").IsSelected);
         Assert.True(Menu("MenuSettings").IsSelected);
         Assert.Equal(Opt.Graphics, Menu("MenuSettings").CurrentOptionAction.OptionType);
+        Run("RightArrow", "Return");
+        Assert.Equal(GameGlobals.GraphicsMode.Standard, Player.GraphicsMode);
     }
 
     [Fact]
