@@ -11,8 +11,11 @@ using Opt = HSGlobals.GameGlobals.MenuOptionType;
 
 // The title's mission select, medal info, store, profile switch and controls menus, through the start's own scene
 // setup and typed commands.
-public class TitleMenusTests
+public class TitleMenusTests : IDisposable
 {
+    /// Purchases are the store's statics: none is left for the next test.
+    public void Dispose() { StoreManager.IsSurvivalPurchased = StoreManager.IsBossRunPurchased = StoreManager.IsRetroGraphicsPurchased = false; }
+
     /// Typed commands; a key is followed by 0.3 s, as menu moves repeat at most every 0.25 s (OptionInput).
     static void Run(params string[] commands)
     {
