@@ -27,14 +27,6 @@ namespace Game.Tests
             UnityHost.Step();
         }
 
-        // As at a fresh start of the game: no store manager yet, nothing bought.
-        static void ForgetStore()
-        {
-            typeof(GameGlobals).GetField("_storeManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            StoreManager.m_controller = null;
-            StoreManager.IsSurvivalPurchased = StoreManager.IsBossRunPurchased = StoreManager.IsRetroGraphicsPurchased = false;
-        }
-
         static bool CanStart(PlayerSettings player, GameGlobals.GameMode mode)
         {
             player.GameMode = mode;
@@ -45,31 +37,23 @@ namespace Game.Tests
         public void FaultStoreStartsUnpaidFromTheTitleLoad()
         {
             TestSupport.Fresh();
-            ForgetStore();
-            try
-            {
-                PressAtTitle(false);
-                Assert.NotNull(StoreManager.m_controller);
-                Product[] products = StoreManager.m_controller.products.all;
-                Assert.Equal(new[] { StoreManager.kProductIDSurvival, StoreManager.kProductIDBossRun, StoreManager.kProductIDRetroGraphics }, products.Select(p => p.definition.id));
-                Assert.DoesNotContain(products, p => p.hasReceipt);
+            PressAtTitle(false);
+            Assert.NotNull(StoreManager.m_controller);
+            Product[] products = StoreManager.m_controller.products.all;
+            Assert.Equal(new[] { StoreManager.kProductIDSurvival, StoreManager.kProductIDBossRun, StoreManager.kProductIDRetroGraphics }, products.Select(p => p.definition.id));
+            Assert.DoesNotContain(products, p => p.hasReceipt);
 
-                PlayerSettings player = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber);
-                player.MissionRecords.HordeMissionData(player.SkillLevel)[0].IsUnlocked = true;
-                player.MissionRecords.BossRunMissionData(player.SkillLevel)[0].IsUnlocked = true;
-                Assert.True(StoreManager.PurchaseSurvival() & StoreManager.PurchaseBossRun() & StoreManager.PurchaseRetroGraphics());
-                Assert.False(StoreManager.IsSurvivalPurchased || StoreManager.IsBossRunPurchased || StoreManager.IsRetroGraphicsPurchased);
-                Assert.False(CanStart(player, GameGlobals.GameMode.Horde));
-                Assert.False(CanStart(player, GameGlobals.GameMode.BossRun));
+            PlayerSettings player = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber);
+            player.MissionRecords.HordeMissionData(player.SkillLevel)[0].IsUnlocked = true;
+            player.MissionRecords.BossRunMissionData(player.SkillLevel)[0].IsUnlocked = true;
+            Assert.True(StoreManager.PurchaseSurvival() & StoreManager.PurchaseBossRun() & StoreManager.PurchaseRetroGraphics());
+            Assert.False(StoreManager.IsSurvivalPurchased || StoreManager.IsBossRunPurchased || StoreManager.IsRetroGraphicsPurchased);
+            Assert.False(CanStart(player, GameGlobals.GameMode.Horde));
+            Assert.False(CanStart(player, GameGlobals.GameMode.BossRun));
 
-                UnityPurchasing.TestCompletePurchase(StoreManager.kProductIDSurvival);
-                Assert.True(CanStart(player, GameGlobals.GameMode.Horde));
-                Assert.False(CanStart(player, GameGlobals.GameMode.BossRun));
-            }
-            finally
-            {
-                ForgetStore();
-            }
+            UnityPurchasing.TestCompletePurchase(StoreManager.kProductIDSurvival);
+            Assert.True(CanStart(player, GameGlobals.GameMode.Horde));
+            Assert.False(CanStart(player, GameGlobals.GameMode.BossRun));
         }
 
         [Fact]

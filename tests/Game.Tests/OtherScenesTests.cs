@@ -19,7 +19,6 @@ namespace Game.Tests
         static void Load(string scene)
         {
             TestSupport.Fresh();
-            GameGlobals.IsSystemPromptDisplayed = false;
             SceneManager.LoadScene(scene);
         }
 

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using HSGlobals;
+using HyperSentinel;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +10,8 @@ using Xunit;
 
 public static class TestSupport
 {
-    /// A fresh host: no objects, time 0, an empty data folder, the start's scene setups registered.
+    /// As a new start of the game: a fresh host (no objects, time 0), an empty data folder, the start's scene
+    /// setups registered, and the game's statics as a new process has them (no store, nothing bought, not signed in).
     public static string Fresh()
     {
         UnityHost.Reset();
@@ -17,6 +20,25 @@ public static class TestSupport
         Application.persistentDataPath = dir;
         Scenes.RegisterAll();
         InitialEngagementPrompt._firstLaunchOrRelaunch = true;
+        GameGlobals.IsSystemPromptDisplayed = false;
+        typeof(GameGlobals).GetField("_storeManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        StoreManager.m_controller = null;
+        StoreManager.IsSurvivalPurchased = StoreManager.IsBossRunPurchased = StoreManager.IsRetroGraphicsPurchased = false;
+        typeof(TitleManager).Assembly.GetType("PlatformServiceManager").GetField("isGooglePlayInitialised").SetValue(null, false);
         return dir;
     }
+
+    /// Typed commands; a key is followed by 0.3 s, as menu moves repeat at most every 0.25 s (OptionInput).
+    public static void Run(params string[] commands)
+    {
+        foreach (string c in commands)
+        {
+            Program.RunCommand(c);
+            if (!c.StartsWith("wait")) Program.RunCommand("wait 0.3");
+        }
+    }
+
+    public static MenuSelector Menu(string name) { return GameObject.Find(name).GetComponent<MenuSelector>(); }
+
+    public static PlayerSettings Player { get { return PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber); } }
 }

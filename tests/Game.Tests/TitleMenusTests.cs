@@ -7,25 +7,13 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestSupport;
 using Opt = HSGlobals.GameGlobals.MenuOptionType;
 
 // The title's mission select, medal info, store, profile switch and controls menus, through the start's own scene
 // setup and typed commands.
-public class TitleMenusTests : IDisposable
+public class TitleMenusTests
 {
-    /// Purchases are the store's statics: none is left for the next test.
-    public void Dispose() { StoreManager.IsSurvivalPurchased = StoreManager.IsBossRunPurchased = StoreManager.IsRetroGraphicsPurchased = false; }
-
-    /// Typed commands; a key is followed by 0.3 s, as menu moves repeat at most every 0.25 s (OptionInput).
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands)
-        {
-            Program.RunCommand(c);
-            if (!c.StartsWith("wait")) Program.RunCommand("wait 0.3");
-        }
-    }
-
     /// Runs the commands and returns what the code logged meanwhile.
     static string Logged(params string[] commands)
     {
@@ -37,11 +25,7 @@ public class TitleMenusTests : IDisposable
         return log.ToString();
     }
 
-    static MenuSelector Menu(string name) { return GameObject.Find(name).GetComponent<MenuSelector>(); }
-
     static Opt Selected(string menu) { return Menu(menu).CurrentOptionAction.OptionType; }
-
-    static PlayerSettings Player { get { return PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber); } }
 
     /// The text the newest Charset sprite under the object spells, e.g. "L11%".
     static string Text(string path)
@@ -62,7 +46,6 @@ public class TitleMenusTests : IDisposable
             InitialEngagementPrompt._firstLaunchOrRelaunch = true;
         }
         PlayerSettingManager.Instance.ResetPlayerData(GameGlobals.PlayerNumber, false);
-        StoreManager.IsSurvivalPurchased = StoreManager.IsBossRunPurchased = StoreManager.IsRetroGraphicsPurchased = false;
         SceneManager.LoadScene("Scenes/Title");
         Run("wait 0.5", "Space", "wait 1.5");
         return dir;

@@ -4,29 +4,15 @@ using HyperSentinel;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestSupport;
 using Opt = HSGlobals.GameGlobals.MenuOptionType;
 
 // The title scene through the start's own setup and typed commands.
 public class TitleSceneTests
 {
-    /// Typed commands; a key is followed by 0.3 s, as menu moves repeat at most every 0.25 s (OptionInput).
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands)
-        {
-            Program.RunCommand(c);
-            if (!c.StartsWith("wait")) Program.RunCommand("wait 0.3");
-        }
-    }
-
-    static MenuSelector Menu(string name) { return GameObject.Find(name).GetComponent<MenuSelector>(); }
-
-    static PlayerSettings Player { get { return PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber); } }
-
     /// As a new start past the boot splash: the sign-in service not yet set up, then the title scene.
     static void StartTitle()
     {
-        typeof(TitleManager).Assembly.GetType("PlatformServiceManager").GetField("isGooglePlayInitialised").SetValue(null, false);
         SceneManager.LoadScene("Scenes/Title");
     }
 
