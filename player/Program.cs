@@ -43,7 +43,7 @@ public static class Program
             UnityHost.RunSeconds(seconds);
             return true;
         }
-        if (Enum.TryParse(parts[0], out InControl.Key key) && parts.Length == 1)
+        if (parts.Length == 1 && char.IsLetter(parts[0][0]) && Enum.TryParse(parts[0], out InControl.Key key))
         {
             UnityHost.TapKey(key.ToString());
             UnityHost.Step();
