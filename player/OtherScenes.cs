@@ -59,6 +59,16 @@ public static partial class Scenes
         Fader();
     }
 
+    /// The system prompt (tag SystemPrompt) with its curtain and button.
+    static GameObject SystemPrompt()
+    {
+        GameObject prompt = Obj("SystemPrompt", null, "SystemPrompt");
+        prompt.AddComponent<SystemPromptHandler>();
+        Obj("Curtain", prompt).AddComponent<SpriteRenderer>();
+        Obj("Button", prompt).AddComponent<ImagePrompt>();
+        return prompt;
+    }
+
     static ImagePrompt Prompt(string name, GameObject parent, string text, ImagePrompt.OperationType type = ImagePrompt.OperationType.None)
     {
         ImagePrompt prompt = Obj(name, parent).AddComponent<ImagePrompt>();
@@ -106,11 +116,7 @@ public static partial class Scenes
     static void BuildLeaderboard()
     {
         SceneBasics("MusicLevelScores");
-        GameObject prompt = Obj("SystemPrompt", null, "SystemPrompt");
-        prompt.AddComponent<SystemPromptHandler>();
-        prompt.AddComponent<OptionSystemButton>();
-        Obj("Curtain", prompt).AddComponent<SpriteRenderer>();
-        Obj("Button", prompt).AddComponent<ImagePrompt>();
+        SystemPrompt().AddComponent<OptionSystemButton>();
 
         Obj("LeaderboardLoader").AddComponent<LeaderboardLoader>();
         GameObject body = Obj("ScoreboardBody", null, "ScoreboardBody");

@@ -22,10 +22,7 @@ public static partial class Scenes
         Obj("HUD Camera", null, "HUD").AddComponent<Camera>();
         Obj("Charset").AddComponent<Charset>();
         Obj("PlatformServiceManager").AddComponent(typeof(TitleManager).Assembly.GetType("PlatformServiceManager"));
-        GameObject prompt = Obj("SystemPrompt", null, "SystemPrompt");
-        prompt.AddComponent<SystemPromptHandler>();
-        Obj("Curtain", prompt).AddComponent<SpriteRenderer>();
-        Obj("Button", prompt).AddComponent<ImagePrompt>();
+        SystemPrompt();
 
         GameObject title = Obj("HyperSentinelTitle");
         title.AddComponent<TitleLoader>();
