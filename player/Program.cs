@@ -43,7 +43,7 @@ public static class Program
             UnityHost.RunSeconds(seconds);
             return true;
         }
-        if (parts.Length == 1 && char.IsLetter(parts[0][0]) && Enum.TryParse(parts[0], out InControl.Key key))
+        if (parts.Length == 1 && Enum.TryParse(parts[0], out InControl.Key key) && key.ToString() == parts[0])
         {
             UnityHost.TapKey(key.ToString());
             UnityHost.Step();

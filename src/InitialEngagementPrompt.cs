@@ -95,7 +95,7 @@ public class InitialEngagementPrompt : MonoBehaviour
     void Start_WaitingForSignIn()
     {
         _state = InitialEngagementState.WaitingForSignIn;
-        GooglePlayGames.PlayGamesPlatform.Instance.Authenticate((bool success) => { OnSignInCompleteDelegate(success ? 1 : 0, PlatformUserManager.GetActiveUser().playerNumber); }, false);
+        GooglePlayGames.PlayGamesPlatform.Instance.Authenticate((bool success) => { if (success) OnSignInCompleteDelegate(1, PlatformUserManager.GetActiveUser().playerNumber); else Start_WaitingForButton(); }, false);
     }
 
     void Start_SignedIn()

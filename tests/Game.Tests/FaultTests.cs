@@ -68,6 +68,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FaultSwitchProfileWaitsForAnotherPressWhenSignInFails()
+        {
+            TestSupport.Fresh();
+            PlayGamesPlatform.ServiceAvailable = false;
+            PressAtTitle(true);
+            Assert.True(InitialEngagementPrompt._userSwitch);
+            PlayGamesPlatform.ServiceAvailable = true;
+            UnityHost.RunSeconds(0.5f);
+            UnityHost.TapKey("Space");
+            UnityHost.RunSeconds(0.1f);
+            Assert.True(PlayGamesPlatform.Instance.localUser.authenticated);
+            Assert.False(InitialEngagementPrompt._userSwitch);
+        }
+
+        [Fact]
         public void FaultEndGameScoreAfterLevel12()
         {
             TestSupport.Fresh();

@@ -15,12 +15,15 @@ public static class TestSupport
     public static string Fresh()
     {
         UnityHost.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Environment.ProcessId.ToString());
+        if (Directory.Exists(dir))
+            Directory.Delete(dir, true);
         Directory.CreateDirectory(dir);
         Application.persistentDataPath = dir;
         Scenes.RegisterAll();
         InitialEngagementPrompt._firstLaunchOrRelaunch = true;
         GameGlobals.IsSystemPromptDisplayed = false;
+        // The store and sign-in flags are private or internal to the game: set back by name.
         typeof(GameGlobals).GetField("_storeManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         StoreManager.m_controller = null;
         StoreManager.IsSurvivalPurchased = StoreManager.IsBossRunPurchased = StoreManager.IsRetroGraphicsPurchased = false;
