@@ -8,10 +8,25 @@ public static partial class Scenes
     {
         RegisterTitle();
         RegisterOtherScenes();
+        RegisterLevels();
+        RegisterLevelEnd();
     }
 
     static partial void RegisterTitle();
     static partial void RegisterOtherScenes();
+    /// Level01..Level12 (LevelScene.cs).
+    static partial void RegisterLevels();
+    /// LevelComplete and EndGameScore (LevelEndScenes.cs).
+    static partial void RegisterLevelEnd();
+
+    // Parts of a level scene, called by the level setup once its common objects (Game with GameplayManager, Destroyer,
+    // GamePrefabs, the ship, HUD Camera) exist; the level's number is PlayerSettings.CurrentLevel.
+    /// The pause and game-over menus under the HUD (LevelMenus.cs).
+    static partial void AddLevelMenus(GameObject hud);
+    /// The level's boss templates and the scene objects their entrance needs (Bosses.cs).
+    static partial void AddBoss(int level);
+    /// Enemy waves, hazards, ground defences, power-ups and powerdroids (PlayContent.cs).
+    static partial void AddPlayContent(int level);
 
     /// A scene object: named, under a parent (or at the root), with a tag if given.
     public static GameObject Obj(string name, GameObject parent = null, string tag = null)
