@@ -23,10 +23,17 @@ public static partial class Scenes
     // GamePrefabs, the ship, HUD Camera) exist; the level's number is PlayerSettings.CurrentLevel.
     /// The pause and game-over menus under the HUD (LevelMenus.cs).
     static partial void AddLevelMenus(GameObject hud);
-    /// The level's boss templates and the scene objects their entrance needs (Bosses.cs).
-    static partial void AddBoss(int level);
-    /// Enemy waves, hazards, ground defences, power-ups and powerdroids (PlayContent.cs).
-    static partial void AddPlayContent(int level);
+    /// The level's boss template and the scene objects its entrance needs, one part per group of levels
+    /// (Bosses1.cs: levels 1-4, Bosses2.cs: 5-8, Bosses3.cs: 9-12); each does nothing for the others' levels.
+    static partial void AddBoss1(int level);
+    static partial void AddBoss2(int level);
+    static partial void AddBoss3(int level);
+    /// Enemy waves, alienoids and hazards in the air (Enemies.cs).
+    static partial void AddEnemies(int level);
+    /// Ground defences and hazards on the destroyer (Defences.cs).
+    static partial void AddDefences(int level);
+    /// Power-ups and powerdroids (PowerUps.cs).
+    static partial void AddPowerUps(int level);
 
     /// A scene object: named, under a parent (or at the root), with a tag if given.
     public static GameObject Obj(string name, GameObject parent = null, string tag = null)
