@@ -254,6 +254,25 @@ public class PlatformLeaderBoard : HyperSentinel.Leaderboard.ILeaderboard
 
     public void RequestFriendsScoreboardGlobal(long fromPosition, long toPosition, HyperSentinel.Leaderboard.OnScoreboardRequestComplete requestCallback)
     {
+        _bCancel = false;
+
+        if (!PlayGamesPlatform.Instance.localUser.authenticated)
+        {
+            UnityEngine.Debug.Log("LBERR: User not authenticated");
+            return;
+        }
+
+        DownloadLeaderboard.LeadeboardResultDelegate del = delegate(DownloadLeaderboard instance, List<ScoreItem> results)
+        {
+            if (instance == _latestDownloadLeaderboard)
+            {
+                if (!_bCancel)
+                {
+                    requestCallback(results);
+                }
+            }
+        };
+        _latestDownloadLeaderboard = new DownloadLeaderboard(GlobalLeaderboardId, DownloadLeaderboard.ScoreType.Top, fromPosition, toPosition, del);
     }
 }
 

@@ -1,0 +1,38 @@
+// The title scenes' gaps (issue 25) through the start's own setups and typed commands: the overall board in the
+// friends view, and the disconnected-controller guard.
+using System.Linq;
+using GooglePlayGames;
+using HSGlobals;
+using HyperSentinel;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static TestSupport;
+
+public class TitleGapsTests
+{
+    const string GlobalBoard = "YOUR_GLOBAL_LEADERBOARD_ID";
+
+    static string Cell(ScoreBar bar, string column) { return bar.transform.Find(column).GetComponent<Text>().text; }
+
+    [Fact]
+    public void OverallBoardInTheFriendsViewAnswersWithTheGlobalScores()
+    {
+        Fresh();
+        SceneManager.LoadScene("Leaderboard");
+        PlayGamesPlatform.Activate();
+        PlayGamesPlatform.Instance.Authenticate(null, false);
+        PlayGamesPlatform.AddOtherPlayerScore(GlobalBoard, "rival", "Rival", 2500);
+        PlayerSettings player = new PlayerSettings();
+        player.CurrentScore = 1500;
+        player.RefreshHiScore();
+        Run("wait 1", "LeftArrow", "wait 1", "DownArrow", "DownArrow", "DownArrow", "RightArrow", "wait 1");
+        LeaderboardLoader loader = Object.FindObjectOfType<LeaderboardLoader>();
+        Assert.Equal(loader.LevelNumber_Overall, loader.CurrentLevel);
+        Assert.Equal(GameGlobals.LeaderboardType.Friends, loader.LeaderboardType);
+        string[] rows = GameObject.Find("ScoreboardBody").GetComponentsInChildren<ScoreBar>()
+            .Select(b => Cell(b, "Pos") + " " + Cell(b, "Score") + " " + Cell(b, "Name")).ToArray();
+        Assert.Equal(new[] { "1 2500 Rival", "2 1500 Player" }, rows);
+    }
+}
