@@ -118,7 +118,6 @@ public static partial class Scenes
         SceneBasics("MusicLevelScores");
         SystemPrompt().AddComponent<OptionSystemButton>();
 
-        Obj("LeaderboardLoader").AddComponent<LeaderboardLoader>();
         GameObject body = Obj("ScoreboardBody", null, "ScoreboardBody");
         body.AddComponent<RectTransform>().sizeDelta = new Vector2(600f, 30f);
         body.AddComponent<ScoreboardBody>().ScoreBarPrefab = Bar(Prefab("ScoreBar"));
@@ -136,6 +135,8 @@ public static partial class Scenes
         Option(menu, Opt.LeaderboardFriend, "OptionLeaderboardFriends").AddComponent<LeaderboardFriendSetting>();
         Option(menu, Opt.LeaderboardType).AddComponent<LeaderboardResultGroupSettings>().GetComponent<OptionAction>().AltPreviousOption = Opt.LeaderboardSkill;
         Obj("OptionInput").AddComponent<OptionInput>();
+        // After the menu: the options draw their text before the loader's Start selects the first one.
+        Obj("LeaderboardLoader").AddComponent<LeaderboardLoader>();
     }
 
     static void BuildCredits()
