@@ -50,6 +50,14 @@ public static class Program
             UnityHost.Step();
             return true;
         }
+        // `unplug` / `plug`: the pad goes away or comes back, as InControl reports a device detached or attached.
+        if (line == "unplug" || line == "plug")
+        {
+            if (line == "unplug") InControl.InputManager.DetachDevice(InControl.InputManager.ActiveDevice);
+            else InControl.InputManager.AttachDevice(InControl.InputManager.ActiveDevice);
+            UnityHost.Step();
+            return true;
+        }
         Console.WriteLine("unknown command: " + line);
         return true;
     }

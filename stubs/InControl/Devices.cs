@@ -19,7 +19,7 @@ namespace InControl
         }
 
         public InputControl AnyButton { get; } = new InputControl();
-        public bool IsAttached { get { return true; } }
+        public bool IsAttached { get; internal set; } = true;
         public float LastVibration { get; private set; }
 
         public InputControl GetControl(InputControlType controlType) { return controls[controlType]; }
@@ -56,6 +56,7 @@ namespace InControl
             foreach (InputControl control in controls.Values) control.now = control.last = false;
             AnyButton.now = AnyButton.last = false;
             LastVibration = 0f;
+            IsAttached = true;
         }
     }
 
@@ -80,6 +81,11 @@ namespace InControl
         }
 
         public static InputDevice ActiveDevice { get { return device; } }
+
+        /// The pad unplugged or plugged back (the start's `unplug`/`plug`, or a test): its IsAttached answers so.
+        public static void DetachDevice(InputDevice inputDevice) { inputDevice.IsAttached = false; }
+
+        public static void AttachDevice(InputDevice inputDevice) { inputDevice.IsAttached = true; }
 
         internal static bool KeyHeld(Key key, bool lastFrame) { return (lastFrame ? keysLast : keysNow)[(int)key]; }
 
