@@ -69,6 +69,9 @@ public static partial class Scenes
         return prompt;
     }
 
+    /// The disconnected-controller guard, in the scenes where a signed-in player plays (the title and the levels).
+    public static void ControllerGuard() { Obj("ControllerManager").AddComponent<ControllerManager>(); }
+
     static ImagePrompt Prompt(string name, GameObject parent, string text, ImagePrompt.OperationType type = ImagePrompt.OperationType.None)
     {
         ImagePrompt prompt = Obj(name, parent).AddComponent<ImagePrompt>();

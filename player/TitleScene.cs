@@ -23,6 +23,7 @@ public static partial class Scenes
         Obj("Charset").AddComponent<Charset>();
         Obj("PlatformServiceManager").AddComponent(typeof(TitleManager).Assembly.GetType("PlatformServiceManager"));
         SystemPrompt();
+        ControllerGuard();
 
         GameObject title = Obj("HyperSentinelTitle");
         title.AddComponent<TitleLoader>();

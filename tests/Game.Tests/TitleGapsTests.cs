@@ -35,4 +35,20 @@ public class TitleGapsTests
             .Select(b => Cell(b, "Pos") + " " + Cell(b, "Score") + " " + Cell(b, "Name")).ToArray();
         Assert.Equal(new[] { "1 2500 Rival", "2 1500 Player" }, rows);
     }
+
+    [Fact]
+    public void UnpluggedPadShowsTheReconnectPromptAndPluggingItBackClosesIt()
+    {
+        Fresh();
+        SceneManager.LoadScene("Scenes/Title");
+        Run("wait 1", "unplug", "wait 0.5");
+        Assert.True(GameGlobals.IsSystemPromptDisplayed);
+        Assert.Equal(0f, Time.timeScale);
+        string shown = string.Concat(GameObject.FindGameObjectWithTag("SystemPrompt").transform.Find("CharSprite")
+            .GetComponentsInChildren<SpriteRenderer>().Where(r => r.transform.childCount == 0).Select(r => r.name));
+        Assert.Equal("Awirelesscontrollerhasbeendisconnected.Pleasereconnectit.", shown.Replace(" ", ""));
+        Run("plug", "wait 0.5");
+        Assert.False(GameGlobals.IsSystemPromptDisplayed);
+        Assert.Equal(1f, Time.timeScale);
+    }
 }
