@@ -1,5 +1,6 @@
 // The start: does the Unity player's part. Sets the data folder, registers the scenes' setups, loads the first
-// scene and runs the frame loop on typed commands (a key name taps that key; `wait S` runs S seconds; `quit`).
+// scene and runs the frame loop on typed commands (a key name taps that key; `wait S` runs S seconds;
+// `hold KEY S` holds a key for S seconds; `quit`).
 using System;
 using System.IO;
 using UnityEngine;
@@ -41,6 +42,15 @@ public static class Program
         if (parts[0] == "wait" && parts.Length == 2 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds))
         {
             UnityHost.RunSeconds(seconds);
+            return true;
+        }
+        if (parts[0] == "hold" && parts.Length == 3 && Enum.TryParse(parts[1], out InControl.Key held) && held.ToString() == parts[1]
+            && float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+        {
+            UnityHost.PressKey(held.ToString());
+            UnityHost.RunSeconds(seconds);
+            UnityHost.ReleaseKey(held.ToString());
+            UnityHost.Step();
             return true;
         }
         if (parts.Length == 1 && Enum.TryParse(parts[0], out InControl.Key key) && key.ToString() == parts[0])
