@@ -79,7 +79,8 @@ public class TitleMenusTests
     {
         ToMissionSelect();
         string log = Logged("DownArrow", "DownArrow", "DownArrow", "RightArrow", "UpArrow", "UpArrow", "RightArrow", "UpArrow", "Return", "wait 3");
-        Assert.Contains("Scene 'Level02'", log);
+        Assert.Contains("Level Intro", log);
+        Assert.Equal("Level02", SceneManager.ActiveSceneName);
 
         PlayerSettingManager.Instance.ResetPlayerData(GameGlobals.PlayerNumber, false);
         PlayerSettingManager.Instance.Load(GameGlobals.PlayerNumber, () => { });
@@ -95,7 +96,7 @@ public class TitleMenusTests
         string log = Logged("DownArrow", "DownArrow", "RightArrow", "UpArrow", "UpArrow", "Return", "wait 3");
         Assert.Equal(GameGlobals.GameMode.Horde, Player.GameMode);
         Assert.True(Player.MissionRecords.HordeMissionData(GameGlobals.SkillLevel.Normal)[0].IsUnlocked);
-        Assert.DoesNotContain("Scene 'Level01'", log);
+        Assert.DoesNotContain("Level Intro", log);
         Assert.True(GameObject.Find("SoundManager/OptionReject").GetComponent<AudioSource>().isPlaying);
         Assert.False(GameObject.Find("SoundManager/PlayGame").GetComponent<AudioSource>().isPlaying);
         Assert.True(Menu("MenuMissionSelect").IsSelected);
@@ -120,7 +121,7 @@ public class TitleMenusTests
         Assert.Equal("> " + StoreManager.PriceBossRun, Text("OptionIAP_Boss/PriceText"));
         Assert.True(Player.IsStartGameValid());
         log = Logged("Escape", "wait 1", "Return", "wait 1", "Return", "wait 3");
-        Assert.Contains("Scene 'Level01'", log);
+        Assert.Contains("Level Intro", log);
     }
 
     [Fact]

@@ -1,0 +1,154 @@
+// The level scenes Level01..Level12: one common setup (camera, sound, curtains, fader, world, Game with its managers,
+// GamePrefabs, the destroyer with its ground targets, the ship, the HUD) with per-level parts keyed on the player's
+// CurrentLevel, as the scripts read it. The other parts (menus, bosses, enemies, defences, power-ups) come through the
+// hooks in Scenes.cs, called once the common objects exist. No art: sprites are blank placeholders.
+using HSGlobals;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    /// The ship's start, left of the first target, on the flight line (y 0) where the targets sit.
+    public const float ShipStartX = -500f;
+
+    static partial void RegisterLevels()
+    {
+        for (int level = 1; level <= 12; level++)
+            SceneManager.Register(string.Format("Level{0:00}", level), BuildLevel);
+    }
+
+    static void BuildLevel()
+    {
+        int level = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber).CurrentLevel;
+        LevelBasics();
+        World(level);
+        GameObject game = Obj("Game", null, "Game");
+        game.AddComponent<GameplayManager>();
+        game.AddComponent<SurgeManager>();
+        SurgePools(Obj("SurgePooler", game));
+        LevelPrefabs();
+        Destroyer(level);
+        Ship();
+        GameObject hud = Hud();
+
+        AddLevelMenus(hud);
+        AddBoss1(level);
+        AddBoss2(level);
+        AddBoss3(level);
+        AddEnemies(level);
+        AddDefences(level);
+        AddPowerUps(level);
+    }
+
+    /// Main camera (orthographic, follows the ship), sound manager with the level's sounds, curtains and the fader.
+    static void LevelBasics()
+    {
+        GameObject cam = Obj("Main Camera", null, "MainCamera");
+        cam.AddComponent<Camera>();
+        cam.AddComponent<Shake>();
+        cam.AddComponent<GameCamera>();
+        cam.AddComponent<GraphicsOption>();
+        cam.transform.position = new Vector3(ShipStartX, 0f, -20f);
+
+        GameObject sound = Obj("SoundManager", null, "SoundManager");
+        sound.AddComponent<MusicPlayer>();
+        sound.AddComponent<SoundFxPlayer>();
+        foreach (string track in new[] { "MusicGameplay01", "MusicGameplay02", "MusicGameplay03", "MusicGameplay04",
+            "MusicGameplay05", "MusicBoss01", "MusicBoss02" })
+            Obj(track, sound).AddComponent<AudioSource>();
+        foreach (string fx in new[] { "WarpIn", "SpeechEngageDestroyer", "SpeechSurge", "SpeechBossRun", "Celebrate2",
+            "SpeechGuardianDetected", "EngineWarp", "ZoomOut", "Explosion3", "FlipDodge", "Thud2", "Thud3",
+            "ExplosionSentryHit", "SpeechMaximumMultiplier" })
+            Obj(fx, sound).AddComponent<AudioSource>();
+
+        GameObject curtains = Obj("Curtains", null, "Curtains");
+        curtains.AddComponent<Image>();
+        curtains.AddComponent<CurtainRender>();
+        Fader();
+    }
+
+    /// The world: its boundaries set the width (wider for later levels); the ship wraps round between them.
+    static void World(int level)
+    {
+        GameObject world = Obj("GameWorld");
+        GameWorld gw = world.AddComponent<GameWorld>();
+        gw.VerticalBounds = 80f;
+        float half = 700f + 50f * level;
+        Obj("LevelBoundaryLeft", world).transform.position = new Vector3(-half, 0f);
+        Obj("LevelBoundaryRight", world).transform.position = new Vector3(half, 0f);
+    }
+
+    /// The surge pools, found by their templates' names; empty here (the enemies' part sizes them).
+    static void SurgePools(GameObject pooler)
+    {
+        foreach (string name in new[] { "Horde", "AlienoidSurge" })
+        {
+            GameObject template = Prefab(name);
+            template.AddComponent<SpriteRenderer>();
+            if (name == "Horde")
+                template.AddComponent<Horde>();
+            else
+                template.AddComponent<AlienoidSurge>();
+            PoolBuilder pool = pooler.AddComponent<PoolBuilder>();
+            pool._poolabeGameObject = template;
+            pool._poolSize = 0;
+        }
+    }
+
+    /// GamePrefabs with the explosion templates that hits and kills instantiate.
+    static void LevelPrefabs()
+    {
+        GamePrefabs prefabs = Obj("GamePrefabs").AddComponent<GamePrefabs>();
+        GameObject ground = Prefab("GroundExplosion");
+        ground.AddComponent<SpriteRenderer>();
+        ground.AddComponent<Animator>();
+        ground.AddComponent<GroundExplosion>();
+        prefabs.ExplosionObject = ground;
+        prefabs.EnemyExplosionPrefab = Effect<EnemyExplosion>("EnemyExplosion");
+        prefabs.SaucerShellExplosionPrefab = Effect<SaucerShellExplosion>("SaucerShellExplosion");
+        prefabs.DestroyedExplosionPrefab = Effect<ExplosionHyper>("DestroyedExplosion");
+        prefabs.ExplosionStar4 = Effect<ExplosionParticles>("ExplosionStar4");
+        prefabs.WarpInBolt = Effect<WarpInBolt>("WarpInBolt");
+    }
+
+    /// An animated effect template: a sprite, an animator and the effect's script T.
+    static GameObject Effect<T>(string name) where T : Component
+    {
+        GameObject go = Prefab(name);
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<Animator>();
+        go.AddComponent<T>();
+        return go;
+    }
+
+    /// The destroyer and its ground targets, spread ahead of the ship on the flight line; later levels have more,
+    /// closer together and harder.
+    static void Destroyer(int level)
+    {
+        GameObject destroyer = Obj("Destroyer", null, "Destroyer");
+        destroyer.AddComponent<DestructSequence>();
+        int count = 4 + (level + 1) / 3;
+        float spacing = 300f - 10f * level;
+        for (int i = 0; i < count; i++)
+            Target(destroyer, "Target" + (i + 1), new Vector3(ShipStartX + 350f + spacing * i, 0f), 1 + level / 5);
+    }
+
+    /// A ground target: level object, armour, sprite, box collider and its target marker.
+    public static GameObject Target(GameObject destroyer, string name, Vector3 position, int hitsToKill)
+    {
+        GameObject target = Obj(name, destroyer, "LevelObject");
+        target.transform.position = position;
+        target.AddComponent<SpriteRenderer>().sprite = Placeholder(name);
+        target.AddComponent<BoxCollider2D>().size = new Vector2(24f, 24f);
+        target.AddComponent<Armour>()._HitsToKill = hitsToKill;
+        LevelObject lo = target.AddComponent<LevelObject>();
+        lo._HitScore = 250;
+        lo._typeName = "FurnitureEnemyStatic";
+        GameObject marker = Obj("TargetDisplay", target);
+        marker.transform.localPosition = Vector3.zero;
+        marker.AddComponent<SpriteRenderer>();
+        marker.AddComponent<TargetDisplay>();
+        return target;
+    }
+}
