@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: cameras, lights, shaders, materials, textures, renderers, sprites, particles, animator, immediate GUI (no drawing).
+// Stand-in for the Unity engine: cameras, lights, shaders, materials, textures, renderers, sprites, particles, animator (clip events as the scene setup gives them), immediate GUI (no drawing).
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
@@ -189,11 +189,64 @@ namespace UnityEngine
         }
     }
 
+    // Clip events are data in Unity: the scene setup gives them with AddClipEvent. A trigger's events (trigger null: the
+    // clip played when the animator starts, i.e. becomes enabled and active) are sent to the animator's object by
+    // SendMessage after their time (scaled, times speed); triggering again restarts them.
     public class Animator : Behaviour
     {
+        class ClipEvent { public string trigger, message; public float seconds; }
+        class Pending { public ClipEvent e; public float left; }
+        static readonly List<Animator> all = new List<Animator>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly List<Pending> pending = new List<Pending>();
+        List<ClipEvent> events = new List<ClipEvent>();
+        bool live;
         public float speed = 1f;
-        public void SetTrigger(string name) { parameters[name] = true; }
+
+        static Animator() { UnityHost.OnReset += all.Clear; }
+        public Animator() { all.Add(this); }
+
+        public void AddClipEvent(string trigger, string message, float seconds)
+        {
+            events.Add(new ClipEvent { trigger = trigger, message = message, seconds = seconds });
+        }
+
+        void Begin(string trigger)
+        {
+            pending.RemoveAll(p => p.e.trigger == trigger);
+            foreach (ClipEvent e in events) if (e.trigger == trigger) pending.Add(new Pending { e = e, left = e.seconds });
+        }
+
+        // Activation: Unity restarts the default state when the object becomes active and drops it when inactive.
+        internal void ActiveChanged(bool active)
+        {
+            live = active && enabled_;
+            if (live) Begin(null);
+            else pending.Clear();
+        }
+
+        internal static void UpdateAll(float deltaTime)
+        {
+            all.RemoveAll(a => a.destroyed);
+            foreach (Animator a in all.ToArray())
+            {
+                if (a.go == null) continue;
+                if (a.isActiveAndEnabled != a.live) a.ActiveChanged(a.isActiveAndEnabled);
+                if (!a.live) continue;
+                foreach (Pending p in a.pending.ToArray())
+                {
+                    p.left -= deltaTime * a.speed;
+                    if (p.left > 0f || !a.pending.Remove(p) || !a.live) continue;
+                    a.go.SendMessage(p.e.message, SendMessageOptions.DontRequireReceiver);
+                }
+            }
+        }
+
+        public void SetTrigger(string name)
+        {
+            parameters[name] = true;
+            if (isActiveAndEnabled) Begin(name);
+        }
         public void ResetTrigger(string name) { parameters[name] = false; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }

@@ -51,6 +51,7 @@ namespace UnityEngine
             StartPass();
             Broadcast("Update");
             ResumeCoroutines();
+            Animator.UpdateAll(Time.deltaTime_);
             TweenUpdate?.Invoke(Time.deltaTime_, Time.unscaledDeltaTime_);
             Broadcast("LateUpdate");
             inEndOfFrame = true;
@@ -166,6 +167,7 @@ namespace UnityEngine
             bool active = g.activeInHierarchy;
             foreach (Component c in g.components.ToArray())
                 if (c is MonoBehaviour mb) { if (active) Awake(mb); else StopCoroutines(mb); }
+                else if (c is Animator a) a.ActiveChanged(active);
             foreach (Transform t in g.transform.children.ToArray()) HierarchyChanged(t.gameObject);
         }
 
