@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: cameras, lights, shaders, materials, textures, renderers, sprites, particles, animator (clip events as the scene setup gives them), immediate GUI (no drawing).
+// Stand-in for the Unity engine: cameras, lights, shaders, materials, textures, renderers (visible inside a camera's view), sprites, particles, animator (clip events as the scene setup gives them), immediate GUI (no drawing).
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
@@ -10,8 +10,25 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        static readonly List<Camera> all = new List<Camera>();
         float? _aspect;
         public float orthographicSize = 5f;
+
+        static Camera() { UnityHost.OnReset += all.Clear; }
+        public Camera() { all.Add(this); }
+
+        // Inside some enabled camera's orthographic view (isVisible).
+        internal static bool InView(Vector3 p)
+        {
+            all.RemoveAll(c => c.destroyed);
+            foreach (Camera c in all)
+            {
+                if (!c.isActiveAndEnabled) continue;
+                Vector3 at = c.transform.position;
+                if (Mathf.Abs(p.y - at.y) <= c.orthographicSize && Mathf.Abs(p.x - at.x) <= c.orthographicSize * c.aspect) return true;
+            }
+            return false;
+        }
         public float aspect { get { return _aspect ?? (float)pixelWidth / pixelHeight; } set { _aspect = value; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -135,7 +152,7 @@ namespace UnityEngine
         public string sortingLayerName = "Default";
         public int sortingOrder;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy && Camera.InView(transform.position); } }
     }
 
     public class SpriteRenderer : Renderer
