@@ -100,24 +100,26 @@ public static partial class Scenes
     static void LevelPrefabs()
     {
         GamePrefabs prefabs = Obj("GamePrefabs").AddComponent<GamePrefabs>();
-        GameObject ground = Prefab("GroundExplosion");
-        ground.AddComponent<SpriteRenderer>();
-        ground.AddComponent<Animator>();
-        ground.AddComponent<GroundExplosion>();
-        prefabs.ExplosionObject = ground;
-        prefabs.EnemyExplosionPrefab = Effect<EnemyExplosion>("EnemyExplosion");
-        prefabs.SaucerShellExplosionPrefab = Effect<SaucerShellExplosion>("SaucerShellExplosion");
-        prefabs.DestroyedExplosionPrefab = Effect<ExplosionHyper>("DestroyedExplosion");
-        prefabs.ExplosionStar4 = Effect<ExplosionParticles>("ExplosionStar4");
-        prefabs.WarpInBolt = Effect<WarpInBolt>("WarpInBolt");
+        prefabs.ExplosionObject = Effect<GroundExplosion>("GroundExplosion", "Animator_Done", 0.5f);
+        prefabs.EnemyExplosionPrefab = Effect<EnemyExplosion>("EnemyExplosion", "Animator_Done", 0.5f,
+            System.Enum.GetNames(typeof(EnemyExplosion.EnemyExplosionTypes)));
+        prefabs.SaucerShellExplosionPrefab = Effect<SaucerShellExplosion>("SaucerShellExplosion", "Animator_Done", 0.5f, "AnimateExplosion");
+        prefabs.DestroyedExplosionPrefab = Effect<ExplosionHyper>("DestroyedExplosion", "Animator_Done", 1f);
+        prefabs.ExplosionStar4 = Effect<ExplosionParticles>("ExplosionStar4", "Animator_Done", 1f);
+        prefabs.WarpInBolt = Effect<WarpInBolt>("WarpInBolt", "Animator_DestoryWarpObject", 0.4f, "Start");
     }
 
-    /// An animated effect template: a sprite, an animator and the effect's script T.
-    static GameObject Effect<T>(string name) where T : Component
+    /// An animated effect template: a sprite, an animator whose clip (the one it starts with, or each trigger's)
+    /// sends the message after the given seconds, and the effect's script T.
+    static GameObject Effect<T>(string name, string message, float seconds, params string[] triggers) where T : Component
     {
         GameObject go = Prefab(name);
         go.AddComponent<SpriteRenderer>();
-        go.AddComponent<Animator>();
+        Animator animator = go.AddComponent<Animator>();
+        if (triggers.Length == 0)
+            animator.AddClipEvent(null, message, seconds);
+        foreach (string trigger in triggers)
+            animator.AddClipEvent(trigger, message, seconds);
         go.AddComponent<T>();
         return go;
     }

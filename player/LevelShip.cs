@@ -14,14 +14,22 @@ public static partial class Scenes
         ship.AddComponent<Rigidbody2D>();
         ship.AddComponent<SpriteRenderer>();
         ship.AddComponent<BoxCollider2D>().size = new Vector2(30f, 12f);
-        ship.AddComponent<Animator>();
+        Animator clips = ship.AddComponent<Animator>();
+        clips.AddClipEvent("WarpIn", "Animation_WarpInDone", 0.5f);
+        clips.AddClipEvent("WarpOut", "Animation_WarpOutDone", 0.35f);
         ship.AddComponent<SentinelActions>();
         ship.AddComponent<SentinelInput>();
-        ship.AddComponent<SentinelMotion>();
+        SentinelMotion motion = ship.AddComponent<SentinelMotion>();
+        motion._FlipSwirl = Prefab("FlipSwirl").AddComponent<SpriteRenderer>().gameObject.AddComponent<Swirl>();
+        motion._DodgeSwirl = Prefab("DodgeSwirl").AddComponent<SpriteRenderer>().gameObject.AddComponent<Swirl>();
         SentinelWarp warp = ship.AddComponent<SentinelWarp>();
         warp.WarpZoomPrefab = Prefab("WarpZoom").AddComponent<SpriteRenderer>().gameObject.AddComponent<SentinelWarpZoom>();
-        warp.WarpBeamInPrefab = Effect<BeamFx>("WarpBeamIn");
-        warp.WarpInPrefab = Effect<WarpFX>("WarpIn");
+        warp.WarpBeamInPrefab = Effect<BeamFx>("WarpBeamIn", "Animator_Done", 0.5f);
+        warp.WarpInPrefab = Effect<WarpFX>("WarpIn", "Animator_DestoryWarpObject", 0.4f, "Start");
+        warp.NumberOfWaveFronts = 3;
+        warp.WarpInStartOffset = -60f;
+        warp.WarpInStepOffset = 20f;
+        warp.DelayIncrease = 0.05f;
         SentinelRender render = ship.AddComponent<SentinelRender>();
         render._Right = render._Left = Placeholder("Sentinel");
         render._ShellRight = render._ShellLeft = Placeholder("SentinelShell");
@@ -34,7 +42,7 @@ public static partial class Scenes
 
         Obj("Thruster", ship).AddComponent<SpriteRenderer>();
         GameObject trail = Prefab("ThrustTrail");
-        trail.AddComponent<Animator>();
+        trail.AddComponent<Animator>().AddClipEvent("Start", "Animator_Complete", 0.3f);
         trail.AddComponent<AudioSource>();
         trail.AddComponent<ThrustTrailFX>();
         PoolBuilder trails = Obj("ThrustPooler", ship).AddComponent<PoolBuilder>();
@@ -82,6 +90,7 @@ public static partial class Scenes
     static GameObject Hud()
     {
         GameObject hud = Obj("HUD Camera", null, "HUD");
+        hud.transform.position = new Vector3(0f, -10000f, -10f); // away from the world, whose objects it doesn't show
         hud.AddComponent<Camera>().orthographicSize = 100f;
         hud.AddComponent<TargetHandler>()._targetImage = Resources.Load<Texture2D>("TargetImage");
         hud.AddComponent<ScoreHandler>();
