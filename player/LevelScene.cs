@@ -59,7 +59,7 @@ public static partial class Scenes
             Obj(track, sound).AddComponent<AudioSource>();
         foreach (string fx in new[] { "WarpIn", "SpeechEngageDestroyer", "SpeechSurge", "SpeechBossRun", "Celebrate2",
             "SpeechGuardianDetected", "EngineWarp", "ZoomOut", "Explosion3", "FlipDodge", "Thud2", "Thud3",
-            "ExplosionSentryHit", "SpeechMaximumMultiplier" })
+            "ExplosionSentryHit", "SpeechMaximumMultiplier", "Explosion5" })
             Obj(fx, sound).AddComponent<AudioSource>();
 
         GameObject curtains = Obj("Curtains", null, "Curtains");
@@ -129,7 +129,11 @@ public static partial class Scenes
     static void Destroyer(int level)
     {
         GameObject destroyer = Obj("Destroyer", null, "Destroyer");
-        destroyer.AddComponent<DestructSequence>();
+        GameObject smoke = Prefab("SmokeTracker");
+        GameObject particles = Obj("Smoke", smoke);
+        particles.AddComponent<ParticleSystem>();
+        particles.AddComponent<F5SPParticleSystemMultiplier>();
+        destroyer.AddComponent<DestructSequence>().SmokeTrackerPrefab = smoke.AddComponent<SmokeTracker>();
         int count = 4 + (level + 1) / 3;
         float spacing = 300f - 10f * level;
         for (int i = 0; i < count; i++)

@@ -52,6 +52,10 @@ public static partial class Scenes
         boost.AddComponent<Animator>();
         boost.AddComponent<AudioSource>();
         boost.AddComponent<EngineBoostFX>();
+        GameObject hot = Obj("WarpOutHot", ship);
+        hot.AddComponent<SpriteRenderer>();
+        hot.AddComponent<_2dxFX_Additive>();
+        hot.AddComponent<WarpOutHotGlow>();
         GameObject shadow = Obj("Shadow", ship);
         shadow.AddComponent<SpriteRenderer>();
         shadow.AddComponent<Shadow>();

@@ -24,9 +24,9 @@ public static class LevelSupport
             UnityHost.Step();
     }
 
-    public static GameplayManager Game { get { return GameObject.FindGameObjectWithTag("Game").GetComponent<GameplayManager>(); } }
+    public static GameplayManager Gameplay { get { return GameObject.FindGameObjectWithTag("Game").GetComponent<GameplayManager>(); } }
 
-    public static State State() { return Game.CurrentState; }
+    public static State State() { return Gameplay.CurrentState; }
 
     /// The destroyer's ground targets not yet destroyed.
     public static Armour[] Targets()
