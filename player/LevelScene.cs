@@ -58,8 +58,9 @@ public static partial class Scenes
             "MusicGameplay05", "MusicBoss01", "MusicBoss02" })
             Obj(track, sound).AddComponent<AudioSource>();
         foreach (string fx in new[] { "WarpIn", "SpeechEngageDestroyer", "SpeechSurge", "SpeechBossRun", "Celebrate2",
-            "SpeechGuardianDetected", "EngineWarp", "ZoomOut", "Explosion3", "FlipDodge", "Thud2", "Thud3",
-            "ExplosionSentryHit", "SpeechMaximumMultiplier", "Explosion5" })
+            "SpeechGuardianDetected", "EngineWarp", "ZoomOut", "Explosion3", "Explosion5", "FlipDodge", "Thud2", "Thud3",
+            "ExplosionSentryHit", "SpeechMaximumMultiplier", "SpeechEnergyCritical", "EnergyRestore", "LevelCleared",
+            "SurgeDread", "SpeechGameOver", "ScoreUp", "BestTime", "NoBest" })
             Obj(fx, sound).AddComponent<AudioSource>();
 
         GameObject curtains = Obj("Curtains", null, "Curtains");
