@@ -46,7 +46,7 @@ namespace UnityEngine
                 fixedAccum -= Time.fixedDeltaTime;
                 Time.fixedTime_ += Time.fixedDeltaTime;
                 Time.inFixed = true;
-                try { Broadcast("FixedUpdate"); } finally { Time.inFixed = false; }
+                try { Broadcast("FixedUpdate"); Physics2D.Step(Time.fixedDeltaTime); } finally { Time.inFixed = false; }
             }
             StartPass();
             Broadcast("Update");
