@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: 2D physics. At each fixed step bodies move by their velocity, and colliders that begin
 // to overlap (as axis-aligned bounds; an edge collider as its segments) get OnTriggerEnter2D or OnCollisionEnter2D.
-// No forces between bodies, no layer matrix, no stay or exit messages.
+// Raycasts find the nearest collider's bounds on the mask's layers. No forces between bodies, no layer matrix, no stay
+// or exit messages.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -252,8 +253,32 @@ namespace UnityEngine
         }
 
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return new RaycastHit2D(); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return new RaycastHit2D(); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, ~(1 << 2)); }
+
+        // The nearest collider on the mask's layers whose bounds the ray crosses within the distance (a ray that starts
+        // inside one hits it at 0; a zero direction finds a collider at the origin).
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            RaycastHit2D best = new RaycastHit2D();
+            Vector2 d = direction.normalized;
+            float[] o = { origin.x, origin.y }, v = { d.x, d.y };
+            foreach (Collider2D c in colliders.ToArray())
+            {
+                if (!Live(c) || (layerMask & (1 << c.go.layer)) == 0) continue;
+                foreach (float[] b in c.Boxes())
+                {
+                    float t0 = 0f, t1 = distance;
+                    for (int k = 0; k < 2 && t0 <= t1; k++)
+                    {
+                        if (v[k] == 0f) { if (o[k] < b[k] || o[k] > b[k + 2]) t0 = float.PositiveInfinity; continue; }
+                        float a = (b[k] - o[k]) / v[k], z = (b[k + 2] - o[k]) / v[k];
+                        t0 = Mathf.Max(t0, Mathf.Min(a, z)); t1 = Mathf.Min(t1, Mathf.Max(a, z));
+                    }
+                    if (t0 <= t1 && (best.collider == null || t0 < best.distance)) best = new RaycastHit2D { collider = c, distance = t0 };
+                }
+            }
+            return best;
+        }
     }
 
     public struct ContactPoint2D
