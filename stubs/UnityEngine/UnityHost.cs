@@ -46,11 +46,12 @@ namespace UnityEngine
                 fixedAccum -= Time.fixedDeltaTime;
                 Time.fixedTime_ += Time.fixedDeltaTime;
                 Time.inFixed = true;
-                try { Broadcast("FixedUpdate"); } finally { Time.inFixed = false; }
+                try { Broadcast("FixedUpdate"); Physics2D.Step(Time.fixedDeltaTime); } finally { Time.inFixed = false; }
             }
             StartPass();
             Broadcast("Update");
             ResumeCoroutines();
+            Animator.UpdateAll(Time.deltaTime_);
             TweenUpdate?.Invoke(Time.deltaTime_, Time.unscaledDeltaTime_);
             Broadcast("LateUpdate");
             inEndOfFrame = true;
@@ -166,6 +167,7 @@ namespace UnityEngine
             bool active = g.activeInHierarchy;
             foreach (Component c in g.components.ToArray())
                 if (c is MonoBehaviour mb) { if (active) Awake(mb); else StopCoroutines(mb); }
+                else if (c is Animator a) a.ActiveChanged(active);
             foreach (Transform t in g.transform.children.ToArray()) HierarchyChanged(t.gameObject);
         }
 
