@@ -1,7 +1,7 @@
 // The level scenes' power-ups and powerdroids (see LevelScene.cs): PowerUpManager on the Game object with its pickup
 // templates and the smart bomb's wave, the drops that GamePrefabs hands out, the Powerdroid template (named
-// "Powerdroid", also given to an AttackDirector if the scene has one) and the ship's attachment templates with their
-// weapons. No art: sprites are blank placeholders.
+// "Powerdroid", given to the surge and to an AttackDirector if the scene has one) and the ship's attachment templates
+// with their weapons. No art: sprites are blank placeholders.
 using HSGlobals;
 using UnityEngine;
 using PowerUpType = HSGlobals.GameGlobals.PowerUpTypes;
@@ -17,7 +17,8 @@ public static partial class Scenes
             "PowerdroidHit1", "PlasmaBolt" })
             Obj(fx, sound).AddComponent<AudioSource>();
 
-        PowerUpManager manager = GameObject.FindGameObjectWithTag("Game").AddComponent<PowerUpManager>();
+        GameObject game = GameObject.FindGameObjectWithTag("Game");
+        PowerUpManager manager = game.AddComponent<PowerUpManager>();
         manager.PowerUpScore = Pickup("PowerUpScore", PowerUpType.Score, false);
         manager.PowerUpEnergy = Pickup("PowerUpEnergy", PowerUpType.Energy, false);
         manager.PowerUpInvincible = Pickup("PowerUpInvincible", PowerUpType.Invincible, false);
@@ -43,6 +44,7 @@ public static partial class Scenes
             prefabs.DestroyedExplosionPrefab.AddComponent<ExplosionCircleBlastAnimator>();
 
         Powerdroid droid = PowerdroidTemplate();
+        game.GetComponent<SurgeManager>().PowerdroidPrefab = droid;
         GameObject director = GameObject.FindGameObjectWithTag("AttackDirector");
         if (director != null && director.GetComponent<AttackDirector>() != null)
             director.GetComponent<AttackDirector>()._PowerdroidPrefab = droid;
