@@ -11,6 +11,34 @@ public class LevelTests
     static int Score { get { return TestSupport.Player.CurrentScore; } }
     static int Multiplier { get { return TestSupport.Player.CurrentMultiplier.MultiplierLevel; } }
 
+    static int Energy { get { return TestSupport.Player.CurrentEnergy; } }
+
+    /// Something that damages the ship (CauseSentinelDamage, a trigger) moved onto it for a frame, then away.
+    static void HitShip(GameObject shot)
+    {
+        shot.transform.position = Ship.transform.position;
+        UnityHost.RunSeconds(0.05f);
+        shot.transform.position = new Vector3(0f, 5000f);
+        UnityHost.RunSeconds(0.05f);
+    }
+
+    [Fact]
+    public void ShipsBoltsDestroyLevel1TargetsUntilBossIntro()
+    {
+        StartLevel(1);
+        Assert.Equal("Level01", UnityEngine.SceneManagement.SceneManager.ActiveSceneName);
+        Armour first = Targets()[0];
+        Program.RunCommand("hold Space 1");
+        Assert.True(first.destroyed);
+        Assert.True(Ship.transform.position.x < first.transform.position.x - 20f);
+        Assert.Equal(3, Targets().Length);
+        Assert.Equal(State.Targets, State());
+
+        Program.RunCommand("hold Space 5");
+        Assert.Empty(Targets());
+        Assert.Equal(State.BossIntro, State());
+    }
+
     [Fact]
     public void DestroyedTargetsScoreByTheMultiplierAndDropTheCount()
     {
@@ -44,6 +72,39 @@ public class LevelTests
         UnityHost.Step();
         Assert.Equal(0, TargetHandler.instance.TargetsRemaining);
         Assert.Equal(State.BossIntro, State());
+    }
+
+    [Fact]
+    public void ShipLosesEnergyWhenHitExceptJustAfterAHitOrWhileFlipping()
+    {
+        StartLevel(1);
+        GameObject shot = new GameObject("Shot");
+        shot.AddComponent<CauseSentinelDamage>();
+        shot.AddComponent<BoxCollider2D>().isTrigger = true;
+        Assert.Equal(10, Energy);
+        HitShip(shot);
+        Assert.Equal(9, Energy);
+        HitShip(shot);
+        Assert.Equal(9, Energy);
+        UnityHost.RunSeconds(0.4f);
+        HitShip(shot);
+        Assert.Equal(8, Energy);
+
+        UnityHost.RunSeconds(0.4f);
+        Program.RunCommand("LeftArrow");
+        Assert.True(SentinelMotion.instance.IsFlipping);
+        HitShip(shot);
+        Assert.Equal(8, Energy);
+        UnityHost.RunSeconds(1f);
+        Assert.False(SentinelMotion.instance.IsFlipping);
+        HitShip(shot);
+        Assert.Equal(7, Energy);
+
+        TestSupport.Player.CurrentEnergy = 1;
+        UnityHost.RunSeconds(0.4f);
+        HitShip(shot);
+        Assert.Equal(0, Energy);
+        Assert.Equal(State.GameOver, State());
     }
 
     [Fact]
