@@ -79,4 +79,55 @@ public class EnemiesTests
             Assert.True(formation == null);
         }
     }
+
+    static int Energy { get { return TestSupport.Player.CurrentEnergy; } }
+
+    /// A copy of a level's template put on the ship, then two frames (a fixed step) for the contact.
+    static T Touch<T>(T template) where T : UnityEngine.Object
+    {
+        T copy = UnityEngine.Object.Instantiate(template);
+        Transform at = copy is GameObject ? (copy as GameObject).transform : (copy as Component).transform;
+        at.position = Ship.transform.position;
+        UnityHost.Step();
+        UnityHost.Step();
+        return copy;
+    }
+
+    [Fact]
+    public void ContactsTakeTheShipsEnergyByKindOncePerGracePeriod()
+    {
+        StartLevel(2);
+        Ship.transform.position = new Vector3(ShipStartX, 60f);
+        SurgeManager surge = SurgeManager.instance;
+        Enemy enemy = AttackDirector.instance._Formations[0]._EnemyTypes[0];
+        GameObject shot = enemy.GetComponent<PoolBuilder>()._poolabeGameObject;
+        Assert.Equal(10, Energy);
+
+        Touch(shot);
+        Assert.Equal(9, Energy);
+        UnityHost.RunSeconds(0.2f);
+        Touch(shot);
+        Assert.Equal(9, Energy);
+        UnityHost.RunSeconds(0.2f);
+        int score = Score;
+        Enemy rammed = Touch(enemy);
+        Assert.Equal(8, Energy);
+        Assert.True(rammed == null);
+        Assert.Equal(score + enemy._HitScore, Score);
+
+        UnityHost.RunSeconds(0.4f);
+        Hunter hunter = Touch(surge.HunterPrefab);
+        Assert.Equal(6, Energy);
+        UnityHost.RunSeconds(2.1f);
+        Assert.True(hunter == null);
+        Touch(surge.SurgeRocket);
+        Assert.Equal(5, Energy);
+        UnityHost.RunSeconds(0.4f);
+        Meteorite meteorite = Touch(surge.SurgeMeteorite);
+        Assert.Equal(4, Energy);
+        Assert.Equal(1, meteorite.GetComponent<Armour>().damageLevel);
+        UnityHost.RunSeconds(0.4f);
+        Touch(surge.SentientPrefab);
+        Assert.Equal(3, Energy);
+    }
 }
