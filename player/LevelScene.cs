@@ -24,10 +24,13 @@ public static partial class Scenes
         LevelBasics();
         World(level);
         GameObject game = Obj("Game", null, "Game");
-        game.AddComponent<GameplayManager>();
+        GameplayManager manager = game.AddComponent<GameplayManager>();
         game.AddComponent<SurgeManager>();
         SurgePools(Obj("SurgePooler", game));
-        LevelPrefabs();
+        GamePrefabs prefabs = LevelPrefabs();
+        manager.GameOverZoomPercent = 50f;
+        manager._SentinelExplosionPrefab = prefabs.DestroyedExplosionPrefab;
+        manager._SentinelExplosion2Prefab = prefabs.ExplosionStar4;
         Destroyer(level);
         Ship();
         GameObject hud = Hud();
@@ -59,7 +62,7 @@ public static partial class Scenes
             Obj(track, sound).AddComponent<AudioSource>();
         foreach (string fx in new[] { "WarpIn", "SpeechEngageDestroyer", "SpeechSurge", "SpeechBossRun", "Celebrate2",
             "SpeechGuardianDetected", "EngineWarp", "ZoomOut", "Explosion3", "Explosion5", "FlipDodge", "Thud2", "Thud3",
-            "ExplosionSentryHit", "SpeechMaximumMultiplier", "SpeechEnergyCritical", "EnergyRestore", "LevelCleared",
+            "Explosion4", "ExplosionSentryHit", "SpeechMaximumMultiplier", "SpeechEnergyCritical", "EnergyRestore", "LevelCleared",
             "SurgeDread", "SpeechGameOver", "ScoreUp", "BestTime", "NoBest" })
             Obj(fx, sound).AddComponent<AudioSource>();
 
@@ -98,7 +101,7 @@ public static partial class Scenes
     }
 
     /// GamePrefabs with the explosion templates that hits and kills instantiate.
-    static void LevelPrefabs()
+    static GamePrefabs LevelPrefabs()
     {
         GamePrefabs prefabs = Obj("GamePrefabs").AddComponent<GamePrefabs>();
         prefabs.ExplosionObject = Effect<GroundExplosion>("GroundExplosion", "Animator_Done", 0.5f);
@@ -108,6 +111,7 @@ public static partial class Scenes
         prefabs.DestroyedExplosionPrefab = Effect<ExplosionHyper>("DestroyedExplosion", "Animator_Done", 1f);
         prefabs.ExplosionStar4 = Effect<ExplosionParticles>("ExplosionStar4", "Animator_Done", 1f);
         prefabs.WarpInBolt = Effect<WarpInBolt>("WarpInBolt", "Animator_DestoryWarpObject", 0.4f, "Start");
+        return prefabs;
     }
 
     /// An animated effect template: a sprite, an animator whose clip (the one it starts with, or each trigger's)
