@@ -1,7 +1,7 @@
-// Stand-in for the Unity engine: 2D physics. At each fixed step bodies move by their velocity, and colliders that begin
-// to overlap (as axis-aligned bounds; an edge collider as its segments) get OnTriggerEnter2D or OnCollisionEnter2D.
-// Raycasts find the nearest collider's bounds on the mask's layers. No forces between bodies, no layer matrix, no stay
-// or exit messages.
+// Stand-in for the Unity engine: 2D physics. At each fixed step bodies move by their velocity (jointed ones follow their
+// connected body), and colliders that begin to overlap (as axis-aligned bounds; an edge collider as its segments) get
+// OnTriggerEnter2D or OnCollisionEnter2D. Raycasts find the nearest collider's bounds on the mask's layers.
+// No forces between bodies, no layer matrix, no stay or exit messages.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -103,9 +103,45 @@ namespace UnityEngine
         }
     }
 
+    // A jointed object follows its connected body at each fixed step: a fixed joint keeps its offset, a distance or spring
+    // joint the distance between the anchors (a spring's distance if set, else as at the first step).
     public class Joint2D : Behaviour
     {
+        Rigidbody2D configuredFor;
+        Vector2 offset;
+        float length;
         public Rigidbody2D connectedBody;
+
+        public Joint2D() { Physics2D.joints.Add(this); }
+
+        internal void Follow(float dt)
+        {
+            if (!isActiveAndEnabled || connectedBody == null || !connectedBody.go.activeInHierarchy) return;
+            AnchoredJoint2D aj = this as AnchoredJoint2D;
+            Vector2 own = aj != null ? aj.anchor : Vector2.zero, other = aj != null ? aj.connectedAnchor : Vector2.zero;
+            Vector2 from = transform.TransformPoint(own), to = connectedBody.transform.TransformPoint(other);
+            if (configuredFor != connectedBody)
+            {
+                // As placed: before the connected body's move in this step.
+                configuredFor = connectedBody;
+                offset = (Vector2)transform.position - ((Vector2)connectedBody.transform.position - connectedBody.moved);
+                length = (from - (to - connectedBody.moved)).magnitude;
+            }
+            Vector2 move;
+            if (this is FixedJoint2D) move = (Vector2)connectedBody.transform.position + offset - (Vector2)transform.position;
+            else
+            {
+                SpringJoint2D spring = this as SpringJoint2D;
+                float keep = spring != null && spring.distance > 0f ? spring.distance : length;
+                Vector2 dir = (from - to).normalized;
+                move = to + (dir.x == 0f && dir.y == 0f ? Vector2.up : dir) * keep - from;
+            }
+            transform.position += (Vector3)move;
+            Rigidbody2D body = GetComponent<Rigidbody2D>();
+            if (body == null) return;
+            body.moved += move;
+            body.velocity = body.moved * (1f / dt);
+        }
     }
 
     public class AnchoredJoint2D : Joint2D
@@ -133,12 +169,13 @@ namespace UnityEngine
     {
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+        internal static readonly List<Joint2D> joints = new List<Joint2D>();
         internal static int lastId;
         static HashSet<long> touching = new HashSet<long>();
 
         static Physics2D()
         {
-            UnityHost.OnReset += () => { bodies.Clear(); colliders.Clear(); touching.Clear(); };
+            UnityHost.OnReset += () => { bodies.Clear(); colliders.Clear(); joints.Clear(); touching.Clear(); };
         }
 
         static bool Live(Collider2D c) { return !c.destroyed && c.go != null && c.enabled_ && c.go.activeInHierarchy; }
@@ -153,7 +190,7 @@ namespace UnityEngine
             return null;
         }
 
-        // One fixed step, after FixedUpdate: bodies move, then the pairs that begin to overlap get their messages.
+        // One fixed step, after FixedUpdate: bodies move, jointed ones follow, then the pairs that begin to overlap get their messages.
         internal static void Step(float dt)
         {
             bodies.RemoveAll(b => b.destroyed);
@@ -165,6 +202,8 @@ namespace UnityEngine
                 body.moved = body.velocity * dt;
                 body.transform.position += (Vector3)body.moved;
             }
+            joints.RemoveAll(j => j.destroyed);
+            foreach (Joint2D joint in joints.ToArray()) joint.Follow(dt);
             Contacts();
         }
 
