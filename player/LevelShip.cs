@@ -96,17 +96,20 @@ public static partial class Scenes
         GameObject hud = Obj("HUD Camera", null, "HUD");
         hud.transform.position = new Vector3(0f, -10000f, -10f); // away from the world, whose objects it doesn't show
         hud.AddComponent<Camera>().orthographicSize = 100f;
-        hud.AddComponent<TargetHandler>()._targetImage = Resources.Load<Texture2D>("TargetImage");
+        TargetHandler targets = hud.AddComponent<TargetHandler>();
+        targets._targetImage = Resources.Load<Texture2D>("TargetImage");
+        targets._bossTargetSprite = Placeholder("BossTarget");
         hud.AddComponent<ScoreHandler>();
         hud.AddComponent<TimeHandler>()._seperatorImage = Resources.Load<Texture2D>("TimeSeperator");
         GameObject multiplier = Prefab("ScoreMultiplier");
         multiplier.AddComponent<SpriteRenderer>();
-        foreach (string part in new[] { "Gauge", "Bar", "Bar", "Bar", "Bar", "Label" })
+        foreach (string part in new[] { "Gauge", "Bar", "Bar", "Bar", "Bar", "Bar", "Label" })
             Obj(part, multiplier).AddComponent<SpriteRenderer>();
         multiplier.transform.Find("Label").gameObject.AddComponent<Shake>();
+        multiplier.transform.Find("Label").gameObject.AddComponent<ColourCycle>();
         ScoreMultiplier sm = multiplier.AddComponent<ScoreMultiplier>();
-        for (int i = 1; i <= 5; i++)
-            sm.Multipliers.Add(Placeholder("Multiplier" + i));
+        for (int level = 0; level <= global::Multiplier.MaximumLevel; level++)
+            sm.Multipliers.Add(Placeholder("Multiplier" + level));
         sm.BarFull = Placeholder("BarFull");
         sm.BarEmpty = Placeholder("BarEmpty");
         hud.AddComponent<MultiplierHandler>().MultiplierPrefab = multiplier;
