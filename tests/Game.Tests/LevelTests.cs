@@ -43,6 +43,7 @@ public class LevelTests
     public void DestroyedTargetsScoreByTheMultiplierAndDropTheCount()
     {
         StartLevel(1);
+        Object.Destroy(PowerUpManager.instance); // no pickups dropped, whose score the ship could collect
         Armour[] targets = Targets();
         Assert.Equal(4, TargetHandler.instance.TargetsRemaining);
         Assert.Equal(0, Score);

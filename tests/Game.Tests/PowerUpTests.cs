@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using System.Linq;
+using HSGlobals;
+using UnityEngine;
+using Xunit;
+using PowerUpType = HSGlobals.GameGlobals.PowerUpTypes;
+
+// Power-ups and powerdroids in the level scenes, through the start's level setups: pickups and droids made from the
+// scene's own templates as the drops and formations make them, collected by the ship's touch.
+public class PowerUpTests
+{
+    /// A pickup from the manager's template, floating up from where it drops (as PowerUpManager drops them).
+    static GameObject Drop(GameObject template, Vector3 at)
+    {
+        GameObject powerUp = (GameObject)Object.Instantiate(template, at, Quaternion.identity);
+        powerUp.GetComponent<IPowerUpBehaviour>().Animate();
+        return powerUp;
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+            UnityHost.Step();
+    }
+
+    [Fact]
+    public void EnergyPickupTouchedByTheShipRefillsEnergy()
+    {
+        LevelSupport.StartLevel(2);
+        TestSupport.Player.CurrentEnergy = 3;
+        GameObject pickup = Drop(PowerUpManager.instance.PowerUpEnergy, LevelSupport.Ship.transform.position + new Vector3(60f, 0f));
+
+        Program.RunCommand("hold RightArrow 1");
+
+        Assert.True(pickup == null);
+        Assert.Equal(10, TestSupport.Player.CurrentEnergy);
+    }
+
+    [Fact]
+    public void PickupEffectsByType()
+    {
+        LevelSupport.StartLevel(4);
+        GameObject ship = LevelSupport.Ship;
+        PowerUpManager manager = PowerUpManager.instance;
+
+        Drop(manager.PowerUpInvincible, ship.transform.position);
+        Frames(3);
+        Assert.True(ship.GetComponent<SentinelCollider>().IsInvincible);
+
+        Drop(manager.PowerUpMultiplier, ship.transform.position);
+        Frames(3);
+        Assert.Equal(Multiplier.MaximumLevel, TestSupport.Player.CurrentMultiplier.MultiplierLevel);
+
+        int score = TestSupport.Player.CurrentScore;
+        Drop(manager.PowerUpScore, ship.transform.position);
+        Frames(3);
+        Assert.Contains(TestSupport.Player.CurrentScore - score, new[] { 25, 50, 100, 200, 500 });
+
+        // The smart bomb damages every target that takes its damage, here the destroyer's targets.
+        Armour[] targets = LevelSupport.Targets();
+        foreach (Armour target in targets)
+            target.gameObject.AddComponent<SmartBombDamage>();
+        Drop(manager.PowerUpSmartBomb, ship.transform.position);
+        Program.RunCommand("wait 2");
+        Assert.All(targets, t => Assert.True(t.destroyed));
+    }
+
+    [Fact]
+    public void PlasmaRiflePowerdroidCollectedFiresAtATarget()
+    {
+        LevelSupport.StartLevel(2);
+        GameObject ship = LevelSupport.Ship;
+        Transform templates = ship.GetComponent<SentinelRender>().PowerdroidBuddy.transform.parent;
+        Powerdroid droid = Object.Instantiate(templates.Find("Powerdroid").GetComponent<Powerdroid>());
+        droid.PowerdroidType = GameGlobals.PowerdroidTypes.PlasmaRifle;
+        droid.transform.position = ship.transform.position + new Vector3(40f, 0f);
+        Frames(10);
+        Assert.True(droid == null);
+        Assert.True(SentinelRender.instance.IsAttached(GameGlobals.PowerdroidTypes.PlasmaRifle));
+
+        Armour target = LevelSupport.Targets()[0];
+        Program.RunCommand("hold Space 0.1");
+        for (int i = 0; i < 90 && !target.destroyed; i++)
+            UnityHost.Step();
+        // The bolt arcs ahead onto the first target while the ship is still short of it.
+        Assert.True(target.destroyed);
+        Assert.True(ship.transform.position.x < target.transform.position.x - 30f);
+    }
+
+    [Fact]
+    public void DropsFromTheLevelListFollowTheLevel()
+    {
+        LevelSupport.StartLevel(1);
+        PowerUpManager manager = PowerUpManager.instance;
+        manager.PowerUpChance = 1; // every drop from the level's list
+        manager.PowerUpRate = -1f; // no wait between drops
+        Dictionary<int, PowerUpType[]> lists = new Dictionary<int, PowerUpType[]> {
+            { 1, new PowerUpType[0] },
+            { 2, new[] { PowerUpType.Energy, PowerUpType.Multiplier } },
+            { 3, new[] { PowerUpType.Energy, PowerUpType.Invincible, PowerUpType.Multiplier } },
+            { 4, new[] { PowerUpType.Energy, PowerUpType.Invincible, PowerUpType.Multiplier, PowerUpType.SmartBomb } },
+        };
+        GameObject source = new GameObject();
+        source.transform.position = new Vector3(0f, -60f);
+        foreach (KeyValuePair<int, PowerUpType[]> level in lists)
+        {
+            TestSupport.Player.CurrentLevel = level.Key;
+            Assert.Equal(level.Value, DroppedTypes(manager, source));
+        }
+
+        // Otherwise half the drops are a plain pickup: score, or energy and invincibility when energy is low.
+        manager.PowerUpChance = int.MaxValue;
+        Assert.Equal(new[] { PowerUpType.Score }, DroppedTypes(manager, source));
+        TestSupport.Player.CurrentEnergy = 3;
+        Assert.Equal(new[] { PowerUpType.Energy, PowerUpType.Invincible }, DroppedTypes(manager, source));
+    }
+
+    /// The kinds of pickup that forty drops make, the pickups then cleared away.
+    static IEnumerable<PowerUpType> DroppedTypes(PowerUpManager manager, GameObject source)
+    {
+        for (int i = 0; i < 40; i++)
+            manager.DropPowerUp(source);
+        PowerUp[] dropped = Object.FindObjectsOfType<PowerUp>();
+        foreach (PowerUp p in dropped)
+            Object.Destroy(p.gameObject);
+        UnityHost.Step();
+        return dropped.Select(p => p.PowerUpType).Distinct().OrderBy(t => t).ToArray();
+    }
+}
