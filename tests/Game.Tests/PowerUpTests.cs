@@ -77,6 +77,7 @@ public class PowerUpTests
         Frames(10);
         Assert.True(droid == null);
         Assert.True(SentinelRender.instance.IsAttached(GameGlobals.PowerdroidTypes.PlasmaRifle));
+        GameObject.FindGameObjectWithTag("PowerdroidAttachment").GetComponent<PowerdroidAttachment>().AttachDuration = 2f;
 
         Armour target = LevelSupport.Targets()[0];
         Program.RunCommand("hold Space 0.1");
@@ -85,6 +86,10 @@ public class PowerUpTests
         // The bolt arcs ahead onto the first target while the ship is still short of it.
         Assert.True(target.destroyed);
         Assert.True(ship.transform.position.x < target.transform.position.x - 30f);
+
+        // The rifle leaves after its time (shortened here from 15 s).
+        UnityHost.RunSeconds(1.2f);
+        Assert.False(SentinelRender.instance.HasPowerdroidAttachments());
     }
 
     [Fact]
