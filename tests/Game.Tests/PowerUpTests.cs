@@ -92,6 +92,28 @@ public class PowerUpTests
         Assert.False(SentinelRender.instance.HasPowerdroidAttachments());
     }
 
+    /// Attached without the fire button: each droid's own weapon hits a target, the beam, mace and buddy (whose fire
+    /// starts after 1.5 s, onto the second target) ahead of the ship; the arc streamer's trail where the ship passes,
+    /// with the ship's touch destroying a two-hit target of level 5.
+    [Theory]
+    [InlineData(GameGlobals.PowerdroidTypes.DualBeam, 2, 0, true)]
+    [InlineData(GameGlobals.PowerdroidTypes.AstroMace, 2, 0, true)]
+    [InlineData(GameGlobals.PowerdroidTypes.Buddy, 2, 1, true)]
+    [InlineData(GameGlobals.PowerdroidTypes.ArcStreamer, 5, 0, false)]
+    public void AttachedWeaponsHitTargets(GameGlobals.PowerdroidTypes type, int level, int index, bool ahead)
+    {
+        LevelSupport.StartLevel(level);
+        GameObject ship = LevelSupport.Ship;
+        Armour target = LevelSupport.Targets()[index];
+        SentinelRender.instance.AttachPowerdroid(type);
+
+        for (int i = 0; i < 180 && !target.destroyed; i++)
+            UnityHost.Step();
+
+        Assert.True(target.destroyed);
+        Assert.Equal(ahead, ship.transform.position.x < target.transform.position.x - 27f);
+    }
+
     [Fact]
     public void DropsFromTheLevelListFollowTheLevel()
     {
