@@ -58,6 +58,7 @@ public static partial class Scenes
         render.PowerdroidDualLazer = Attachment("PowerdroidDualLazer", DroidType.DualLazer);
         render.PowerdroidPlasmaRifle = Attachment("PowerdroidPlasmaRifle", DroidType.PlasmaRifle);
         ship.GetComponent<WeaponControl>().PlasmaRiflePrefab = PlasmaRifle();
+        ship.AddComponent<_2dxFX_PlasmaRainbow>().enabled = false; // the invincible ship's colour cycle
     }
 
     /// A pickup: sprite, trigger collider, its type and the textures shown when collected; a bouncing bonus also has

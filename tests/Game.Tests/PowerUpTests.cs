@@ -45,7 +45,14 @@ public class PowerUpTests
 
         Drop(manager.PowerUpInvincible, ship.transform.position);
         Frames(3);
-        Assert.True(ship.GetComponent<SentinelCollider>().IsInvincible);
+        Assert.True(ship.GetComponent<_2dxFX_PlasmaRainbow>().enabled);
+        GameObject shot = new GameObject("Shot");
+        shot.AddComponent<CauseSentinelDamage>();
+        shot.AddComponent<BoxCollider2D>().isTrigger = true;
+        shot.transform.position = ship.transform.position;
+        Frames(3);
+        Assert.Equal(10, TestSupport.Player.CurrentEnergy);
+        Object.Destroy(shot);
 
         Drop(manager.PowerUpMultiplier, ship.transform.position);
         Frames(3);
