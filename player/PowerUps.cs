@@ -51,13 +51,13 @@ public static partial class Scenes
 
         GameObject ship = GameObject.FindGameObjectWithTag("Sentinel");
         SentinelRender render = ship.GetComponent<SentinelRender>();
-        render.PowerdroidBuddy = Buddy();
-        render.PowerdroidDualBeam = DualBeam();
-        render.PowerdroidArcStreamer = ArcStreamer();
-        render.PowerdroidAstroMace = AstroMace();
+        render.PowerdroidBuddy = BuddyTemplate();
+        render.PowerdroidDualBeam = DualBeamTemplate();
+        render.PowerdroidArcStreamer = ArcStreamerTemplate();
+        render.PowerdroidAstroMace = AstroMaceTemplate();
         render.PowerdroidDualLazer = Attachment("PowerdroidDualLazer", DroidType.DualLazer);
         render.PowerdroidPlasmaRifle = Attachment("PowerdroidPlasmaRifle", DroidType.PlasmaRifle);
-        ship.GetComponent<WeaponControl>().PlasmaRiflePrefab = PlasmaRifle();
+        ship.GetComponent<WeaponControl>().PlasmaRiflePrefab = PlasmaRifleTemplate();
         ship.AddComponent<_2dxFX_PlasmaRainbow>().enabled = false; // the invincible ship's colour cycle
     }
 
@@ -153,7 +153,7 @@ public static partial class Scenes
         return shot;
     }
 
-    static GameObject Buddy()
+    static GameObject BuddyTemplate()
     {
         GameObject go = Jointed<DistanceJoint2D>("PowerdroidBuddy", DroidType.Buddy);
         Facing(go, "Buddy");
@@ -162,7 +162,7 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject DualBeam()
+    static GameObject DualBeamTemplate()
     {
         GameObject go = Jointed<FixedJoint2D>("PowerdroidDualBeam", DroidType.DualBeam);
         Facing(go, "DualBeam");
@@ -175,7 +175,7 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject ArcStreamer()
+    static GameObject ArcStreamerTemplate()
     {
         GameObject go = Jointed<DistanceJoint2D>("PowerdroidArcStreamer", DroidType.ArcStreamer);
         go.AddComponent<SpriteRenderer>().sprite = Placeholder("ArcStreamer");
@@ -186,7 +186,7 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject AstroMace()
+    static GameObject AstroMaceTemplate()
     {
         GameObject go = Jointed<SpringJoint2D>("PowerdroidAstroMace", DroidType.AstroMace);
         go.AddComponent<SpriteRenderer>().sprite = Placeholder("AstroMace");
@@ -197,7 +197,7 @@ public static partial class Scenes
     }
 
     /// The plasma rifle fired from the ship's nose: a bolt that arcs ahead and bursts into a blast.
-    static GameObject PlasmaRifle()
+    static GameObject PlasmaRifleTemplate()
     {
         GameObject blast = Prefab("PlasmaBlast");
         blast.AddComponent<SpriteRenderer>();
