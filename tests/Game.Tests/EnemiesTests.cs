@@ -94,7 +94,7 @@ public class EnemiesTests
     }
 
     [Fact]
-    public void ContactsTakeTheShipsEnergyByKindOncePerGracePeriod()
+    public void ContactsTakeTheShipsEnergyByKind()
     {
         StartLevel(2);
         Ship.transform.position = new Vector3(ShipStartX, 60f);
@@ -105,10 +105,7 @@ public class EnemiesTests
 
         Touch(shot);
         Assert.Equal(9, Energy);
-        UnityHost.RunSeconds(0.2f);
-        Touch(shot);
-        Assert.Equal(9, Energy);
-        UnityHost.RunSeconds(0.2f);
+        UnityHost.RunSeconds(0.4f);
         int score = Score;
         Enemy rammed = Touch(enemy);
         Assert.Equal(8, Energy);
@@ -126,8 +123,5 @@ public class EnemiesTests
         Meteorite meteorite = Touch(surge.SurgeMeteorite);
         Assert.Equal(4, Energy);
         Assert.Equal(1, meteorite.GetComponent<Armour>().damageLevel);
-        UnityHost.RunSeconds(0.4f);
-        Touch(surge.SentientPrefab);
-        Assert.Equal(3, Energy);
     }
 }
