@@ -37,6 +37,22 @@ public class EnemiesTests
             UnityHost.Step();
     }
 
+    /// Fire held, the ship kept level with the target and the given distance behind it, until it is gone (at most a
+    /// second).
+    static void Shoot(Component target, float behind)
+    {
+        UnityHost.PressKey("Z");
+        Until(() =>
+        {
+            if (target == null)
+                return true;
+            Ship.transform.position = target.transform.position - new Vector3(behind, 0f);
+            return false;
+        }, 1f);
+        UnityHost.ReleaseKey("Z");
+        UnityHost.Step();
+    }
+
     [Fact]
     public void AFormationShotDownByTheShipsBoltsScoresByTheMultiplierAndIsReported()
     {
@@ -58,19 +74,9 @@ public class EnemiesTests
             Assert.Equal(1, TestSupport.Player.CurrentMultiplier.MultiplierLevel);
             int score = Score;
 
-            // Fire held, the ship is kept level with each enemy in turn, 100 behind it (clear of the powerdroid that may
-            // ride at the formation's centre).
-            UnityHost.PressKey("Z");
+            // 100 behind each enemy, clear of the powerdroid that may ride at the formation's centre.
             foreach (Enemy enemy in enemies)
-                Until(() =>
-                {
-                    if (enemy == null)
-                        return true;
-                    Ship.transform.position = enemy.transform.position - new Vector3(100f, 0f);
-                    return false;
-                }, 1f);
-            UnityHost.ReleaseKey("Z");
-            UnityHost.Step();
+                Shoot(enemy, 100f);
 
             Assert.All(enemies, e => Assert.True(e == null));
             Assert.Equal(score + 2 * enemies.Sum(e => e._HitScore), Score);
@@ -82,12 +88,12 @@ public class EnemiesTests
 
     static int Energy { get { return TestSupport.Player.CurrentEnergy; } }
 
-    /// A copy of a level's template put on the ship, then two frames (a fixed step) for the contact.
-    static T Touch<T>(T template) where T : UnityEngine.Object
+    /// A copy of a level's template put on the ship (or at the given offset from it), then two frames (a fixed step).
+    static T Touch<T>(T template, float ahead = 0f) where T : UnityEngine.Object
     {
         T copy = UnityEngine.Object.Instantiate(template);
         Transform at = copy is GameObject ? (copy as GameObject).transform : (copy as Component).transform;
-        at.position = Ship.transform.position;
+        at.position = Ship.transform.position + new Vector3(ahead, 0f);
         UnityHost.Step();
         UnityHost.Step();
         return copy;
@@ -123,5 +129,55 @@ public class EnemiesTests
         Meteorite meteorite = Touch(surge.SurgeMeteorite);
         Assert.Equal(4, Energy);
         Assert.Equal(1, meteorite.GetComponent<Armour>().damageLevel);
+    }
+
+    [Fact]
+    public void HuntersAlienoidsAndSpinMinesFallToTheShipsBoltsAsTheMedalsCountThem()
+    {
+        StartLevel(10);
+        Ship.transform.position = new Vector3(ShipStartX, 60f);
+        using (Recorder recorder = new Recorder())
+        {
+            // The ship near a door opens it; its hunter holds still for the launch's second.
+            HunterDoor door = UnityEngine.Object.FindObjectOfType<HunterDoor>();
+            Ship.transform.position = door.transform.position + new Vector3(0f, 40f);
+            UnityHost.Step();
+            Assert.True(door.IsOpen);
+            Hunter hunter = UnityEngine.Object.FindObjectOfType<Hunter>();
+            Shoot(hunter, 60f);
+            Assert.True(hunter == null);
+
+            Ship.transform.position = new Vector3(ShipStartX, 60f);
+            Alienoid alienoid = UnityEngine.Object.FindObjectOfType<AlienoidManager>()._AvailableAlienoids[0];
+            int score = Score;
+            Shoot(Touch(alienoid, 100f), 100f);
+            Assert.Equal(score + alienoid._HitScore, Score);
+            Assert.Equal(Multiplier.MaximumLevel, TestSupport.Player.CurrentMultiplier.MultiplierLevel);
+
+            Shoot(Touch(UnityEngine.Object.FindObjectOfType<SpinMineManager>().SpinMinePrefab, 100f).transform, 100f);
+
+            Assert.Equal(new[] { EntityType.Hunter, EntityType.Aliennoid, EntityType.SpikeMine },
+                recorder.Events.OfType<EnemyDestroyedEvent>().Select(e => e.type));
+        }
+    }
+
+    [Fact]
+    public void EnemyMinesSetOffNearTheShipGoOffInTurnCountingDownToNone()
+    {
+        StartLevel(7);
+        using (Recorder recorder = new Recorder())
+        {
+            EnemyMine[] mines = UnityEngine.Object.FindObjectsOfType<EnemyMine>();
+            Assert.Equal(6, EnemyMine.MinesRemaining());
+            foreach (EnemyMine mine in mines)
+            {
+                Ship.transform.position = mine.transform.position;
+                UnityHost.Step();
+            }
+            Ship.transform.position = new Vector3(ShipStartX, 60f);
+            Until(() => EnemyMine.MinesRemaining() == 0, 9f);
+
+            Assert.Equal(new[] { 5, 4, 3, 2, 1, 0 }, recorder.Events.OfType<MineDetonatedEvent>().Select(e => e.minesRemaining));
+        }
     }
 }
