@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static TestSupport;
+using State = GameplayManager.GameplayState;
 
 public class LevelEndTests
 {
@@ -63,30 +64,37 @@ public class LevelEndTests
     }
 
     [Fact]
-    public void AWonLevelIsTalliedAndAGoesOnToTheNextLevelSavingTheProgress()
+    public void Level1WonInPlayIsTalliedAndAGoesOnToLevel2SavingTheProgress()
     {
         AtTitle();
-        WinLevel(1, 1000, 30f, 4);
+        Run("Return", "wait 1", "Return", "wait 3");
+        for (int i = 0; i < 60 * 15 && LevelSupport.State() != State.Targets; i++)
+            UnityHost.Step();
+        LevelSupport.DestroyTargets();
+        Assert.Equal(State.BossIntro, LevelSupport.State());
+        // No boss on this branch yet: the state its last piece's fall sets; the warp-out and destruct sequence follow.
+        LevelSupport.Game.CurrentState = State.BossDestroyed;
+        Run("wait 15");
+        Assert.Equal("LevelComplete", SceneManager.ActiveSceneName);
         Run("wait 4");
         Assert.Contains("levelcomplete", Shown());
         Run("wait 5");
-        Assert.Equal("alienace", Text("MedalInfoPanel/MedalTitle"));
-        Run("wait 1.5");
         Assert.Equal("speedstar", Text("MedalInfoPanel/MedalTitle"));
-        Run("wait 15");
-        // 1000 scored, then the bonuses: level 500, formation 0, time 4000 (inside 40 s), skill 1200 (never in red health).
-        Assert.Equal(6700, Player.CurrentScore);
-        Assert.Equal(6700, Player.HiScore);
-        Assert.Contains("0006700", Shown());
+        int score = Player.CurrentScore;
+        Run("wait 14");
+        // Bonuses: level 500, formation 0, time 4000 (inside 40 s), skill 1200 (never in red health).
+        Assert.Equal(score + 5700, Player.CurrentScore);
+        Assert.Equal(Player.CurrentScore, Player.HiScore);
         Run("Space", "wait 1.5");
-        Assert.Equal(2, Player.CurrentLevel);
+        Assert.Equal("Level02", SceneManager.ActiveSceneName);
 
         Restart();
         Run("Return", "wait 1");
         Assert.Equal(2, Player.CurrentLevel);
         Assert.True(Player.MissionRecords.ArcadeMissionData(GameGlobals.SkillLevel.Normal)[0].IsCompleted);
+        Assert.True(Player.IsMedalAchieved(1, 2));
         Assert.Equal("L2%", Text("MissionPanel/LevelCompletion"));
-        Assert.Equal("M3%", Text("MissionPanel/MedalCompletion"));
+        Assert.Equal("M1%", Text("MissionPanel/MedalCompletion"));
     }
 
     [Fact]
