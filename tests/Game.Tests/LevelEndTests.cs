@@ -50,10 +50,12 @@ public class LevelEndTests
     /// What a won level leaves (as the level's own code does it until the levels can be won here): the mission select's
     /// StartNewGame, the level intro's LevelStartEvent, what play adds (kills through the event bus, score, time),
     /// the destroyed boss's LevelCompleteEvent; then LevelComplete, as the destruct sequence's end loads it.
-    static void WinLevel(int level, int score, float time, int aliennoidKills = 0)
+    static void WinLevel(int level, int score, float time, int aliennoidKills = 0, LevelAggregates play = null)
     {
         Player.CurrentLevel = level;
         Player.StartNewGame(level);
+        if (play != null)
+            Player.CurrentLevelAggregates = play;
         GameGlobals.gameEvent.SendLevelStartEvent(level);
         for (int i = 0; i < aliennoidKills; i++)
             GameGlobals.gameEvent.SendEnemyDestroyedEvent(Vector2.zero, EntityType.Aliennoid);
@@ -112,5 +114,84 @@ public class LevelEndTests
         Assert.Equal("Title", SceneManager.ActiveSceneName);
         PlayerSettingManager.Instance.Load(GameGlobals.PlayerNumber, () => { });
         Assert.Equal(1250, Player.HiScore);
+    }
+
+    static LevelAggregates Play(int formations, int dodges, int timesInRed, int boosts)
+    {
+        LevelAggregates play = new LevelAggregates();
+        play.FormationsDestroyed = formations;
+        play.EnemiesDodged = dodges;
+        play.NoOfTimesInRedHealth = timesInRed;
+        play.SpeedBoosts = boosts;
+        return play;
+    }
+
+    [Fact]
+    public void TheFourBonusesAddUpIntoTheScore()
+    {
+        AtTitle();
+        // Level 8: 2000; 3 formations: 1000; 250 s of 195 allowed: 2871 down to the 1000 step, 2000; skill 750 + 200 + 750.
+        WinLevel(8, 100, 250f, 0, Play(3, 4, 1, 5));
+        Run("wait 25");
+        Assert.Equal(100 + 2000 + 1000 + 2000 + 1700, Player.CurrentScore);
+        // Level 2: 600; 6 formations: 2000; twice the allowed 80 s gives 0, shown as 250; skill 1500 + 0 + 1250.
+        WinLevel(2, 0, 160f, 0, Play(6, 11, 3, 10));
+        Run("wait 25");
+        Assert.Equal(600 + 2000 + 250 + 2750, Player.CurrentScore);
+        // Survival, past twice the allowed time: the full 4000; skill 0 + 50 + 250.
+        Player.SetGameMode(GameGlobals.GameMode.Horde);
+        WinLevel(1, 0, 100f, 0, Play(0, 0, 2, 2));
+        Run("wait 25");
+        Assert.Equal(500 + 0 + 4000 + 300, Player.CurrentScore);
+    }
+
+    [Fact]
+    public void TheModesAndSectorUnlockedShowOnlyOnAFirstClear()
+    {
+        AtTitle();
+        Player.MissionRecords.SetArcadeMissionComplete(1, GameGlobals.SkillLevel.Normal);
+        Player.MissionRecords.SetArcadeMissionComplete(2, GameGlobals.SkillLevel.Normal);
+        WinLevel(3, 0, 30f);
+        Run("wait 9");
+        Assert.Equal(new[] { "levelcomplete", "newmodesunlocked", "newsectorunlocked" }, Shown().Where(t => t.StartsWith("new") || t == "levelcomplete").OrderBy(t => t));
+        Assert.True(Player.MissionRecords.ArcadeMissionData(GameGlobals.SkillLevel.Normal)[3].IsUnlocked);
+
+        WinLevel(3, 0, 30f);
+        Run("wait 1");
+        Assert.Contains("levelcleared", Shown());
+        Assert.Contains("welldone", Shown());
+        Run("wait 5");
+        Assert.Contains("bonusscores", Shown());
+        Assert.DoesNotContain(Shown(), t => t.StartsWith("new") || t == "levelcomplete");
+    }
+
+    [Fact]
+    public void TheLastLevelGoesToTheEndScoreAndThenTheCredits()
+    {
+        AtTitle();
+        WinLevel(12, 0, 30f);
+        Run("wait 24", "Space", "wait 1.5");
+        Assert.Equal("EndGameScore", SceneManager.ActiveSceneName);
+        Assert.True(Player.WasGameJustCompleted);
+        Run("wait 1", "Space", "wait 1.5");
+        Assert.Equal("Credits", SceneManager.ActiveSceneName);
+    }
+
+    [Fact]
+    public void BEndsTheGameWithTheScoreOnTheLeaderboardAndAMedalWonInPlayKeptAfterARestart()
+    {
+        AtTitle();
+        WinLevel(1, 1000, 30f, 4);
+        Run("wait 26", "Escape", "wait 1.5");
+        Assert.Equal("EndGameScore", SceneManager.ActiveSceneName);
+        Run("wait 1", "Space", "wait 3", "DownArrow", "Return", "wait 2");
+        Assert.Equal("Leaderboard", SceneManager.ActiveSceneName);
+        Assert.Equal(new[] { "1 6700 Player" }, GameObject.Find("ScoreboardBody").GetComponentsInChildren<ScoreBar>()
+            .Select(b => string.Join(" ", new[] { "Pos", "Score", "Name" }.Select(c => b.transform.Find(c).GetComponent<UnityEngine.UI.Text>().text))));
+
+        Restart();
+        Assert.True(Player.IsMedalAchieved(1, 1));
+        Assert.True(Player.IsMedalAchieved(1, 2));
+        Assert.False(Player.IsMedalAchieved(1, 3));
     }
 }
