@@ -78,6 +78,7 @@ public class LevelEndTests
         LevelSupport.Game.CurrentState = State.BossDestroyed;
         Run("wait 15");
         Assert.Equal("LevelComplete", SceneManager.ActiveSceneName);
+        Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.GetAchievementProgress("ACHIEVEMENT_ID_ARCADE_PLAYER"));
         Run("wait 4");
         Assert.Contains("levelcomplete", Shown());
         Run("wait 5");
