@@ -75,7 +75,7 @@ public class LevelEndTests
         LevelSupport.DestroyTargets();
         Assert.Equal(State.BossIntro, LevelSupport.State());
         // No boss on this branch yet: the state its last piece's fall sets; the warp-out and destruct sequence follow.
-        LevelSupport.Game.CurrentState = State.BossDestroyed;
+        LevelSupport.Gameplay.CurrentState = State.BossDestroyed;
         Run("wait 15");
         Assert.Equal("LevelComplete", SceneManager.ActiveSceneName);
         Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.GetAchievementProgress("ACHIEVEMENT_ID_ARCADE_PLAYER"));
