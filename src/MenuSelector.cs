@@ -178,7 +178,7 @@ public class MenuSelector : MonoBehaviour {
 
 
 		if (useAnimation) {
-			transform.DOMoveX(outOfView, MenuSlideSpeed).SetEase(Ease.InCirc, 0.5f, 0.5f);
+			transform.DOMoveX(outOfView, MenuSlideSpeed).SetEase(Ease.InCirc, 0.5f, 0.5f).SetUpdate(true);
 		} else { 
 			// Setting a two-component position sets z to zero.
 			transform.position = new Vector3(outOfView, transform.position.y);
@@ -204,6 +204,7 @@ public class MenuSelector : MonoBehaviour {
 			if (useAnimation) {
 				transform.DOLocalMoveX (XPosition, MenuSlideSpeed)
 					.SetEase (Ease.OutCirc)
+					.SetUpdate (true)
 					.OnComplete (() => {
 						IsSelected = true;
 						SnapPrompts ();
