@@ -33,7 +33,23 @@ public static partial class Scenes
         element.GameModeLockedSprite = Placeholder("ModeLocked");
         board.AddComponent<MissionPanel>().MissionElementPrefab = row;
 
-        MenuSelector medals = Menu<MedalInfoOptionsRun>("MenuMedalInfo", MenuType.MedalInfo, MenuType.MissionSelect);
+        MedalInfoMenu(MenuType.MissionSelect);
+
+        MenuSelector store = Menu<MenuStoreOptionsRun>("MenuStore", MenuType.Store, MenuType.Main);
+        foreach (Opt product in new[] { Opt.IAP_Survival, Opt.IAP_Boss, Opt.IAP_RetroGraphics })
+        {
+            WrappedText price = Obj("PriceText", Option(store, product)).AddComponent<WrappedText>();
+            price.UsingLocalizationKey = false;
+            price.MaxCharWidth = 20;
+        }
+
+        Menu<MenuControlsOptionRun>("MenuControls", MenuType.ControlsDisplay, MenuType.Settings);
+    }
+
+    /// The medal-info menu (MenuMedalInfo: the level, five medals and the medal panel; Back goes to backTo).
+    static void MedalInfoMenu(MenuType backTo, GameObject parent = null)
+    {
+        MenuSelector medals = Menu<MedalInfoOptionsRun>("MenuMedalInfo", MenuType.MedalInfo, backTo, parent);
         Option(medals, Opt.MedalInfoLevelSelect).AddComponent<MedalLevelSetting>();
         for (int i = 1; i <= 5; i++)
         {
@@ -48,16 +64,6 @@ public static partial class Scenes
         MedalIcon(Obj("MissionElementMedal", info));
         Obj("MedalDescription", info).AddComponent<MedalDescription>();
         info.AddComponent<MedalInfoPanel>();
-
-        MenuSelector store = Menu<MenuStoreOptionsRun>("MenuStore", MenuType.Store, MenuType.Main);
-        foreach (Opt product in new[] { Opt.IAP_Survival, Opt.IAP_Boss, Opt.IAP_RetroGraphics })
-        {
-            WrappedText price = Obj("PriceText", Option(store, product)).AddComponent<WrappedText>();
-            price.UsingLocalizationKey = false;
-            price.MaxCharWidth = 20;
-        }
-
-        Menu<MenuControlsOptionRun>("MenuControls", MenuType.ControlsDisplay, MenuType.Settings);
     }
 
     /// A medal icon (MissionElementMedal) showing the won or not-won placeholder sprite.

@@ -42,14 +42,21 @@ public static partial class Scenes
         Option(main, Opt.Kickstarter);
         Option(main, Opt.Profile);
 
-        MenuSelector settings = Menu<SettingsOptionsRun>("MenuSettings", MenuType.Settings, MenuType.Main);
-        Option(settings, Opt.Graphics).AddComponent<GraphicsSetting>();
-        Option(settings, Opt.Music).AddComponent<MusicSetting>();
-        Option(settings, Opt.Sound).AddComponent<SoundSetting>();
+        MenuSelector settings = SettingsMenu(MenuType.Main);
         Option(settings, Opt.Controls);
         Option(settings, Opt.Credits);
 
         AddTitleMenus();
+    }
+
+    /// The settings menu (MenuSettings: graphics, music, sound; Back goes to backTo); the caller adds the rest.
+    static MenuSelector SettingsMenu(MenuType backTo, GameObject parent = null)
+    {
+        MenuSelector settings = Menu<SettingsOptionsRun>("MenuSettings", MenuType.Settings, backTo, parent);
+        Option(settings, Opt.Graphics).AddComponent<GraphicsSetting>();
+        Option(settings, Opt.Music).AddComponent<MusicSetting>();
+        Option(settings, Opt.Sound).AddComponent<SoundSetting>();
+        return settings;
     }
 
     /// A menu: a MenuSelector of the given type (Back goes to backTo) with its option handler T; add options with Option.
