@@ -1,0 +1,90 @@
+using System.IO;
+using HSGlobals;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static TestSupport;
+
+// The level's pause and game-over menus (issue 21), through the start's level setup and typed keys.
+public class PauseGameOverTests
+{
+    /// The ship's last energy point taken by a damaging object's trigger contact (SentinelCollider's own handler),
+    /// then the slow-motion explosion until the game-over menu has slid in.
+    static void LastHit()
+    {
+        Player.CurrentEnergy = 1;
+        GameObject shot = Scenes.Obj("Shot");
+        shot.AddComponent<BoxCollider2D>().isTrigger = true;
+        shot.AddComponent<CauseSentinelDamage>();
+        LevelSupport.Ship.SendMessage("OnTriggerEnter2D", shot.GetComponent<Collider2D>());
+        Assert.Equal(0, Player.CurrentEnergy);
+        Run("wait 6");
+        Assert.Equal(GameplayManager.GameplayState.GameOver, LevelSupport.State());
+        Assert.True(Menu("GameOverMenu").IsSelected);
+    }
+
+    [Fact]
+    public void PauseMenuArrivesWhilePausedAndResumeGoesBackToPlay()
+    {
+        LevelSupport.StartLevel(1);
+        Run("P");
+        Assert.True(LevelSupport.Gameplay.IsPaused);
+        Assert.Equal(0f, Time.timeScale);
+        Run("wait 0.3");
+        Assert.True(Menu("PauseMenu").IsSelected);
+        Run("Return");
+        Assert.False(LevelSupport.Gameplay.IsPaused);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Menu("PauseMenu").IsSelected);
+    }
+
+    [Fact]
+    public void GameOverMenuAfterTheLastHitAndEndGoesToTheScore()
+    {
+        LevelSupport.StartLevel(1);
+        SceneManager.Register("EndGameScore", () => { }); // the score scene itself is another part's setup
+        LastHit();
+        Run("DownArrow", "Return", "wait 2");
+        Assert.Equal("EndGameScore", SceneManager.ActiveSceneName);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void RetryReloadsTheSameLevelFromPauseAndFromGameOver()
+    {
+        LevelSupport.StartLevel(10);
+        GameplayManager first = LevelSupport.Gameplay;
+        Run("P", "wait 0.3", "DownArrow", "Return", "wait 2");
+        Assert.Equal("Level10", SceneManager.ActiveSceneName);
+        Assert.False(first);
+        Assert.Equal(1f, Time.timeScale);
+        for (int i = 0; i < 60 * 15 && LevelSupport.State() != GameplayManager.GameplayState.Targets; i++)
+            UnityHost.Step();
+
+        GameplayManager second = LevelSupport.Gameplay;
+        LastHit();
+        Run("Return", "wait 2");
+        Assert.Equal("Level10", SceneManager.ActiveSceneName);
+        Assert.False(second);
+        Assert.Equal(10, Player.CurrentLevel);
+        Assert.Equal(10, Player.CurrentEnergy);
+    }
+
+    [Fact]
+    public void QuitSavesWhatWasChangedInThePauseSettings()
+    {
+        LevelSupport.StartLevel(1);
+        string save = Path.Combine(Application.persistentDataPath, "1_save.dat");
+        Run("P", "wait 0.3", "DownArrow", "DownArrow", "Return", "wait 1");
+        Assert.True(Menu("MenuSettings").IsSelected);
+        Run("DownArrow", "LeftArrow", "Escape");
+        Assert.True(Menu("PauseMenu").IsSelected);
+        Assert.False(File.Exists(save));
+        Run("DownArrow", "DownArrow", "DownArrow", "DownArrow", "Return");
+        Assert.True(File.Exists(save));
+
+        PlayerSettingManager.Instance.ResetPlayerData(GameGlobals.PlayerNumber, false);
+        PlayerSettingManager.Instance.Load(GameGlobals.PlayerNumber, () => { });
+        Assert.Equal(GameGlobals.VolumeLevel.Low_3, Player.MusicVolume);
+    }
+}
