@@ -1,5 +1,5 @@
 // The level scenes' menus under the HUD (see Scenes.cs): the pause menu with the settings, controls and medal-info
-// menus it swaps to (built as on the title), the game-over menu, and the sounds the game-over handler plays.
+// menus it swaps to (built as on the title) and the game-over menu.
 using UnityEngine;
 using MenuType = HSGlobals.GameGlobals.MenuType;
 using Opt = HSGlobals.GameGlobals.MenuOptionType;
@@ -8,10 +8,6 @@ public static partial class Scenes
 {
     static partial void AddLevelMenus(GameObject hud)
     {
-        GameObject sound = GameObject.FindGameObjectWithTag("SoundManager");
-        foreach (string fx in new[] { "SpeechGameOver", "ScoreUp", "BestTime", "NoBest" })
-            Obj(fx, sound).AddComponent<AudioSource>();
-
         MenuSelector pause = Menu<PauseOptionsRun>("PauseMenu", MenuType.Pause, MenuType.None, hud);
         Option(pause, Opt.Resume);
         Option(pause, Opt.Retry);
