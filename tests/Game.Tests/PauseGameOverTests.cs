@@ -8,15 +8,18 @@ using static TestSupport;
 // The level's pause and game-over menus (issue 21), through the start's level setup and typed keys.
 public class PauseGameOverTests
 {
-    /// The ship's last energy point taken by a damaging object's trigger contact (SentinelCollider's own handler),
+    /// The ship's last energy point taken by a damaging object that overlaps it (its trigger contact, SentinelCollider),
     /// then the slow-motion explosion until the game-over menu has slid in.
     static void LastHit()
     {
         Player.CurrentEnergy = 1;
         GameObject shot = Scenes.Obj("Shot");
-        shot.AddComponent<BoxCollider2D>().isTrigger = true;
+        BoxCollider2D contact = shot.AddComponent<BoxCollider2D>();
+        contact.isTrigger = true;
+        contact.size = new Vector2(40f, 40f);
         shot.AddComponent<CauseSentinelDamage>();
-        LevelSupport.Ship.SendMessage("OnTriggerEnter2D", shot.GetComponent<Collider2D>());
+        shot.transform.position = LevelSupport.Ship.transform.position;
+        Run("wait 0.05");
         Assert.Equal(0, Player.CurrentEnergy);
         Run("wait 6");
         Assert.Equal(GameplayManager.GameplayState.GameOver, LevelSupport.State());
