@@ -70,6 +70,8 @@ public static partial class Scenes
         curtains.AddComponent<Image>();
         curtains.AddComponent<CurtainRender>();
         Fader();
+        SystemPrompt();
+        ControllerGuard();
     }
 
     /// The world: its boundaries set the width (wider for later levels); the ship wraps round between them.
