@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using HSGlobals;
+using UnityEngine;
+using Xunit;
+using State = GameplayManager.GameplayState;
+
+// The bosses of levels 5-8 (issue 20), through the start's level setups: each comes in and dies by its parts' hits.
+public class Bosses2Tests
+{
+    /// The part kinds that take the ship's bolts, per level from 5.
+    static readonly Type[][] Parts = {
+        new[] { typeof(Sauceroid), typeof(ViperShell), typeof(ViperBody) },
+        new[] { typeof(BattleOrb) },
+        new[] { typeof(EnergizerShell), typeof(EnergizerEye), typeof(SideCannon) },
+        new[] { typeof(PythargSegment) },
+    };
+
+    /// Runs frames until the condition holds or the seconds run out.
+    static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++)
+            UnityHost.Step();
+        return done();
+    }
+
+    /// The level's boss in battle: the level loaded, its targets destroyed, the entrance and camera tour run.
+    static void BossBattle(int level)
+    {
+        LevelSupport.StartLevel(level);
+        LevelSupport.DestroyTargets();
+        Assert.True(RunUntil(() => LevelSupport.State() == State.BossBattle, 20f));
+        Assert.NotEmpty(LevelSupport.Game.BossObjects);
+    }
+
+    /// As the ship's bolts would, ten times a second: a hit on every part of the level's kinds that a bolt can meet
+    /// (its Armour's collider enabled, in play), until the boss is destroyed.
+    static bool ShootBoss(int level)
+    {
+        int frame = 0;
+        return RunUntil(() =>
+        {
+            if (frame++ % 6 == 0)
+                foreach (Armour armour in UnityEngine.Object.FindObjectsOfType<Armour>())
+                {
+                    Collider2D collider = armour.GetComponent<Collider2D>();
+                    if (collider != null && collider.enabled && armour.gameObject.activeInHierarchy && Parts[level - 5].Any(t => armour.GetComponent(t) != null))
+                        armour.TakeDamage(1);
+                }
+            return LevelSupport.State() == State.BossDestroyed;
+        }, 30f);
+    }
+
+    [Theory]
+    [InlineData(5)]
+    [InlineData(6)]
+    [InlineData(7)]
+    [InlineData(8)]
+    public void EachBossComesInAndDiesByItsPartsHits(int level)
+    {
+        BossBattle(level);
+        Assert.True(ShootBoss(level));
+    }
+
+    /// Counts the game events that report the pytharg destroyed.
+    class PythargKills : GameEvent.IGameEventReceiver
+    {
+        public int Count;
+        public void RecvEvt(GameEvent.Types.GameEvent evt)
+        {
+            GameEvent.Types.EnemyDestroyedEvent destroyed = evt as GameEvent.Types.EnemyDestroyedEvent;
+            if (destroyed != null && destroyed.type == EntityType.PythargControl)
+                Count++;
+        }
+    }
+
+    [Fact]
+    public void ThePythargIsReportedDestroyedOnceWhenItsSegmentsAreShot()
+    {
+        BossBattle(8);
+        GameEvent.EventBroker events = GameGlobals.gameEvent;
+        PythargKills kills = new PythargKills();
+        GameGlobals.gameEvent = new GameEvent.EventBroker(new TimeHandler.GameEventTimeAdapter(), new GameEvent.IGameEventReceiver[] { kills });
+        try
+        {
+            Assert.True(ShootBoss(8));
+            // On until the head's own end, the last piece gone.
+            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<PythargSegment>().Length == 0, 5f));
+            Assert.Equal(1, kills.Count);
+            Assert.Equal(0, TargetHandler.instance.TargetsRemaining);
+        }
+        finally
+        {
+            GameGlobals.gameEvent = events;
+        }
+    }
+}
