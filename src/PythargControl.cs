@@ -308,9 +308,9 @@ public class PythargControl : MonoBehaviour
             count += 1;
         }
 
-        // Counts body, tail and head, which is one more than TotalSegments; the equality therefore
-        // holds only while exactly one of those references is still non-null.
-        if (count == TotalSegments)
+        // Counts body, tail and head, one more than TotalSegments: the kill is reported once, when
+        // at most one piece is left.
+        if (!_isDestroyed && count >= TotalSegments)
         {
             _armour.MarkAsDestroyed(); // for health bar
             OnDestroyed();
