@@ -30,7 +30,7 @@ public class Bosses2Tests
         LevelSupport.StartLevel(level);
         LevelSupport.DestroyTargets();
         Assert.True(RunUntil(() => LevelSupport.State() == State.BossBattle, 20f));
-        Assert.NotEmpty(LevelSupport.Game.BossObjects);
+        Assert.NotEmpty(LevelSupport.Gameplay.BossObjects);
     }
 
     /// As the ship's bolts would, ten times a second: a hit on every part of the level's kinds that a bolt can meet
