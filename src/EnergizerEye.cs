@@ -172,7 +172,7 @@ public class EnergizerEye : MonoBehaviour {
     {
         AnimateDestroyed();
 
-        AllowFire = true;
+        AllowFire = false;
     }
 
     private void AnimateDestroyed()

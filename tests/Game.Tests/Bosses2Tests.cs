@@ -94,4 +94,19 @@ public class Bosses2Tests
             GameGlobals.gameEvent = events;
         }
     }
+
+    [Fact]
+    public void TheEnergizersEyeStopsFiringWhenDestroyed()
+    {
+        BossBattle(7);
+        foreach (EnergizerShell shell in UnityEngine.Object.FindObjectsOfType<EnergizerShell>())
+            shell.GetComponent<Armour>().TakeDamage(20);
+        EnergizerEye eye = UnityEngine.Object.FindObjectOfType<EnergizerEye>();
+        Assert.True(RunUntil(() => eye.GetComponent<Collider2D>().enabled, 3f));
+        eye.GetComponent<Armour>().TakeDamage(20);
+        // The eye's shots leave its place in any direction (the side cannons' and the rear port's fly level).
+        UnityHost.RunSeconds(0.1f);
+        Assert.False(RunUntil(() => UnityEngine.Object.FindObjectsOfType<EnemyFire>().Any(f => f.gameObject.activeInHierarchy
+            && (f.transform.position - eye.transform.position).magnitude < 10f && f.GetComponent<Rigidbody2D>().velocity.y != 0f), 1f));
+    }
 }
