@@ -174,7 +174,6 @@ public static partial class Scenes
         Gauge2(orb);
         Sprite2("Body", orb);
         BattleOrb control = orb.AddComponent<BattleOrb>();
-        control.ExplosionBeamPrefab = Beam2();
         control._explosionCirclePrefab = Blast2();
         return orb;
     }
