@@ -73,9 +73,10 @@ public class LevelEndTests
         for (int i = 0; i < 60 * 15 && LevelSupport.State() != State.Targets; i++)
             UnityHost.Step();
         LevelSupport.DestroyTargets();
-        Assert.Equal(State.BossIntro, LevelSupport.State());
-        // No boss on this branch yet: the state its last piece's fall sets; the warp-out and destruct sequence follow.
-        LevelSupport.Gameplay.CurrentState = State.BossDestroyed;
+        for (int i = 0; i < 60 * 15 && LevelSupport.State() != State.BossBattle; i++)
+            UnityHost.Step();
+        foreach (Armour part in LevelSupport.Gameplay.BossObjects.ToArray())
+            part.TakeDamage(part._HitsToKill);
         Run("wait 15");
         Assert.Equal("LevelComplete", SceneManager.ActiveSceneName);
         Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.GetAchievementProgress("ACHIEVEMENT_ID_ARCADE_PLAYER"));
