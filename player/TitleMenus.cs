@@ -21,17 +21,7 @@ public static partial class Scenes
         Obj("LevelCompletion", board, "CompletionPanel").AddComponent<LevelCompletionPanel>();
         Obj("MedalCompletion", board, "CompletionPanel").AddComponent<MedalCompletionPanel>();
         Obj("TotalCompletion", board, "CompletionPanel").AddComponent<TotalCompletionPanel>();
-        GameObject row = Prefab("MissionElement");
-        Obj("Level", row);
-        Obj("Medals", row);
-        foreach (string pip in new[] { "ArcadeMode", "SurgeMode", "BossMode" })
-            Obj(pip, row).AddComponent<SpriteRenderer>();
-        MissionPanelElement element = row.AddComponent<MissionPanelElement>();
-        element.MissionElementMedalPrefab = MedalIcon(Prefab("MissionElementMedal"));
-        element.GameModeCompleteSprite = Placeholder("ModeComplete");
-        element.GameModeUnlockedSprite = Placeholder("ModeUnlocked");
-        element.GameModeLockedSprite = Placeholder("ModeLocked");
-        board.AddComponent<MissionPanel>().MissionElementPrefab = row;
+        board.AddComponent<MissionPanel>().MissionElementPrefab = MissionRow(Prefab("MissionElement"));
 
         MedalInfoMenu(MenuType.MissionSelect);
 
