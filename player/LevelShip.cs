@@ -104,6 +104,7 @@ public static partial class Scenes
         foreach (string part in new[] { "Gauge", "Bar", "Bar", "Bar", "Bar", "Label" })
             Obj(part, multiplier).AddComponent<SpriteRenderer>();
         multiplier.transform.Find("Label").gameObject.AddComponent<Shake>();
+        multiplier.transform.Find("Label").gameObject.AddComponent<ColourCycle>().AutoRun = false; // cycles at maximum
         ScoreMultiplier sm = multiplier.AddComponent<ScoreMultiplier>();
         for (int i = 1; i <= 5; i++)
             sm.Multipliers.Add(Placeholder("Multiplier" + i));
