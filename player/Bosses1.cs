@@ -62,16 +62,39 @@ public static partial class Scenes
         part.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
         Armour armour = part.AddComponent<Armour>();
         armour._HitsToKill = hits;
-        part.AddComponent<EnemyGauge>().GaugePrefab = BossGauge();
+        BossGauge(part);
         return armour;
     }
 
-    static GameObject BossGauge()
+    /// A boss part that hurts the ship by contact: a sprite of the given size with a trigger collider, and Armour
+    /// when it takes hits.
+    static GameObject BossPart(GameObject go, float size, int hits = 0)
+    {
+        go.AddComponent<SpriteRenderer>().size = new Vector2(size, size);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(size, size);
+        go.AddComponent<CauseSentinelDamage>();
+        if (hits > 0)
+            go.AddComponent<Armour>()._HitsToKill = hits;
+        return go;
+    }
+
+    /// A sprite child (shadow, shell art).
+    static GameObject BossSprite(string name, GameObject parent)
+    {
+        GameObject go = Obj(name, parent);
+        go.AddComponent<SpriteRenderer>();
+        return go;
+    }
+
+    /// A health gauge over the part, with the bar its code finds.
+    static void BossGauge(GameObject go)
     {
         GameObject gauge = Prefab("EnemyGauge");
         gauge.AddComponent<SpriteRenderer>();
-        Obj("EnemyGaugeBar", gauge).AddComponent<SpriteRenderer>();
-        return gauge;
+        BossSprite("EnemyGaugeBar", gauge);
+        go.AddComponent<EnemyGauge>().GaugePrefab = gauge;
     }
 
     /// A pool of enemy shots (EnemyFire) on the boss; each shot hurts the ship it meets.
@@ -85,6 +108,45 @@ public static partial class Scenes
         PoolBuilder pool = boss.AddComponent<PoolBuilder>();
         pool._poolabeGameObject = shot;
         pool._poolSize = size;
+    }
+
+    /// Effect templates: a ring blast, a beam, a burst that ends by its clip event, and a shell that spins away.
+    static ExplosionCircleBlastAnimator BlastPrefab()
+    {
+        GameObject blast = Prefab("ExplosionCircleBlast");
+        blast.AddComponent<SpriteRenderer>();
+        return blast.AddComponent<ExplosionCircleBlastAnimator>();
+    }
+
+    static ExplosionEffect EffectPrefab()
+    {
+        return Prefab("ExplosionEffect").AddComponent<ExplosionEffect>();
+    }
+
+    static GameObject BeamPrefab()
+    {
+        GameObject go = Prefab("ExplosionBeam");
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<AudioSource>();
+        go.AddComponent<ExplosionBeamAnimator>();
+        return go;
+    }
+
+    static GameObject BurstPrefab()
+    {
+        GameObject go = Prefab("ExplosionParticles");
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<Animator>().AddClipEvent(null, "Animator_Done", 0.5f);
+        go.AddComponent<ExplosionParticles>();
+        return go;
+    }
+
+    static GameObject SpinOutPrefab(string name)
+    {
+        GameObject go = Prefab(name);
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<ShellSpinOut>();
+        return go;
     }
 
     /// Levels 1 and 4: a dual cannon as a boss, which waits for BossBattle and fires through its pool.
@@ -124,13 +186,6 @@ public static partial class Scenes
         animation.ExplosionTypeList = new List<GroundExplosion.ParticleAnimationType> { GroundExplosion.ParticleAnimationType.Fire };
         saucer.AddComponent<Sauceroid>();
         return saucer;
-    }
-
-    static ExplosionCircleBlastAnimator BlastPrefab()
-    {
-        GameObject blast = Prefab("ExplosionCircleBlast");
-        blast.AddComponent<SpriteRenderer>();
-        return blast.AddComponent<ExplosionCircleBlastAnimator>();
     }
 
     /// Level 3: the trianoid, its Body and Shadow, and its front and rear fire pools (found by the shots' names).

@@ -39,105 +39,23 @@ public static partial class Scenes
         }
     }
 
-    /// A boss part: a sprite of the given size with a trigger collider that hurts the ship, and Armour when it takes hits.
-    static GameObject Part2(GameObject go, float size, int hits = 0)
-    {
-        go.AddComponent<SpriteRenderer>().size = new Vector2(size, size);
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(size, size);
-        go.AddComponent<CauseSentinelDamage>();
-        if (hits > 0)
-            go.AddComponent<Armour>()._HitsToKill = hits;
-        return go;
-    }
-
-    /// A sprite child (shadow, shell art).
-    static GameObject Sprite2(string name, GameObject parent)
-    {
-        GameObject go = Obj(name, parent);
-        go.AddComponent<SpriteRenderer>();
-        return go;
-    }
-
-    /// A fire pool on the part: the pooled template (named as the code picks it) is an enemy shot that hurts the ship.
-    static void Pool2(GameObject go, string fireName, int size)
-    {
-        GameObject fire = Prefab(fireName);
-        fire.AddComponent<SpriteRenderer>();
-        fire.AddComponent<Rigidbody2D>();
-        fire.AddComponent<BoxCollider2D>().isTrigger = true;
-        fire.AddComponent<EnemyFire>();
-        PoolBuilder pool = go.AddComponent<PoolBuilder>();
-        pool._poolabeGameObject = fire;
-        pool._poolSize = size;
-    }
-
-    /// A health gauge over the part, with the bar its code finds.
-    static void Gauge2(GameObject go)
-    {
-        GameObject gauge = Prefab("EnemyGauge");
-        gauge.AddComponent<SpriteRenderer>();
-        Sprite2("EnemyGaugeBar", gauge);
-        go.AddComponent<EnemyGauge>().GaugePrefab = gauge;
-    }
-
-    /// Effect templates: a ring blast, a beam, a burst that ends by its clip event, and a shell that spins away.
-    static ExplosionEffect Blast2()
-    {
-        GameObject go = Prefab("ExplosionCircleBlast");
-        go.AddComponent<SpriteRenderer>();
-        return go.AddComponent<ExplosionCircleBlastAnimator>();
-    }
-
-    static ExplosionEffect Effect2()
-    {
-        return Prefab("ExplosionEffect").AddComponent<ExplosionEffect>();
-    }
-
-    static GameObject Beam2()
-    {
-        GameObject go = Prefab("ExplosionBeam");
-        go.AddComponent<SpriteRenderer>();
-        go.AddComponent<AudioSource>();
-        go.AddComponent<ExplosionBeamAnimator>();
-        return go;
-    }
-
-    static GameObject Burst2()
-    {
-        GameObject go = Prefab("ExplosionParticles");
-        go.AddComponent<SpriteRenderer>();
-        go.AddComponent<Animator>().AddClipEvent(null, "Animator_Done", 0.5f);
-        go.AddComponent<ExplosionParticles>();
-        return go;
-    }
-
-    static GameObject SpinOut2(string name)
-    {
-        GameObject go = Prefab(name);
-        go.AddComponent<SpriteRenderer>();
-        go.AddComponent<ShellSpinOut>();
-        return go;
-    }
-
     /// Level 5's saucer: shell, alien (shown when the shell breaks) and shadow children, lights and smoke.
     static GameObject Saucer2()
     {
-        GameObject saucer = Part2(Prefab("Sauceroid"), 40f, 30);
+        GameObject saucer = BossPart(Prefab("Sauceroid"), 40f, 30);
         saucer.AddComponent<Rigidbody2D>();
         saucer.AddComponent<Animator>();
-        Gauge2(saucer);
-        Sprite2("Shell", saucer);
-        GameObject alien = Sprite2("Alienoid", saucer);
+        BossGauge(saucer);
+        BossSprite("Shell", saucer);
+        GameObject alien = BossSprite("Alienoid", saucer);
         alien.AddComponent<_2dxFX_Color>();
         alien.SetActive(false);
-        Sprite2("Shadow", saucer);
+        BossSprite("Shadow", saucer);
         Obj("Smoke", saucer).AddComponent<ParticleSystem>();
         SauceroidAnimation animation = saucer.AddComponent<SauceroidAnimation>();
-        animation.ExplosionBeamPrefab = Beam2();
+        animation.ExplosionBeamPrefab = BeamPrefab();
         animation.ExplosionTypeList = new List<GroundExplosion.ParticleAnimationType> { GroundExplosion.ParticleAnimationType.Explosion };
-        animation.ExplosionParticlePrefab = Effect2();
+        animation.ExplosionParticlePrefab = EffectPrefab();
         animation.AlienoidShadow = Placeholder("AlienoidShadow");
         saucer.AddComponent<Sauceroid>();
         return saucer;
@@ -151,30 +69,30 @@ public static partial class Scenes
         viper.AddComponent<SpriteRenderer>();
         viper.AddComponent<Armour>()._HitsToKill = 2;
         viper.AddComponent<ViperControl>();
-        GameObject shell = Part2(Obj("Shell", viper), 40f, 20);
+        GameObject shell = BossPart(Obj("Shell", viper), 40f, 20);
         ViperShell viperShell = shell.AddComponent<ViperShell>();
-        viperShell._ShellDestroyedPrefab = SpinOut2("ViperShellDestroyed");
-        viperShell._destroyedExplosionPrefab = Burst2();
-        Sprite2("ShellShadow", viper);
-        GameObject body = Part2(Obj("Body", viper), 30f, 20);
-        Pool2(body, "EnemyFire", 6);
+        viperShell._ShellDestroyedPrefab = SpinOutPrefab("ViperShellDestroyed");
+        viperShell._destroyedExplosionPrefab = BurstPrefab();
+        BossSprite("ShellShadow", viper);
+        GameObject body = BossPart(Obj("Body", viper), 30f, 20);
+        FirePool(body, "EnemyFire", 6);
         ViperBody viperBody = body.AddComponent<ViperBody>();
         viperBody._destroyedExplosionPrefab = viperShell._destroyedExplosionPrefab;
-        viperBody._destroyedExplosionEffect = Effect2();
-        viperBody._explosionEffectPrefab = Blast2();
+        viperBody._destroyedExplosionEffect = EffectPrefab();
+        viperBody._explosionEffectPrefab = BlastPrefab();
         body.SetActive(false);
-        Sprite2("BodyShadow", viper).SetActive(false);
+        BossSprite("BodyShadow", viper).SetActive(false);
         return viper;
     }
 
     /// Level 6's orb (spawned twice): the Body child is its art.
     static GameObject Orb2()
     {
-        GameObject orb = Part2(Prefab("BattleOrb"), 50f, 40);
-        Gauge2(orb);
-        Sprite2("Body", orb);
+        GameObject orb = BossPart(Prefab("BattleOrb"), 50f, 40);
+        BossGauge(orb);
+        BossSprite("Body", orb);
         BattleOrb control = orb.AddComponent<BattleOrb>();
-        control._explosionCirclePrefab = Blast2();
+        control._explosionCirclePrefab = BlastPrefab();
         return orb;
     }
 
@@ -184,11 +102,11 @@ public static partial class Scenes
     {
         GameObject energizer = Prefab("Energizer");
         energizer.AddComponent<Armour>();
-        Pool2(energizer, "EnemyFireCurl", 6);
-        Part2(Obj("Body", energizer), 60f);
+        FirePool(energizer, "EnemyFireCurl", 6);
+        BossPart(Obj("Body", energizer), 60f);
         for (int i = 0; i < 2; i++)
         {
-            GameObject shell = Part2(Obj("Shell", energizer), 30f, 20);
+            GameObject shell = BossPart(Obj("Shell", energizer), 30f, 20);
             shell.transform.localPosition = new Vector3(0f, i == 0 ? 20f : -20f);
             shell.transform.localScale = new Vector3(1f, i == 0 ? 1f : -1f, 1f);
             shell.AddComponent<_2dxFX_Color>();
@@ -197,21 +115,21 @@ public static partial class Scenes
         }
         for (int i = 0; i < 2; i++)
         {
-            GameObject cannon = Part2(Obj("SideCannon", energizer), 20f, 10);
+            GameObject cannon = BossPart(Obj("SideCannon", energizer), 20f, 10);
             cannon.GetComponent<Collider2D>().enabled = false;
             cannon.AddComponent<Animator>();
-            Pool2(cannon, "EnemyFire", 4);
-            cannon.AddComponent<SideCannon>()._destroyedExplosionPrefab = Burst2();
+            FirePool(cannon, "EnemyFire", 4);
+            cannon.AddComponent<SideCannon>()._destroyedExplosionPrefab = BurstPrefab();
             cannon.SetActive(false);
         }
-        GameObject eye = Part2(Obj("Eye", energizer), 20f, 20);
+        GameObject eye = BossPart(Obj("Eye", energizer), 20f, 20);
         eye.GetComponent<Collider2D>().enabled = false;
         eye.AddComponent<_2dxFX_Color>();
-        Pool2(eye, "EnemyFire", 4);
+        FirePool(eye, "EnemyFire", 4);
         eye.AddComponent<EnergizerEye>();
         EnergizerControl control = energizer.AddComponent<EnergizerControl>();
-        control._destroyedExplosionEffect = Effect2();
-        control.ExplosionBlastPrefab = Blast2();
+        control._destroyedExplosionEffect = EffectPrefab();
+        control.ExplosionBlastPrefab = BlastPrefab();
         return energizer;
     }
 
@@ -223,31 +141,31 @@ public static partial class Scenes
         pytharg.AddComponent<Armour>();
         PythargControl control = pytharg.AddComponent<PythargControl>();
         control.PythargHead = Segment2("PythargHead", 0);
-        Pool2(control.PythargHead, "FireLong", 4);
+        FirePool(control.PythargHead, "FireLong", 4);
         control.PythargHead.AddComponent<PythargFrontLazer>();
         control.PythargBody = Segment2("PythargBody", 20);
-        Pool2(control.PythargBody, "Fire-Flesh", 4);
+        FirePool(control.PythargBody, "Fire-Flesh", 4);
         control.PythargBody.AddComponent<PythargFlesh>();
         control.PythargTail = Segment2("PythargTail", 20);
-        Pool2(control.PythargTail, "PythargRearFire", 4);
+        FirePool(control.PythargTail, "PythargRearFire", 4);
         control.PythargTail.AddComponent<PythargTailLazer>();
         return pytharg;
     }
 
     static GameObject Segment2(string name, int hits)
     {
-        GameObject go = Part2(Prefab(name), 30f, hits);
-        Sprite2("Shadow", go);
+        GameObject go = BossPart(Prefab(name), 30f, hits);
+        BossSprite("Shadow", go);
         Obj("Glow", go).AddComponent<Light>();
         go.AddComponent<_2dxFX_Color>();
         PythargSegment segment = go.AddComponent<PythargSegment>();
         segment.ShellDestroyed = Placeholder("PythargShellDestroyed");
         segment.Body = Placeholder("PythargFlesh");
         segment.BodyDestroyed = Placeholder("PythargBones");
-        segment.ShellDestroyedPrefab = SpinOut2("PythargShell");
-        segment.FleshExplosionBlastPrefab = Blast2();
-        segment.DestroyedExplosionEffect = Effect2();
-        segment.ExplosionBeamPrefab = Beam2();
+        segment.ShellDestroyedPrefab = SpinOutPrefab("PythargShell");
+        segment.FleshExplosionBlastPrefab = BlastPrefab();
+        segment.DestroyedExplosionEffect = EffectPrefab();
+        segment.ExplosionBeamPrefab = BeamPrefab();
         return go;
     }
 }
