@@ -48,12 +48,13 @@ public static partial class Scenes
         door.AddComponent<BossDoorLarge>();
     }
 
+    /// Saucer doors on the destroyer (levels 2 and 5): a saucer comes out of each, and opened they show their open image.
     static void SaucerDoor(float x)
     {
         GameObject door = Obj("SaucerDoors");
         door.transform.position = new Vector3(x, 0f, 1f);
         door.AddComponent<SpriteRenderer>();
-        door.AddComponent<SaucerDoors>();
+        door.AddComponent<SaucerDoors>().OpenDoorsImage = Placeholder("SaucerDoorsOpen");
     }
 
     /// A boss part's collider and Armour: the ship's bolts hit it there.
@@ -161,29 +162,25 @@ public static partial class Scenes
         return cannon;
     }
 
-    /// Level 2: the saucer with its shell, alien and shadow; it rams the ship.
+    /// Levels 2 and 5: the saucer with its shell, alien (shown when the shell breaks) and shadow children, lights and
+    /// smoke; it rams the ship.
     static GameObject Sauceroid()
     {
-        GameObject saucer = Prefab("Sauceroid");
-        saucer.AddComponent<SpriteRenderer>().size = new Vector2(50f, 50f);
+        GameObject saucer = BossPart(Prefab("Sauceroid"), 40f, 30);
         saucer.AddComponent<Rigidbody2D>();
         saucer.AddComponent<Animator>();
-        BossArmour(saucer, 30, 50f);
-        saucer.AddComponent<CauseSentinelDamage>();
-        Obj("Shell", saucer).AddComponent<SpriteRenderer>();
-        GameObject alien = Obj("Alienoid", saucer);
-        alien.AddComponent<SpriteRenderer>();
+        BossGauge(saucer);
+        BossSprite("Shell", saucer);
+        GameObject alien = BossSprite("Alienoid", saucer);
         alien.AddComponent<_2dxFX_Color>();
         alien.SetActive(false);
-        Obj("Shadow", saucer).AddComponent<SpriteRenderer>();
+        BossSprite("Shadow", saucer);
+        Obj("Smoke", saucer).AddComponent<ParticleSystem>();
         SauceroidAnimation animation = saucer.AddComponent<SauceroidAnimation>();
-        GameObject beam = Prefab("ExplosionBeam");
-        beam.AddComponent<SpriteRenderer>();
-        beam.AddComponent<AudioSource>();
-        beam.AddComponent<ExplosionBeamAnimator>();
-        animation.ExplosionBeamPrefab = beam;
+        animation.ExplosionBeamPrefab = BeamPrefab();
+        animation.ExplosionTypeList = new List<GroundExplosion.ParticleAnimationType> { GroundExplosion.ParticleAnimationType.Explosion };
         animation.ExplosionParticlePrefab = BlastPrefab();
-        animation.ExplosionTypeList = new List<GroundExplosion.ParticleAnimationType> { GroundExplosion.ParticleAnimationType.Fire };
+        animation.AlienoidShadow = Placeholder("AlienoidShadow");
         saucer.AddComponent<Sauceroid>();
         return saucer;
     }

@@ -1,7 +1,6 @@
 // The bosses of levels 5-8 (see Scenes.cs, issue 20): each level's boss template under the inactive prefab holder, set
 // on GameplayManager, with the parts, children and templates its code looks up without a check, and the scene objects
 // its entrance needs. Parts that carry Armour take the ship's bolts; every part hurts the ship by contact.
-using System.Collections.Generic;
 using UnityEngine;
 using Tags = HSGlobals.GameGlobals.GameObjectTags;
 
@@ -21,10 +20,8 @@ public static partial class Scenes
         switch (level)
         {
             case 5:
-                SaucerDoors doors = Obj("SaucerDoors").AddComponent<SaucerDoors>();
-                doors.gameObject.AddComponent<SpriteRenderer>();
-                doors.OpenDoorsImage = Placeholder("SaucerDoorsOpen");
-                game._Level5BossA = Saucer2();
+                SaucerDoor(0f);
+                game._Level5BossA = Sauceroid();
                 game._Level5BossB = Viper2();
                 break;
             case 6:
@@ -37,28 +34,6 @@ public static partial class Scenes
                 game._Level8Boss = Pytharg2();
                 break;
         }
-    }
-
-    /// Level 5's saucer: shell, alien (shown when the shell breaks) and shadow children, lights and smoke.
-    static GameObject Saucer2()
-    {
-        GameObject saucer = BossPart(Prefab("Sauceroid"), 40f, 30);
-        saucer.AddComponent<Rigidbody2D>();
-        saucer.AddComponent<Animator>();
-        BossGauge(saucer);
-        BossSprite("Shell", saucer);
-        GameObject alien = BossSprite("Alienoid", saucer);
-        alien.AddComponent<_2dxFX_Color>();
-        alien.SetActive(false);
-        BossSprite("Shadow", saucer);
-        Obj("Smoke", saucer).AddComponent<ParticleSystem>();
-        SauceroidAnimation animation = saucer.AddComponent<SauceroidAnimation>();
-        animation.ExplosionBeamPrefab = BeamPrefab();
-        animation.ExplosionTypeList = new List<GroundExplosion.ParticleAnimationType> { GroundExplosion.ParticleAnimationType.Explosion };
-        animation.ExplosionParticlePrefab = EffectPrefab();
-        animation.AlienoidShadow = Placeholder("AlienoidShadow");
-        saucer.AddComponent<Sauceroid>();
-        return saucer;
     }
 
     /// Level 5's viper: the root's Armour takes one hit from the shell's end and one from the body's; the body and its
