@@ -12,10 +12,8 @@ public static partial class Scenes
             return;
         GameplayManager game = GameObject.FindGameObjectWithTag(Tags.Game).GetComponent<GameplayManager>();
         // The sounds the bosses and their explosions play.
-        GameObject sound = GameObject.FindGameObjectWithTag(Tags.SoundManager);
-        foreach (string fx in new[] { "Thud", "ExplosionLong", "Lazer2", "ExplosionCrunch", "Explosion6", "Eliminated",
-            "ExplosionBase", "Lazer5", "Lazer6", "Explosion8" })
-            Obj(fx, sound).AddComponent<AudioSource>();
+        BossSounds("Thud", "ExplosionLong", "Lazer2", "ExplosionCrunch", "Explosion6", "Eliminated", "ExplosionBase", "Lazer5",
+            "Lazer6", "Explosion8");
         switch (level)
         {
             case 1:
@@ -36,6 +34,15 @@ public static partial class Scenes
                 game._Level4Boss = BossCannon();
                 break;
         }
+    }
+
+    /// The sounds under the sound manager that it has not got yet.
+    static void BossSounds(params string[] names)
+    {
+        GameObject sound = GameObject.FindGameObjectWithTag(Tags.SoundManager);
+        foreach (string fx in names)
+            if (sound.transform.Find(fx) == null)
+                Obj(fx, sound).AddComponent<AudioSource>();
     }
 
     /// A large boss door on the destroyer; its animator opens it.

@@ -11,12 +11,8 @@ public static partial class Scenes
         if (level < 5 || level > 8)
             return;
         GameplayManager game = GameObject.FindGameObjectWithTag(Tags.Game).GetComponent<GameplayManager>();
-        GameObject sound = GameObject.FindGameObjectWithTag(Tags.SoundManager);
-        foreach (string fx in new[] { "Thud", "ExplosionCrunch", "ExplosionLong", "ExplosionBig", "ExplosionTechno", "ExplosionMine",
-            "ExplosionHunter", "Explosion3", "Explosion6", "Explosion8", "Explosion9", "Lazer2", "Lazer3", "Lazer5", "Lazer6",
-            "LazerSwirl", "SirenAlert" })
-            if (sound.transform.Find(fx) == null)
-                Obj(fx, sound).AddComponent<AudioSource>();
+        BossSounds("Thud", "ExplosionCrunch", "ExplosionLong", "ExplosionBig", "ExplosionTechno", "ExplosionMine", "ExplosionHunter",
+            "Explosion3", "Explosion6", "Explosion8", "Explosion9", "Lazer2", "Lazer3", "Lazer5", "Lazer6", "LazerSwirl", "SirenAlert");
         switch (level)
         {
             case 5:
