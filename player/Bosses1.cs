@@ -1,5 +1,6 @@
 // The bosses of levels 1-4 (see Scenes.cs): each level's boss template under the inactive holder, set on the
 // GameplayManager's template field, and the doors its entrance opens. Only the parts the bosses' code looks up.
+// The door, saucer, part, sprite, gauge, fire pool, sound and effect template builders here serve the other boss setups too.
 using System.Collections.Generic;
 using UnityEngine;
 using Tags = HSGlobals.GameGlobals.GameObjectTags;
