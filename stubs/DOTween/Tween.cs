@@ -154,8 +154,6 @@ namespace DG.Tweening
             return this;
         }
 
-        internal override bool Has(object o) { return base.Has(o) || items.Exists(c => c.Has(o)); }
-
         internal override void Deactivate()
         {
             base.Deactivate();

@@ -1,0 +1,44 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using State = GameplayManager.GameplayState;
+
+// The bosses of levels 9-12 through the level setup: the targets gone, the boss comes in, fights, and dies by hits on
+// its own parts.
+public class Bosses3Tests
+{
+    /// Frames until the condition holds or the seconds run out.
+    static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 60f && !done(); i++)
+            UnityHost.Step();
+        return done();
+    }
+
+    /// The boss parts a bolt can hit now: live Armour with an enabled collider, on the boss's own parts.
+    static Armour[] Hittable()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Armour>().Where(a => !a.destroyed && a.GetComponent<Collider2D>() != null
+            && a.GetComponent<Collider2D>().enabled && a.GetComponent<LevelObject>() == null).ToArray();
+    }
+
+    [Theory]
+    [InlineData(9)]
+    public void BossComesInAndDiesByHitsOnItsParts(int level)
+    {
+        LevelSupport.StartLevel(level);
+        LevelSupport.DestroyTargets();
+        Assert.True(RunUntil(() => LevelSupport.State() == State.BossBattle, 15f));
+        Assert.NotEmpty(LevelSupport.Game.BossObjects);
+
+        // As bolts do: one hit on each part that can be hit, every tenth of a second.
+        Assert.True(RunUntil(() =>
+        {
+            if (Time.frameCount % 6 == 0)
+                foreach (Armour part in Hittable())
+                    part.TakeDamage(1);
+            return LevelSupport.State() == State.BossDestroyed;
+        }, 40f));
+    }
+}
