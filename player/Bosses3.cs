@@ -16,7 +16,10 @@ public static partial class Scenes
                 game._Level9Boss = Spirok();
                 Sounds("BladeClank", "Thud", "ExplosionLong", "Eliminated", "Explosion8", "RobotEngage", "Lazer5", "BeamEngage");
                 break;
-            case 10: game._Level10Boss = Blasterax(); break;
+            case 10:
+                game._Level10Boss = Blasterax();
+                Sounds("Thud", "Eliminated", "Explosion8", "ExplosionBase", "ExplosionBig", "Lazer5", "Lazer6");
+                break;
             case 11: game._Level11Boss = Spiders(); break;
             case 12: game._Level12Boss = Mechoid(); break;
         }

@@ -25,6 +25,7 @@ public class Bosses3Tests
 
     [Theory]
     [InlineData(9)]
+    [InlineData(10)]
     public void BossComesInAndDiesByHitsOnItsParts(int level)
     {
         LevelSupport.StartLevel(level);
