@@ -20,7 +20,10 @@ public static partial class Scenes
                 game._Level10Boss = Blasterax();
                 Sounds("Thud", "Eliminated", "Explosion8", "ExplosionBase", "ExplosionBig", "Lazer5", "Lazer6");
                 break;
-            case 11: game._Level11Boss = Spiders(); break;
+            case 11:
+                game._Level11Boss = Spiders();
+                Sounds("Thud", "Explosion5", "ExplosionDestructBeam");
+                break;
             case 12: game._Level12Boss = Mechoid(); break;
         }
     }

@@ -26,6 +26,7 @@ public class Bosses3Tests
     [Theory]
     [InlineData(9)]
     [InlineData(10)]
+    [InlineData(11)]
     public void BossComesInAndDiesByHitsOnItsParts(int level)
     {
         LevelSupport.StartLevel(level);
