@@ -24,7 +24,10 @@ public static partial class Scenes
                 game._Level11Boss = Spiders();
                 Sounds("Thud", "Explosion5", "ExplosionDestructBeam");
                 break;
-            case 12: game._Level12Boss = Mechoid(); break;
+            case 12:
+                game._Level12Boss = Mechoid();
+                Sounds("Thud", "ExplosionLong", "Explosion8", "LazerMechoidBlaster", "AlienoidScream", "AlienoidHit", "ExplosionTechno", "Lazer7");
+                break;
         }
     }
 

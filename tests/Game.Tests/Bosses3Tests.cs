@@ -27,6 +27,7 @@ public class Bosses3Tests
     [InlineData(9)]
     [InlineData(10)]
     [InlineData(11)]
+    [InlineData(12)]
     public void BossComesInAndDiesByHitsOnItsParts(int level)
     {
         LevelSupport.StartLevel(level);
