@@ -58,8 +58,9 @@ public static partial class Scenes
             "MusicGameplay05", "MusicBoss01", "MusicBoss02" })
             Obj(track, sound).AddComponent<AudioSource>();
         foreach (string fx in new[] { "WarpIn", "SpeechEngageDestroyer", "SpeechSurge", "SpeechBossRun", "Celebrate2",
-            "SpeechGuardianDetected", "EngineWarp", "ZoomOut", "Explosion3", "FlipDodge", "Thud2", "Thud3",
-            "ExplosionSentryHit", "SpeechMaximumMultiplier" })
+            "SpeechGuardianDetected", "EngineWarp", "ZoomOut", "Explosion3", "Explosion5", "FlipDodge", "Thud2", "Thud3",
+            "ExplosionSentryHit", "SpeechMaximumMultiplier", "SpeechEnergyCritical", "EnergyRestore", "LevelCleared",
+            "SurgeDread", "SpeechGameOver", "ScoreUp", "BestTime", "NoBest" })
             Obj(fx, sound).AddComponent<AudioSource>();
 
         GameObject curtains = Obj("Curtains", null, "Curtains");
@@ -129,7 +130,11 @@ public static partial class Scenes
     static void Destroyer(int level)
     {
         GameObject destroyer = Obj("Destroyer", null, "Destroyer");
-        destroyer.AddComponent<DestructSequence>();
+        GameObject smoke = Prefab("SmokeTracker");
+        GameObject particles = Obj("Smoke", smoke);
+        particles.AddComponent<ParticleSystem>();
+        particles.AddComponent<F5SPParticleSystemMultiplier>();
+        destroyer.AddComponent<DestructSequence>().SmokeTrackerPrefab = smoke.AddComponent<SmokeTracker>();
         int count = 4 + (level + 1) / 3;
         float spacing = 300f - 10f * level;
         for (int i = 0; i < count; i++)
