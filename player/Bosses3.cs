@@ -39,8 +39,8 @@ public static partial class Scenes
             Obj(name, sound).AddComponent<AudioSource>();
     }
 
-    /// A boss part: a sprite of the given size, a box collider over it, an Armour if hits > 0, and CauseSentinelDamage
-    /// if touching it hurts the ship.
+    /// A boss part: a sprite of the given size, a trigger box over it (so a contact names the part, not the body it
+    /// rides on), an Armour if hits > 0, and CauseSentinelDamage if touching it hurts the ship.
     static GameObject Part(string name, GameObject parent, float w, float h, int hits, bool hurts = true)
     {
         return Hull(Obj(name, parent), w, h, hits, hurts);
@@ -49,7 +49,9 @@ public static partial class Scenes
     static GameObject Hull(GameObject go, float w, float h, int hits, bool hurts = true)
     {
         go.AddComponent<SpriteRenderer>().size = new Vector2(w, h);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(w, h);
+        box.isTrigger = true;
         if (hits > 0)
             go.AddComponent<Armour>()._HitsToKill = hits;
         if (hurts)
@@ -143,9 +145,7 @@ public static partial class Scenes
     {
         GameObject boss = Prefab("Blasterax");
         boss.AddComponent<Rigidbody2D>();
-        boss.AddComponent<BoxCollider2D>().size = new Vector2(60f, 50f);
-        boss.AddComponent<Armour>()._HitsToKill = 60;
-        boss.AddComponent<CauseSentinelDamage>();
+        Hull(boss, 60f, 50f, 60);
         ShotPool(boss, Shot("FireStriped"), 6);
         ShotPool(boss, Shot("FireLong"), 6);
         BlasteraxControl control = boss.AddComponent<BlasteraxControl>();
