@@ -22,7 +22,7 @@ public static partial class Scenes
                 break;
             case 11:
                 game._Level11Boss = Spiders();
-                Sounds("Thud", "Explosion5", "ExplosionDestructBeam");
+                Sounds("Thud", "ExplosionDestructBeam");
                 break;
             case 12:
                 game._Level12Boss = Mechoid();

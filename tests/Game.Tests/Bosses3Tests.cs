@@ -54,5 +54,6 @@ public class Bosses3Tests
                     part.TakeDamage(1);
             return LevelSupport.State() == State.BossDestroyed;
         }, 40f));
+        Assert.Equal(0, TargetHandler.instance.TargetsRemaining);
     }
 }
