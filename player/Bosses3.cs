@@ -3,7 +3,7 @@
 // entrance needs. Shots are pooled EnemyFire; parts that carry Armour take the ship's bolts, and the boss's hulls
 // carry CauseSentinelDamage, so touching them hurts the ship.
 using UnityEngine;
-using Facing = HSGlobals.GameGlobals.HorizontalDirection;
+using Side = HSGlobals.GameGlobals.HorizontalDirection;
 
 public static partial class Scenes
 {
@@ -214,7 +214,7 @@ public static partial class Scenes
             blaster.AddComponent<BlasterMove>();
             ShotPool(blaster, bolt, 3);
             BlasterControl gun = blaster.AddComponent<BlasterControl>();
-            gun.FacingDirection = i % 2 == 0 ? Facing.Left : Facing.Right;
+            gun.FacingDirection = i % 2 == 0 ? Side.Left : Side.Right;
             gun._destroyedExplosionEffect = blast;
         }
 
