@@ -36,11 +36,13 @@ public class Bosses3Tests
         Assert.NotEmpty(LevelSupport.Gameplay.BossObjects);
         Assert.True(GameObject.Find(level == 12 ? "MusicBoss02" : "MusicBoss01").GetComponent<AudioSource>().isPlaying);
 
-        // The boss hurts the ship by contact; then the ship is made invincible, so the boss's fire can't end the level.
+        // The boss hurts the ship by contact (a power-up's invincibility cleared first); then the ship is made
+        // invincible, so the boss's fire can't end the level.
         CauseSentinelDamage hull = LevelSupport.Gameplay.BossObjects[0].GetComponentsInChildren<CauseSentinelDamage>()
             .Concat(UnityEngine.Object.FindObjectsOfType<Spider>().Select(s => s.GetComponent<CauseSentinelDamage>()))
             .First(c => c.GetComponent<Collider2D>().enabled);
         int energy = TestSupport.Player.CurrentEnergy;
+        LevelSupport.Ship.GetComponent<SentinelCollider>().ClearInvincible();
         LevelSupport.Ship.transform.position = hull.transform.position;
         UnityHost.RunSeconds(0.1f);
         Assert.Equal(energy - 1, TestSupport.Player.CurrentEnergy);
