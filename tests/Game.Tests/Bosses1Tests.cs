@@ -17,6 +17,7 @@ public class Bosses1Tests
     static GameplayManager ToBossBattle(int level)
     {
         LevelSupport.StartLevel(level);
+        UnityEngine.Object.Destroy(AttackDirector.instance.gameObject); // no formations, whose shots would pass for the boss's
         LevelSupport.DestroyTargets();
         RunUntil(() => LevelSupport.State() == State.BossBattle, 15f);
         Assert.Equal(State.BossBattle, LevelSupport.State());

@@ -72,6 +72,7 @@ public class LevelEndTests
         Run("Return", "wait 1", "Return", "wait 3");
         for (int i = 0; i < 60 * 15 && LevelSupport.State() != State.Targets; i++)
             UnityHost.Step();
+        Object.Destroy(AttackDirector.instance.gameObject); // no formations, one rammed whole would add its bonus
         LevelSupport.DestroyTargets();
         for (int i = 0; i < 60 * 15 && LevelSupport.State() != State.BossBattle; i++)
             UnityHost.Step();
