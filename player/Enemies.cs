@@ -95,7 +95,7 @@ public static partial class Scenes
         }
         // Level 6's two battle orbs each release two sentients at half damage; level 11 has three waiting.
         GameplayManager gameplay = game.GetComponent<GameplayManager>();
-        if (level == 6 && gameplay._Level6Boss != null)
+        if (level == 6)
             gameplay._Level6Boss.GetComponent<BattleOrb>()._sentientPrefab = sentient.gameObject;
         if (level == 11)
             for (int i = 0; i < 3; i++)

@@ -180,4 +180,31 @@ public class EnemiesTests
             Assert.Equal(new[] { 5, 4, 3, 2, 1, 0 }, recorder.Events.OfType<MineDetonatedEvent>().Select(e => e.minesRemaining));
         }
     }
+
+    [Fact]
+    public void Level6sBattleOrbsAtHalfDamageReleaseTheFourSentientsItsMedalCounts()
+    {
+        StartLevel(6);
+        DestroyTargets();
+        Until(() => State() == GameplayManager.GameplayState.BossBattle, 15f);
+        using (Recorder recorder = new Recorder())
+        {
+            BattleOrb[] orbs = UnityEngine.Object.FindObjectsOfType<BattleOrb>();
+            Assert.Equal(2, orbs.Length);
+            foreach (BattleOrb orb in orbs)
+            {
+                Armour armour = orb.GetComponent<Armour>();
+                while (armour.damagePercent < 50f)
+                    armour.TakeDamage(1);
+            }
+            Sentient[] sentients = UnityEngine.Object.FindObjectsOfType<Sentient>();
+            Assert.Equal(4, sentients.Length);
+            foreach (Sentient sentient in sentients)
+                sentient.GetComponent<Armour>().TakeDamage(sentient.GetComponent<Armour>()._HitsToKill);
+            UnityHost.RunSeconds(0.6f);
+
+            Assert.Equal(4, recorder.Events.OfType<EnemyDestroyedEvent>().Count(e => e.type == EntityType.Sentient));
+            Assert.All(sentients, s => Assert.True(s == null));
+        }
+    }
 }
