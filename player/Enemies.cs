@@ -52,14 +52,14 @@ public static partial class Scenes
         surge.SurgeRocket = rocket;
         surge.SurgeMeteorite = meteorite;
 
-        // Hunter doors on the destroyer, one between each pair of its targets.
+        // Hunter doors on the destroyer's hull below the flight line, one between each pair of its targets.
         Transform destroyer = GameObject.FindGameObjectWithTag(GameGlobals.GameObjectTags.Destroyer).transform;
         int targets = destroyer.childCount;
         if (level == 2 || level == 5 || level == 10)
             for (int i = 0; i + 1 < targets; i += 2)
             {
                 GameObject door = Obj("HunterDoor", destroyer.gameObject);
-                door.transform.position = (destroyer.GetChild(i).position + destroyer.GetChild(i + 1).position) * 0.5f;
+                door.transform.position = (destroyer.GetChild(i).position + destroyer.GetChild(i + 1).position) * 0.5f + new Vector3(0f, -40f);
                 door.AddComponent<SpriteRenderer>().size = new Vector2(24f, 12f);
                 door.AddComponent<Animator>();
                 door.AddComponent<HunterDoor>()._hunterPrefab = hunter;
