@@ -42,6 +42,7 @@ public static partial class Scenes
         AddEnemies(level);
         AddDefences(level);
         AddPowerUps(level);
+        SurgeParts();
     }
 
     /// Main camera (orthographic, follows the ship), sound manager with the level's sounds, curtains and the fader.
@@ -83,7 +84,7 @@ public static partial class Scenes
         Obj("LevelBoundaryRight", world).transform.position = new Vector3(half, 0f);
     }
 
-    /// The surge pools, found by their templates' names; empty here (the enemies' part sizes them).
+    /// The surge pools, found by their templates' names; SurgeParts (Survival.cs) sizes them.
     static void SurgePools(GameObject pooler)
     {
         foreach (string name in new[] { "Horde", "AlienoidSurge" })
