@@ -95,4 +95,26 @@ public class ModesTests
         PlayerSettingManager.Instance.Load(GameGlobals.PlayerNumber, () => { });
         Assert.Equal(time, Record(GameGlobals.GameMode.Horde, 1).BestTime);
     }
+
+    [Fact]
+    public void BossRunBringsTheBossAtOnceWithBonusesForItsDamageAndAWinGoesToLevelComplete()
+    {
+        StartMode(StoreManager.kProductIDBossRun, 2);
+        Assert.Equal(GameGlobals.GameMode.BossRun, Player.GameMode);
+        RunUntil(() => LevelSupport.State() == State.BossBattle, 3f);
+        Assert.Equal(State.BossBattle, LevelSupport.State());
+        Run("wait 5"); // the camera's tour of the boss, which ends in the battle again
+
+        Armour boss = LevelSupport.Gameplay.BossObjects.Single();
+        while (!boss.destroyed)
+        {
+            boss.TakeDamage(1);
+            UnityHost.Step();
+        }
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PowerUp>());
+        RunUntil(() => LevelSupport.State() == State.BossDestroyed, 1f);
+        Assert.Equal(State.BossDestroyed, LevelSupport.State());
+        RunUntil(() => SceneManager.ActiveSceneName == "LevelComplete", 20f);
+        Assert.Equal("LevelComplete", SceneManager.ActiveSceneName);
+    }
 }
