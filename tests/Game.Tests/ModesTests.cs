@@ -28,34 +28,44 @@ public class ModesTests
         return Player.MissionRecords.BossRunMissionData(skill)[level - 1];
     }
 
-    /// A fresh start at the title's main menu, the product bought by the test's own call and (if asked) level 1
-    /// cleared in arcade; then mission select with its Mode moved right the given steps (1 Survival, 2 Boss Run) and
-    /// Start mission. Returns what was logged meanwhile.
-    static string ChooseMode(string product, bool cleared, int steps)
+    /// Runs the commands and returns what the code logged meanwhile.
+    static string Logged(params string[] commands)
+    {
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try { Run(commands); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    /// A fresh start past the title's "press any button", the product bought by the test's own call.
+    static void AtTitle(string product)
     {
         Fresh();
         PlayerSettingManager.Instance.ResetPlayerData(GameGlobals.PlayerNumber, false);
         SceneManager.LoadScene("Scenes/Title");
         Run("wait 0.5", "Space", "wait 1.5");
-        if (product != null)
-            UnityPurchasing.TestCompletePurchase(product);
-        if (cleared)
-            Player.MissionRecords.SetArcadeMissionComplete(1, GameGlobals.SkillLevel.Normal);
-        Run("Return", "wait 1", "DownArrow", "DownArrow");
+        UnityPurchasing.TestCompletePurchase(product);
+    }
+
+    /// In mission select: Mode moved right the given steps from Arcade (1 Survival, 2 Boss Run), then Start mission.
+    /// Returns what was logged meanwhile.
+    static string ChooseMode(int steps)
+    {
+        Run("DownArrow", "DownArrow");
         for (int i = 0; i < steps; i++)
             Run("RightArrow");
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try { Run("UpArrow", "UpArrow", "Return", "wait 3"); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
+        return Logged("UpArrow", "UpArrow", "Return", "wait 3");
     }
 
     /// The mode bought, level 1 cleared, the mode started in mission select; frames until the ship is in play.
     static void StartMode(string product, int steps)
     {
-        Assert.Contains("Level Intro", ChooseMode(product, true, steps));
+        AtTitle(product);
+        Player.MissionRecords.SetArcadeMissionComplete(1, GameGlobals.SkillLevel.Normal);
+        Run("Return", "wait 1");
+        Assert.Contains("Level Intro", ChooseMode(steps));
         Assert.Equal("Level01", SceneManager.ActiveSceneName);
         RunUntil(() => LevelSupport.State() == State.Targets, 15f);
     }
@@ -116,5 +126,27 @@ public class ModesTests
         Assert.Equal(State.BossDestroyed, LevelSupport.State());
         RunUntil(() => SceneManager.ActiveSceneName == "LevelComplete", 20f);
         Assert.Equal("LevelComplete", SceneManager.ActiveSceneName);
+    }
+
+    /// Start mission refused: the reject sound, the play option drawn locked (grey), still in mission select.
+    static void Refused(string log)
+    {
+        Assert.DoesNotContain("Level Intro", log);
+        Assert.True(GameObject.Find("SoundManager/OptionReject").GetComponent<AudioSource>().isPlaying);
+        Transform text = GameObject.Find("OptionMissionPlay").transform.Cast<Transform>().Last(t => t.name == "CharSprite");
+        Assert.All(text.GetComponentsInChildren<SpriteRenderer>().Where(r => r.transform != text), r => Assert.Equal(ColourHelper.GrayColour, r.color));
+        Assert.True(Menu("MenuMissionSelect").IsSelected);
+    }
+
+    [Fact]
+    public void AModeIsRefusedUntilItsArcadeLevelIsClearedAndItIsBought()
+    {
+        AtTitle(StoreManager.kProductIDSurvival);
+        Run("Return", "wait 1");
+        Refused(ChooseMode(1));
+
+        Player.MissionRecords.SetArcadeMissionComplete(1, GameGlobals.SkillLevel.Normal);
+        Refused(ChooseMode(1));
+        Assert.Equal(GameGlobals.GameMode.BossRun, Player.GameMode);
     }
 }
