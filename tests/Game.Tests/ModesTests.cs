@@ -70,15 +70,25 @@ public class ModesTests
         RunUntil(() => LevelSupport.State() == State.Targets, 15f);
     }
 
+    /// A horde that the surge sent, inside the world (where the ship can be) and grown to its size, or null.
+    static Horde LiveHorde()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Horde>().FirstOrDefault(h => h.transform.localScale.x > 0.99f
+            && Mathf.Abs(h.transform.position.x) < GameWorld.instance.maxBounds.x - 50f);
+    }
+
     /// The ship on its last energy meets a horde that the surge sent: its collision takes the energy; frames until the
     /// game-over menu has slid in.
     static void CrashIntoHorde()
     {
-        RunUntil(() => UnityEngine.Object.FindObjectsOfType<Horde>().Length > 0, 5f);
-        Horde horde = UnityEngine.Object.FindObjectsOfType<Horde>().First();
         Player.CurrentEnergy = 1;
-        LevelSupport.Ship.transform.position = horde.transform.position;
-        Run("wait 0.05");
+        // Another horde if a hit by the way has just left the ship its moment of grace.
+        for (int i = 0; i < 3 && Player.CurrentEnergy > 0; i++)
+        {
+            RunUntil(() => LiveHorde() != null, 10f);
+            LevelSupport.Ship.transform.position = LiveHorde().transform.position;
+            Run("wait 0.05");
+        }
         Assert.Equal(0, Player.CurrentEnergy);
         Run("wait 6");
         Assert.Equal(State.GameOver, LevelSupport.State());
@@ -148,5 +158,29 @@ public class ModesTests
         Player.MissionRecords.SetArcadeMissionComplete(1, GameGlobals.SkillLevel.Normal);
         Refused(ChooseMode(1));
         Assert.Equal(GameGlobals.GameMode.BossRun, Player.GameMode);
+    }
+
+    [Fact]
+    public void SurvivalCompletesTheLevelOnlyPastItsGoalWhichTheBestTimeRaises()
+    {
+        StartMode(StoreManager.kProductIDSurvival, 1);
+        LevelMissionData record = Record(GameGlobals.GameMode.Horde, 1);
+        Assert.Equal(60f, LevelSupport.Gameplay.SurvivalModeTimeGoal());
+        record.BestTime = 80;
+        Assert.Equal(81f, LevelSupport.Gameplay.SurvivalModeTimeGoal());
+        record.BestTime = 0;
+        CrashIntoHorde();
+        int best = record.BestTime;
+        Assert.InRange(best, 1, 59);
+        Assert.False(record.IsCompleted);
+
+        // Retry, the scene's own goal shortened (to keep play short): past it and past the best time, the level is won.
+        Run("Return", "wait 2");
+        RunUntil(() => LevelSupport.State() == State.Targets, 15f);
+        LevelSupport.Gameplay.SurvivalModeCompletionTimeGoal = 1f;
+        RunUntil(() => Player.CurrentTimer > best + 1.5f, 10f);
+        CrashIntoHorde();
+        Assert.True(record.IsCompleted);
+        Assert.True(record.BestTime > best);
     }
 }
