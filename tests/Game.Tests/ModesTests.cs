@@ -183,4 +183,29 @@ public class ModesTests
         Assert.True(record.IsCompleted);
         Assert.True(record.BestTime > best);
     }
+
+    /// Level 1 won in Boss Run (as the destruct sequence's end loads LevelComplete), then A (M) pressed until the tally
+    /// is through and it leaves. Returns the scene it went to.
+    static string BossRunWonThenA()
+    {
+        Player.SetGameMode(GameGlobals.GameMode.BossRun);
+        Player.CurrentLevel = 1;
+        Player.StartNewGame(1);
+        SceneManager.LoadScene("LevelComplete");
+        for (int i = 0; i < 30 && SceneManager.ActiveSceneName == "LevelComplete"; i++)
+            Run("M", "wait 0.5");
+        return SceneManager.ActiveSceneName;
+    }
+
+    [Fact]
+    public void BossRunGoesOnToTheNextLevelOnlyWhenItIsUnlockedForBossRun()
+    {
+        AtTitle(StoreManager.kProductIDBossRun);
+        Player.MissionRecords.SetArcadeMissionComplete(1, GameGlobals.SkillLevel.Normal);
+        Assert.Equal("EndGameScore", BossRunWonThenA());
+
+        Player.MissionRecords.SetArcadeMissionComplete(2, GameGlobals.SkillLevel.Normal);
+        Assert.Equal("Level02", BossRunWonThenA());
+        Assert.Equal(2, Player.CurrentLevel);
+    }
 }
