@@ -45,7 +45,14 @@ public class PowerUpTests
 
         Drop(manager.PowerUpInvincible, ship.transform.position);
         Frames(3);
-        Assert.True(ship.GetComponent<SentinelCollider>().IsInvincible);
+        Assert.True(ship.GetComponent<_2dxFX_PlasmaRainbow>().enabled);
+        GameObject shot = new GameObject("Shot");
+        shot.AddComponent<CauseSentinelDamage>();
+        shot.AddComponent<BoxCollider2D>().isTrigger = true;
+        shot.transform.position = ship.transform.position;
+        Frames(3);
+        Assert.Equal(10, TestSupport.Player.CurrentEnergy);
+        Object.Destroy(shot);
 
         Drop(manager.PowerUpMultiplier, ship.transform.position);
         Frames(3);
@@ -90,6 +97,28 @@ public class PowerUpTests
         // The rifle leaves after its time (shortened here from 15 s).
         UnityHost.RunSeconds(1.2f);
         Assert.False(SentinelRender.instance.HasPowerdroidAttachments());
+    }
+
+    /// Attached without the fire button: each droid's own weapon hits a target, the beam, mace and buddy (whose fire
+    /// starts after 1.5 s, onto the second target) ahead of the ship; the arc streamer's trail where the ship passes,
+    /// with the ship's touch destroying a two-hit target of level 5.
+    [Theory]
+    [InlineData(GameGlobals.PowerdroidTypes.DualBeam, 2, 0, true)]
+    [InlineData(GameGlobals.PowerdroidTypes.AstroMace, 2, 0, true)]
+    [InlineData(GameGlobals.PowerdroidTypes.Buddy, 2, 1, true)]
+    [InlineData(GameGlobals.PowerdroidTypes.ArcStreamer, 5, 0, false)]
+    public void AttachedWeaponsHitTargets(GameGlobals.PowerdroidTypes type, int level, int index, bool ahead)
+    {
+        LevelSupport.StartLevel(level);
+        GameObject ship = LevelSupport.Ship;
+        Armour target = LevelSupport.Targets()[index];
+        SentinelRender.instance.AttachPowerdroid(type);
+
+        for (int i = 0; i < 180 && !target.destroyed; i++)
+            UnityHost.Step();
+
+        Assert.True(target.destroyed);
+        Assert.Equal(ahead, ship.transform.position.x < target.transform.position.x - 27f);
     }
 
     [Fact]
