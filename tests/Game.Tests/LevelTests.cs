@@ -44,6 +44,7 @@ public class LevelTests
     {
         StartLevel(1);
         Object.Destroy(PowerUpManager.instance); // no pickups dropped, whose score the ship could collect
+        Object.Destroy(SurgeManager.instance); // no surge hordes, whose ramming the ship would score
         Armour[] targets = Targets();
         Assert.Equal(4, TargetHandler.instance.TargetsRemaining);
         Assert.Equal(0, Score);
