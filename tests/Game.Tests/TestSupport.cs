@@ -15,6 +15,7 @@ public static class TestSupport
     public static string Fresh()
     {
         UnityHost.Reset();
+        UnityEngine.Random.InitState(1); // each test plays the same draws, whatever ran before it
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Environment.ProcessId.ToString());
         if (Directory.Exists(dir))
             Directory.Delete(dir, true);
