@@ -114,9 +114,7 @@ public static partial class Scenes
         shot.AddComponent<Rigidbody2D>();
         shot.AddComponent<BoxCollider2D>().isTrigger = true;
         shot.AddComponent<EnemyFire>();
-        PoolBuilder pool = boss.AddComponent<PoolBuilder>();
-        pool._poolabeGameObject = shot;
-        pool._poolSize = size;
+        Pool(boss, shot, size);
     }
 
     /// Effect templates: a ring blast, a beam, a burst that ends by its clip event, and a shell that spins away.

@@ -70,14 +70,6 @@ public static partial class Scenes
         return shot;
     }
 
-    /// A pool of shots on the firing object.
-    static void ShotPool(GameObject gun, GameObject shot, int size)
-    {
-        PoolBuilder pool = gun.AddComponent<PoolBuilder>();
-        pool._poolabeGameObject = shot;
-        pool._poolSize = size;
-    }
-
     /// An explosion template: a circle blast if the code colours it, else the plain effect.
     static ExplosionEffect Blast(string name, bool circle)
     {
@@ -125,7 +117,7 @@ public static partial class Scenes
 
         GameObject lazer = Prefab("SpirokLazer");
         lazer.AddComponent<SpriteRenderer>().size = new Vector2(20f, 8f);
-        ShotPool(lazer, Shot("FireWide"), 4);
+        Pool(lazer, Shot("FireWide"), 4);
         lazer.AddComponent<SpirokLazer>();
         control.LazerGunPrefab = lazer;
 
@@ -146,8 +138,8 @@ public static partial class Scenes
         GameObject boss = Prefab("Blasterax");
         boss.AddComponent<Rigidbody2D>();
         Hull(boss, 60f, 50f, 60);
-        ShotPool(boss, Shot("FireStriped"), 6);
-        ShotPool(boss, Shot("FireLong"), 6);
+        Pool(boss, Shot("FireStriped"), 6);
+        Pool(boss, Shot("FireLong"), 6);
         BlasteraxControl control = boss.AddComponent<BlasteraxControl>();
         control.DestroyedExplosionEffect = Blast("ExplosionCircleBlast", true);
         control.DestroyedExplosionEffect2 = Blast("ExplosionBurst", false);
@@ -212,7 +204,7 @@ public static partial class Scenes
             blaster.transform.localPosition = new Vector3(i % 2 == 0 ? -75f : 75f, i < 2 ? 40f : -40f);
             blaster.AddComponent<Explodable>();
             blaster.AddComponent<BlasterMove>();
-            ShotPool(blaster, bolt, 3);
+            Pool(blaster, bolt, 3);
             BlasterControl gun = blaster.AddComponent<BlasterControl>();
             gun.FacingDirection = i % 2 == 0 ? Side.Left : Side.Right;
             gun._destroyedExplosionEffect = blast;
@@ -221,8 +213,8 @@ public static partial class Scenes
         GameObject alien = Hull(Prefab("AlienoidMaster"), 70f, 70f, 40);
         alien.AddComponent<Rigidbody2D>();
         alien.AddComponent<ColourCycle>();
-        ShotPool(alien, Shot("Lazer-Line"), 8);
-        ShotPool(alien, Shot("Fire-Alien"), 6);
+        Pool(alien, Shot("Lazer-Line"), 8);
+        Pool(alien, Shot("Fire-Alien"), 6);
         alien.AddComponent<AlienoidFlesh>();
         AlienoidMaster master = alien.AddComponent<AlienoidMaster>();
         master.ExplosionBeamPrefab = ExplosionBeam();

@@ -66,9 +66,7 @@ public static partial class Scenes
         shot.AddComponent<Rigidbody2D>();
         Trigger(shot, 8f, 3f);
         shot.AddComponent<EnemyFire>();
-        PoolBuilder pool = go.AddComponent<PoolBuilder>();
-        pool._poolabeGameObject = shot;
-        pool._poolSize = shots;
+        Pool(go, shot, shots);
         return go.AddComponent<T>();
     }
 

@@ -79,7 +79,7 @@ public static partial class Scenes
         {
             GameObject blast = Prefab("MineBlast");
             blast.AddComponent<SpriteRenderer>().size = new Vector2(40f, 40f);
-            Box(blast, 40f, 40f);
+            Trigger(blast, 40f, 40f);
             blast.AddComponent<CauseSentinelDamage>();
             ExplosionEffect blastEffect = blast.AddComponent<ExplosionCircleBlastAnimator>();
             for (int i = 0; i < 6; i++)
@@ -102,22 +102,13 @@ public static partial class Scenes
                 Object.Instantiate(sentient).transform.position = new Vector3(ShipStartX + 700f + 500f * i, i == 1 ? -50f : 50f);
     }
 
-    /// A trigger box collider.
-    static BoxCollider2D Box(GameObject go, float width, float height)
-    {
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(width, height);
-        box.isTrigger = true;
-        return box;
-    }
-
     /// An enemy in the air: on the enemies' layer, a trigger collider, a sprite of the given size and the Body and
     /// Shadow children its scripts turn.
     static GameObject Flyer(string name, float size, bool shadowScript = false)
     {
         GameObject go = Prefab(name);
         go.layer = (int)GameGlobals.GameLayers.EnemyFlight;
-        Box(go, size, size);
+        Trigger(go, size, size);
         Obj("Body", go).AddComponent<SpriteRenderer>().size = new Vector2(size, size);
         GameObject shadow = Obj("Shadow", go);
         shadow.AddComponent<SpriteRenderer>().size = new Vector2(size, size);
@@ -136,11 +127,9 @@ public static partial class Scenes
         shot.layer = (int)GameGlobals.GameLayers.EnemyFlight;
         shot.AddComponent<SpriteRenderer>().size = new Vector2(6f, 2f);
         shot.AddComponent<Rigidbody2D>();
-        Box(shot, 6f, 2f);
+        Trigger(shot, 6f, 2f);
         shot.AddComponent<EnemyFire>();
-        PoolBuilder pool = go.AddComponent<PoolBuilder>();
-        pool._poolabeGameObject = shot;
-        pool._poolSize = 3;
+        Pool(go, shot, 3);
         Enemy enemy = go.AddComponent<Enemy>();
         enemy._HitScore = score;
         enemy._ExplosionType = explosion;
@@ -170,7 +159,7 @@ public static partial class Scenes
         GameObject go = Prefab("Alienoid");
         go.layer = (int)GameGlobals.GameLayers.EnemyFlight;
         go.AddComponent<SpriteRenderer>().size = new Vector2(20f, 20f);
-        Box(go, 20f, 20f);
+        Trigger(go, 20f, 20f);
         Alienoid alienoid = go.AddComponent<Alienoid>();
         alienoid._HitScore = 500;
         alienoid._explosion = Effect<ExplosionAlienoidAnimator>("AlienoidExplosion", "Animator_Done", 0.5f).GetComponent<ExplosionAlienoidAnimator>();
@@ -196,7 +185,7 @@ public static partial class Scenes
         GameObject go = Prefab("SpinnerRocket");
         go.layer = (int)GameGlobals.GameLayers.EnemyFlight;
         go.AddComponent<SpriteRenderer>().size = new Vector2(24f, 8f);
-        Box(go, 24f, 8f);
+        Trigger(go, 24f, 8f);
         GameObject shadow = Obj("Shadow", go);
         shadow.AddComponent<SpriteRenderer>();
         shadow.AddComponent<EnemyShadow>();
@@ -208,7 +197,7 @@ public static partial class Scenes
         GameObject go = Prefab(name);
         go.layer = (int)GameGlobals.GameLayers.EnemyFlight;
         go.AddComponent<SpriteRenderer>().size = new Vector2(size, size);
-        Box(go, size, size);
+        Trigger(go, size, size);
         go.AddComponent<Armour>()._HitsToKill = hits;
         return go.AddComponent<Meteorite>();
     }

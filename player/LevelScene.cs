@@ -97,10 +97,25 @@ public static partial class Scenes
                 template.AddComponent<Horde>();
             else
                 template.AddComponent<AlienoidSurge>();
-            PoolBuilder pool = pooler.AddComponent<PoolBuilder>();
-            pool._poolabeGameObject = template;
-            pool._poolSize = 0;
+            Pool(pooler, template, 0);
         }
+    }
+
+    /// A pool of copies of the template on its owner (PoolBuilder makes them at Start).
+    static void Pool(GameObject owner, GameObject template, int size)
+    {
+        PoolBuilder pool = owner.AddComponent<PoolBuilder>();
+        pool._poolabeGameObject = template;
+        pool._poolSize = size;
+    }
+
+    /// A trigger box collider of the given size.
+    static BoxCollider2D Trigger(GameObject go, float width, float height)
+    {
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = true;
+        return box;
     }
 
     /// GamePrefabs with the explosion templates that hits and kills instantiate.

@@ -45,9 +45,7 @@ public static partial class Scenes
         trail.AddComponent<Animator>().AddClipEvent("Start", "Animator_Complete", 0.3f);
         trail.AddComponent<AudioSource>();
         trail.AddComponent<ThrustTrailFX>();
-        PoolBuilder trails = Obj("ThrustPooler", ship).AddComponent<PoolBuilder>();
-        trails._poolabeGameObject = trail;
-        trails._poolSize = 10;
+        Pool(Obj("ThrustPooler", ship), trail, 10);
         GameObject boost = Obj("EngineBoost", ship);
         boost.AddComponent<Animator>();
         boost.AddComponent<AudioSource>();
@@ -75,9 +73,7 @@ public static partial class Scenes
         gun._LazerBoltPrefab = bolt.AddComponent<LazerBolt>();
         gun.SingleLazerSprite = Placeholder("LazerSingle");
         gun.DualLazerSprite = Placeholder("LazerDual");
-        PoolBuilder bolts = lazer.AddComponent<PoolBuilder>();
-        bolts._poolabeGameObject = bolt;
-        bolts._poolSize = 10;
+        Pool(lazer, bolt, 10);
         lazer.AddComponent<AudioSource>();
         return ship;
     }

@@ -82,14 +82,6 @@ public static partial class Scenes
         return go;
     }
 
-    static BoxCollider2D Trigger(GameObject go, float width, float height)
-    {
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(width, height);
-        box.isTrigger = true;
-        return box;
-    }
-
     /// The powerdroid that rides with a formation: sprite per type, trigger, and the rings shown on pickup.
     static Powerdroid PowerdroidTemplate()
     {
@@ -147,9 +139,7 @@ public static partial class Scenes
         shot.AddComponent<Rigidbody2D>();
         Trigger(shot, 8f, 4f);
         shot.AddComponent<T>();
-        PoolBuilder pool = weapon.AddComponent<PoolBuilder>();
-        pool._poolabeGameObject = shot;
-        pool._poolSize = size;
+        Pool(weapon, shot, size);
         return shot;
     }
 
