@@ -7,19 +7,13 @@ using State = GameplayManager.GameplayState;
 // through its parts' Armour (the hit a bolt makes).
 public class Bosses1Tests
 {
-    static void RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
-            UnityHost.Step();
-    }
-
     /// The level started and its targets destroyed, then frames through the boss's entrance and camera tour.
     static GameplayManager ToBossBattle(int level)
     {
         LevelSupport.StartLevel(level);
         UnityEngine.Object.Destroy(AttackDirector.instance.gameObject); // no formations, whose shots would pass for the boss's
         LevelSupport.DestroyTargets();
-        RunUntil(() => LevelSupport.State() == State.BossBattle, 15f);
+        LevelSupport.RunUntil(() => LevelSupport.State() == State.BossBattle, 15f);
         Assert.Equal(State.BossBattle, LevelSupport.State());
         return LevelSupport.Gameplay;
     }
@@ -64,7 +58,7 @@ public class Bosses1Tests
 
         foreach (Armour part in game.BossObjects.ToArray())
             Destroy(part);
-        RunUntil(() => LevelSupport.State() == State.BossDestroyed, 1f);
+        LevelSupport.RunUntil(() => LevelSupport.State() == State.BossDestroyed, 1f);
         Assert.Equal(State.BossDestroyed, LevelSupport.State());
         Assert.Equal(0, TargetHandler.instance.TargetsRemaining);
     }
@@ -85,7 +79,7 @@ public class Bosses1Tests
         foreach (SaucerDoors door in UnityEngine.Object.FindObjectsOfType<SaucerDoors>())
             UnityEngine.Object.Destroy(door.gameObject);
         LevelSupport.DestroyTargets();
-        RunUntil(() => LevelSupport.State() == State.BossBattle, 15f);
+        LevelSupport.RunUntil(() => LevelSupport.State() == State.BossBattle, 15f);
         Assert.Empty(LevelSupport.Gameplay.BossObjects);
         UnityHost.RunSeconds(1f);
         Assert.Equal(State.BossBattle, LevelSupport.State());

@@ -16,20 +16,12 @@ public class Bosses2Tests
         new[] { typeof(PythargSegment) },
     };
 
-    /// Runs frames until the condition holds or the seconds run out.
-    static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
-            UnityHost.Step();
-        return done();
-    }
-
     /// The level's boss in battle: the level loaded, its targets destroyed, the entrance and camera tour run.
     static void BossBattle(int level)
     {
         LevelSupport.StartLevel(level);
         LevelSupport.DestroyTargets();
-        Assert.True(RunUntil(() => LevelSupport.State() == State.BossBattle, 20f));
+        Assert.True(LevelSupport.RunUntil(() => LevelSupport.State() == State.BossBattle, 20f));
         Assert.NotEmpty(LevelSupport.Gameplay.BossObjects);
     }
 
@@ -38,7 +30,7 @@ public class Bosses2Tests
     static bool ShootBoss(int level)
     {
         int frame = 0;
-        return RunUntil(() =>
+        return LevelSupport.RunUntil(() =>
         {
             if (frame++ % 6 == 0)
                 foreach (Armour armour in UnityEngine.Object.FindObjectsOfType<Armour>())
@@ -85,7 +77,7 @@ public class Bosses2Tests
         {
             Assert.True(ShootBoss(8));
             // On until the head's own end, the last piece gone.
-            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectsOfType<PythargSegment>().Length == 0, 5f));
+            Assert.True(LevelSupport.RunUntil(() => UnityEngine.Object.FindObjectsOfType<PythargSegment>().Length == 0, 5f));
             Assert.Equal(1, kills.Count);
             Assert.Equal(0, TargetHandler.instance.TargetsRemaining);
         }
@@ -102,11 +94,11 @@ public class Bosses2Tests
         foreach (EnergizerShell shell in UnityEngine.Object.FindObjectsOfType<EnergizerShell>())
             shell.GetComponent<Armour>().TakeDamage(20);
         EnergizerEye eye = UnityEngine.Object.FindObjectOfType<EnergizerEye>();
-        Assert.True(RunUntil(() => eye.GetComponent<Collider2D>().enabled, 3f));
+        Assert.True(LevelSupport.RunUntil(() => eye.GetComponent<Collider2D>().enabled, 3f));
         eye.GetComponent<Armour>().TakeDamage(20);
         // The eye's shots leave its place in any direction (the side cannons' and the rear port's fly level).
         UnityHost.RunSeconds(0.1f);
-        Assert.False(RunUntil(() => UnityEngine.Object.FindObjectsOfType<EnemyFire>().Any(f => f.gameObject.activeInHierarchy
+        Assert.False(LevelSupport.RunUntil(() => UnityEngine.Object.FindObjectsOfType<EnemyFire>().Any(f => f.gameObject.activeInHierarchy
             && (f.transform.position - eye.transform.position).magnitude < 10f && f.GetComponent<Rigidbody2D>().velocity.y != 0f), 1f));
     }
 }

@@ -8,14 +8,6 @@ using State = GameplayManager.GameplayState;
 // its own parts.
 public class Bosses3Tests
 {
-    /// Frames until the condition holds or the seconds run out.
-    static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60f && !done(); i++)
-            UnityHost.Step();
-        return done();
-    }
-
     /// The boss parts a bolt can hit now: live Armour with an enabled collider, on the boss's own parts.
     static Armour[] Hittable()
     {
@@ -32,7 +24,7 @@ public class Bosses3Tests
     {
         LevelSupport.StartLevel(level);
         LevelSupport.DestroyTargets();
-        Assert.True(RunUntil(() => LevelSupport.State() == State.BossBattle, 15f));
+        Assert.True(LevelSupport.RunUntil(() => LevelSupport.State() == State.BossBattle, 15f));
         Assert.NotEmpty(LevelSupport.Gameplay.BossObjects);
         Assert.True(GameObject.Find(level == 12 ? "MusicBoss02" : "MusicBoss01").GetComponent<AudioSource>().isPlaying);
 
@@ -49,7 +41,7 @@ public class Bosses3Tests
         LevelSupport.Ship.GetComponent<SentinelCollider>().MakeInvincible(999f, false);
 
         // As bolts do: one hit on each part that can be hit, every tenth of a second.
-        Assert.True(RunUntil(() =>
+        Assert.True(LevelSupport.RunUntil(() =>
         {
             if (Time.frameCount % 6 == 0)
                 foreach (Armour part in Hittable())

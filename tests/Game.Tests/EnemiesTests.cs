@@ -30,19 +30,12 @@ public class EnemiesTests
         public void Dispose() { GameGlobals.gameEvent = broker; }
     }
 
-    /// Frames until the condition holds (at most the given seconds).
-    static void Until(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
-            UnityHost.Step();
-    }
-
     /// Fire held, the ship kept level with the target and the given distance behind it, until it is gone (at most a
     /// second).
     static void Shoot(Component target, float behind)
     {
         UnityHost.PressKey("Z");
-        Until(() =>
+        LevelSupport.RunUntil(() =>
         {
             if (target == null)
                 return true;
@@ -62,7 +55,7 @@ public class EnemiesTests
         {
             // The first formation flies in after the director's delay; it is met where no target is near.
             Formation formation = null;
-            Until(() => (formation = UnityEngine.Object.FindObjectOfType<Formation>()) != null
+            LevelSupport.RunUntil(() => (formation = UnityEngine.Object.FindObjectOfType<Formation>()) != null
                 && formation.transform.position.x < -450f && formation.attackPassesToGo < 3, 20f);
             Enemy[] enemies = formation.GetComponentsInChildren<Enemy>();
             Assert.InRange(enemies.Length, 4, 5);
@@ -178,7 +171,7 @@ public class EnemiesTests
                 UnityHost.Step();
             }
             Ship.transform.position = new Vector3(ShipStartX, 60f);
-            Until(() => EnemyMine.MinesRemaining() == 0, 9f);
+            LevelSupport.RunUntil(() => EnemyMine.MinesRemaining() == 0, 9f);
 
             Assert.Equal(new[] { 5, 4, 3, 2, 1, 0 }, recorder.Events.OfType<MineDetonatedEvent>().Select(e => e.minesRemaining));
         }
@@ -189,7 +182,7 @@ public class EnemiesTests
     {
         StartLevel(6);
         DestroyTargets();
-        Until(() => State() == GameplayManager.GameplayState.BossBattle, 15f);
+        LevelSupport.RunUntil(() => State() == GameplayManager.GameplayState.BossBattle, 15f);
         using (Recorder recorder = new Recorder())
         {
             BattleOrb[] orbs = UnityEngine.Object.FindObjectsOfType<BattleOrb>();

@@ -70,12 +70,10 @@ public class LevelEndTests
     {
         AtTitle();
         Run("Return", "wait 1", "Return", "wait 3");
-        for (int i = 0; i < 60 * 15 && LevelSupport.State() != State.Targets; i++)
-            UnityHost.Step();
+        LevelSupport.RunUntil(() => LevelSupport.State() == State.Targets, 15f);
         Object.Destroy(AttackDirector.instance.gameObject); // no formations, one rammed whole would add its bonus
         LevelSupport.DestroyTargets();
-        for (int i = 0; i < 60 * 15 && LevelSupport.State() != State.BossBattle; i++)
-            UnityHost.Step();
+        LevelSupport.RunUntil(() => LevelSupport.State() == State.BossBattle, 15f);
         foreach (Armour part in LevelSupport.Gameplay.BossObjects.ToArray())
             part.TakeDamage(part._HitsToKill);
         Run("wait 15");

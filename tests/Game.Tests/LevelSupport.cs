@@ -20,8 +20,15 @@ public static class LevelSupport
         player.SetGameMode(mode);
         player.StartNewGame(level);
         SceneManager.LoadScene(string.Format("Level{0:00}", level));
-        for (int i = 0; i < 60 * 15 && State() != global::GameplayManager.GameplayState.Targets; i++)
+        RunUntil(() => State() == global::GameplayManager.GameplayState.Targets, 15f);
+    }
+
+    /// Runs frames until the condition holds or the seconds run out; whether it holds.
+    public static bool RunUntil(System.Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++)
             UnityHost.Step();
+        return done();
     }
 
     public static GameplayManager Gameplay { get { return GameObject.FindGameObjectWithTag("Game").GetComponent<GameplayManager>(); } }

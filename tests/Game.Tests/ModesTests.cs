@@ -14,12 +14,6 @@ using State = GameplayManager.GameplayState;
 
 public class ModesTests
 {
-    static void RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
-            UnityHost.Step();
-    }
-
     static LevelMissionData Record(GameGlobals.GameMode mode, int level)
     {
         GameGlobals.SkillLevel skill = GameGlobals.SkillLevel.Normal;
@@ -67,7 +61,7 @@ public class ModesTests
         Run("Return", "wait 1");
         Assert.Contains("Level Intro", ChooseMode(steps));
         Assert.Equal("Level01", SceneManager.ActiveSceneName);
-        RunUntil(() => LevelSupport.State() == State.Targets, 15f);
+        LevelSupport.RunUntil(() => LevelSupport.State() == State.Targets, 15f);
     }
 
     /// A horde that the surge sent, inside the world (where the ship can be) and grown to its size, or null.
@@ -85,7 +79,7 @@ public class ModesTests
         // Another horde if a hit by the way has just left the ship its moment of grace.
         for (int i = 0; i < 3 && Player.CurrentEnergy > 0; i++)
         {
-            RunUntil(() => LiveHorde() != null, 10f);
+            LevelSupport.RunUntil(() => LiveHorde() != null, 10f);
             LevelSupport.Ship.transform.position = LiveHorde().transform.position;
             Run("wait 0.05");
         }
@@ -121,7 +115,7 @@ public class ModesTests
     {
         StartMode(StoreManager.kProductIDBossRun, 2);
         Assert.Equal(GameGlobals.GameMode.BossRun, Player.GameMode);
-        RunUntil(() => LevelSupport.State() == State.BossBattle, 3f);
+        LevelSupport.RunUntil(() => LevelSupport.State() == State.BossBattle, 3f);
         Assert.Equal(State.BossBattle, LevelSupport.State());
         Run("wait 5"); // the camera's tour of the boss, which ends in the battle again
 
@@ -132,9 +126,9 @@ public class ModesTests
             UnityHost.Step();
         }
         Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PowerUp>());
-        RunUntil(() => LevelSupport.State() == State.BossDestroyed, 1f);
+        LevelSupport.RunUntil(() => LevelSupport.State() == State.BossDestroyed, 1f);
         Assert.Equal(State.BossDestroyed, LevelSupport.State());
-        RunUntil(() => SceneManager.ActiveSceneName == "LevelComplete", 20f);
+        LevelSupport.RunUntil(() => SceneManager.ActiveSceneName == "LevelComplete", 20f);
         Assert.Equal("LevelComplete", SceneManager.ActiveSceneName);
     }
 
@@ -176,9 +170,9 @@ public class ModesTests
 
         // Retry, the scene's own goal shortened (to keep play short): past it and past the best time, the level is won.
         Run("Return", "wait 2");
-        RunUntil(() => LevelSupport.State() == State.Targets, 15f);
+        LevelSupport.RunUntil(() => LevelSupport.State() == State.Targets, 15f);
         LevelSupport.Gameplay.SurvivalModeCompletionTimeGoal = 1f;
-        RunUntil(() => Player.CurrentTimer > best + 1.5f, 10f);
+        LevelSupport.RunUntil(() => Player.CurrentTimer > best + 1.5f, 10f);
         CrashIntoHorde();
         Assert.True(record.IsCompleted);
         Assert.True(record.BestTime > best);

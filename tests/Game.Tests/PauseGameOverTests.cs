@@ -60,8 +60,7 @@ public class PauseGameOverTests
         Assert.Equal("Level10", SceneManager.ActiveSceneName);
         Assert.False(first);
         Assert.Equal(1f, Time.timeScale);
-        for (int i = 0; i < 60 * 15 && LevelSupport.State() != GameplayManager.GameplayState.Targets; i++)
-            UnityHost.Step();
+        LevelSupport.RunUntil(() => LevelSupport.State() == GameplayManager.GameplayState.Targets, 15f);
 
         GameplayManager second = LevelSupport.Gameplay;
         LastHit();
