@@ -23,7 +23,7 @@ public static partial class Scenes
         GameObject destroyer = GameObject.FindGameObjectWithTag("Destroyer");
         string list = DefenceLists[level];
         GameObject stars = GameObject.Find("GamePrefabs").GetComponent<GamePrefabs>().ExplosionStar4;
-        float spacing = 300f - 10f * level;
+        float spacing = TargetSpacing(level);
         for (int i = 0; i < list.Length; i++)
         {
             Vector3 at = new Vector3(ShipStartX + 350f + spacing * (i + 0.5f), 0f);
@@ -59,8 +59,7 @@ public static partial class Scenes
         go.AddComponent<_2dxFX_Color>().enabled = false;
         go.AddComponent<Animator>();
         go.AddComponent<BoxCollider2D>().size = new Vector2(16f, 16f);
-        go.AddComponent<Armour>()._HitsToKill = hitsToKill;
-        go.AddComponent<SmartBombDamage>();
+        Armoured(go, hitsToKill);
         GameObject shot = Prefab(name + "Lazer");
         shot.AddComponent<SpriteRenderer>().sprite = Placeholder(name + "Lazer");
         shot.AddComponent<Rigidbody2D>();

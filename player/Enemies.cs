@@ -1,8 +1,8 @@
 // The level scenes' enemies in the air (see LevelScene.cs): the attack director with its formation templates (patterns,
 // enemies with Body and Shadow and their shot pools), the alienoid manager, hunter doors, rocket and meteorite spawners,
 // spin mines, enemy mines, sentients and the shock wave manager, on the levels whose medals count them (BaseMedals.cs),
-// and the surge's enemy templates. Enemies carry trigger colliders and Armour, so the ship's bolts and the ship itself
-// hit them; what hurts the ship by touch carries a kind SentinelCollider knows. No art: sprites are blank placeholders.
+// and the surge's enemy templates. Enemies carry trigger colliders and Armour (a smart bomb's damage too), so the ship's bolts
+// and the ship itself hit them; what hurts the ship by touch carries a kind SentinelCollider knows. No art: sprites are blank placeholders.
 using HSGlobals;
 using UnityEngine;
 using Explosion = EnemyExplosion.EnemyExplosionTypes;
@@ -121,7 +121,7 @@ public static partial class Scenes
     static Enemy EnemyTemplate(string name, int score, int hits, Explosion explosion)
     {
         GameObject go = Flyer(name, 14f);
-        go.AddComponent<Armour>()._HitsToKill = hits;
+        Armoured(go, hits);
         go.AddComponent<Animator>();
         GameObject shot = Prefab("EnemyFire");
         shot.layer = (int)GameGlobals.GameLayers.EnemyFlight;
@@ -173,7 +173,7 @@ public static partial class Scenes
         go.AddComponent<SpriteRenderer>().size = new Vector2(16f, 16f);
         go.AddComponent<Rigidbody2D>();
         go.AddComponent<Animator>();
-        go.AddComponent<Armour>()._HitsToKill = 3;
+        Armoured(go, 3);
         Hunter hunter = go.AddComponent<Hunter>();
         hunter.HitScore = 500;
         hunter.HitAmount = 2;
@@ -198,7 +198,7 @@ public static partial class Scenes
         go.layer = (int)GameGlobals.GameLayers.EnemyFlight;
         go.AddComponent<SpriteRenderer>().size = new Vector2(size, size);
         Trigger(go, size, size);
-        go.AddComponent<Armour>()._HitsToKill = hits;
+        Armoured(go, hits);
         return go.AddComponent<Meteorite>();
     }
 
@@ -215,7 +215,7 @@ public static partial class Scenes
     {
         GameObject go = Flyer("SpinMine", 16f);
         go.AddComponent<Animator>();
-        go.AddComponent<Armour>()._HitsToKill = 1;
+        Armoured(go, 1);
         go.AddComponent<CauseSentinelDamage>();
         go.AddComponent<SpinMine>()._ExplosionType = Explosion.StarRed;
         return go;
@@ -227,7 +227,7 @@ public static partial class Scenes
         GameObject go = Flyer("Sentient", 20f);
         go.transform.Find("Body").gameObject.AddComponent<_2dxFX_Color>().enabled = false;
         go.AddComponent<Rigidbody2D>();
-        go.AddComponent<Armour>()._HitsToKill = 5;
+        Armoured(go, 5);
         go.AddComponent<CauseSentinelDamage>();
         GameObject beam = Prefab("SentientBeam");
         beam.AddComponent<SpriteRenderer>();

@@ -25,7 +25,8 @@ public static partial class Scenes
 
     static void BuildLevelComplete()
     {
-        EndBasics("MusicLevelComplete", "MusicLevelScores", "LevelCompleted", "Bonus1", "Bonus2", "Bonus3", "Bonus4", "HiScore", "MedalWon");
+        EndBasics("MusicLevelComplete", "LevelCompleted", "Bonus1", "Bonus2", "Bonus3", "Bonus4", "HiScore", "MedalWon");
+        Music(GameObject.FindGameObjectWithTag("SoundManager"), "MusicLevelScores");
         Obj("HeadingBar").AddComponent<SpriteRenderer>();
 
         // The mission row of the level played (and the sector rows' prefab), below the screen until a message raises it.

@@ -60,7 +60,7 @@ public static partial class Scenes
         sound.AddComponent<SoundFxPlayer>();
         foreach (string track in new[] { "MusicGameplay01", "MusicGameplay02", "MusicGameplay03", "MusicGameplay04",
             "MusicGameplay05", "MusicBoss01", "MusicBoss02" })
-            Obj(track, sound).AddComponent<AudioSource>();
+            Music(sound, track);
         foreach (string fx in new[] { "WarpIn", "SpeechEngageDestroyer", "SpeechSurge", "SpeechBossRun", "Celebrate2",
             "SpeechGuardianDetected", "EngineWarp", "ZoomOut", "Explosion3", "Explosion5", "FlipDodge", "Thud2", "Thud3",
             "Explosion4", "ExplosionSentryHit", "SpeechMaximumMultiplier", "SpeechEnergyCritical", "EnergyRestore", "LevelCleared",
@@ -81,7 +81,7 @@ public static partial class Scenes
         GameObject world = Obj("GameWorld");
         GameWorld gw = world.AddComponent<GameWorld>();
         gw.VerticalBounds = 80f;
-        float half = 700f + 50f * level;
+        float half = WorldHalfWidth(level);
         Obj("LevelBoundaryLeft", world).transform.position = new Vector3(-half, 0f);
         Obj("LevelBoundaryRight", world).transform.position = new Vector3(half, 0f);
     }
@@ -157,20 +157,31 @@ public static partial class Scenes
         particles.AddComponent<ParticleSystem>();
         particles.AddComponent<F5SPParticleSystemMultiplier>();
         destroyer.AddComponent<DestructSequence>().SmokeTrackerPrefab = smoke.AddComponent<SmokeTracker>();
-        int count = 4 + (level + 1) / 3;
-        float spacing = 300f - 10f * level;
+        int count = TargetCount(level);
+        float spacing = TargetSpacing(level);
         for (int i = 0; i < count; i++)
             Target(destroyer, "Target" + (i + 1), new Vector3(ShipStartX + 350f + spacing * i, 0f), 1 + level / 5);
     }
 
-    /// A ground target: level object, armour, sprite, box collider and its target marker.
+    static float WorldHalfWidth(int level) { return 700f + 50f * level; }
+
+    static int TargetCount(int level) { return 4 + (level + 1) / 3; }
+
+    /// The gap between the ground targets, narrower in later levels, and narrow enough that the last target (and so the
+    /// doors and defences between them) stands inside the world's right boundary, 10 short of it.
+    static float TargetSpacing(int level)
+    {
+        return Mathf.Min(300f - 10f * level, (WorldHalfWidth(level) - 10f - (ShipStartX + 350f)) / (TargetCount(level) - 1));
+    }
+
+    /// A ground target: level object, armour (a smart bomb's damage too), sprite, box collider and its target marker.
     public static GameObject Target(GameObject destroyer, string name, Vector3 position, int hitsToKill)
     {
         GameObject target = Obj(name, destroyer, "LevelObject");
         target.transform.position = position;
         target.AddComponent<SpriteRenderer>().sprite = Placeholder(name);
         target.AddComponent<BoxCollider2D>().size = new Vector2(24f, 24f);
-        target.AddComponent<Armour>()._HitsToKill = hitsToKill;
+        Armoured(target, hitsToKill);
         LevelObject lo = target.AddComponent<LevelObject>();
         lo._HitScore = 250;
         lo._typeName = "FurnitureEnemyStatic";
@@ -179,5 +190,12 @@ public static partial class Scenes
         marker.AddComponent<SpriteRenderer>();
         marker.AddComponent<TargetDisplay>();
         return target;
+    }
+
+    /// Armour with the hits that destroy it, and the smart bomb's damage to that armour.
+    static void Armoured(GameObject go, int hitsToKill)
+    {
+        go.AddComponent<Armour>()._HitsToKill = hitsToKill;
+        go.AddComponent<SmartBombDamage>();
     }
 }

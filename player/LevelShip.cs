@@ -4,7 +4,8 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    /// The ship on the flight line with its motion, input, warp, render, collider and weapon; children: thruster,
+    /// The ship on the flight line with its motion, input, warp, render, collider (and the perimeter trigger that follows
+    /// it), weapon and the boost's pull on pickups above and below; children: thruster,
     /// thrust trail pool, engine boost, shadow and the lazer with its pool of bolts.
     static GameObject Ship()
     {
@@ -37,8 +38,12 @@ public static partial class Scenes
         render._FlipRightToLeft = Frames("Flip", 9);
         render._FlipLeftToRight = Frames("Flip", 9);
         render._SpinRight = Frames("Spin", 9);
-        ship.AddComponent<SentinelCollider>();
+        GameObject perimiter = Prefab("PerimiterCollider");
+        perimiter.AddComponent<Rigidbody2D>();
+        Trigger(perimiter, 90f, 50f);
+        ship.AddComponent<SentinelCollider>()._perimiterColliderPrefab = perimiter.AddComponent<PerimiterCollider>();
         ship.AddComponent<WeaponControl>();
+        ship.AddComponent<SentinelAttract>();
 
         Obj("Thruster", ship).AddComponent<SpriteRenderer>();
         GameObject trail = Prefab("ThrustTrail");
@@ -86,7 +91,8 @@ public static partial class Scenes
         return frames;
     }
 
-    /// The HUD camera: target count, score, time, multiplier, banner, pause and game over, with the energy gauge.
+    /// The HUD camera: target count, score, time, multiplier, banner, pause and game over (with its alien), the energy
+    /// gauge with its ten bars, the low-energy edge fade and the curtain under the menus.
     static GameObject Hud()
     {
         GameObject hud = Obj("HUD Camera", null, "HUD");
@@ -111,9 +117,27 @@ public static partial class Scenes
         hud.AddComponent<MultiplierHandler>().MultiplierPrefab = multiplier;
         hud.AddComponent<MessageBannerHandler>();
         hud.AddComponent<PauseHandler>();
-        hud.AddComponent<GameOverHandler>();
+        GameObject alien = Prefab("GameOverAlien");
+        alien.AddComponent<SpriteRenderer>();
+        hud.AddComponent<GameOverHandler>()._GameOverAlienPrefab = alien.AddComponent<GameOverAlien>().gameObject;
         hud.AddComponent<OptionInput>();
-        Obj("EnergyGauge", hud).AddComponent<EnergyGauge>();
+        GameObject gauge = Obj("EnergyGauge", hud);
+        for (int level = 1; level <= 10; level++)
+        {
+            GameObject bar = Obj("EnergyBar" + level, gauge);
+            bar.transform.localPosition = new Vector3(8f * level, 0f);
+            bar.AddComponent<SpriteRenderer>().sprite = Placeholder("EnergyBar");
+            bar.AddComponent<ColourCycle>().AutoRun = false;
+            EnergyRenderer energy = bar.AddComponent<EnergyRenderer>();
+            energy._EnergyBarLevel = level;
+            energy._EmptyColour = ColourHelper.GrayColour;
+            energy._FullColour = ColourHelper.GreenColour;
+            energy._LowColour = ColourHelper.YellowColour;
+            energy._DangerColour = ColourHelper.RedColour;
+        }
+        gauge.AddComponent<EnergyGauge>();
+        Obj("HUDEdgeFade", hud).AddComponent<SpriteRenderer>().gameObject.AddComponent<HUDEdgeFadeHandler>();
+        Obj("HUDCurtain", hud).AddComponent<SpriteRenderer>().gameObject.AddComponent<HUDCurtainHandler>();
         return hud;
     }
 }

@@ -55,8 +55,16 @@ public static partial class Scenes
         GameObject sound = Obj("SoundManager", null, "SoundManager");
         sound.AddComponent<MusicPlayer>();
         sound.AddComponent<SoundFxPlayer>();
-        Obj(music, sound).AddComponent<AudioSource>();
+        Music(sound, music);
         Fader();
+    }
+
+    /// A music track under the sound manager, kept out of the listener's volume (the sound setting) by its handler.
+    static void Music(GameObject sound, string track)
+    {
+        GameObject go = Obj(track, sound);
+        go.AddComponent<AudioSource>();
+        go.AddComponent<MusicMuteHandler>();
     }
 
     /// The system prompt (tag SystemPrompt) with its curtain and button.

@@ -62,10 +62,11 @@ public static partial class Scenes
     }
 
     /// A pickup: sprite, trigger collider, its type and the textures shown when collected; a bouncing bonus also has
-    /// a body (its impulse slowed by drag).
+    /// a body (its impulse slowed by drag). On the layer the boost's pull looks for: PowerUp, or PowerUpBonus.
     static GameObject Pickup(string name, PowerUpType type, bool bouncing)
     {
         GameObject go = Prefab(name);
+        go.layer = LayerMask.NameToLayer(bouncing ? "PowerUpBonus" : "PowerUp");
         go.AddComponent<SpriteRenderer>().sprite = Placeholder(name);
         Trigger(go, 16f, 16f);
         if (bouncing)
@@ -82,10 +83,12 @@ public static partial class Scenes
         return go;
     }
 
-    /// The powerdroid that rides with a formation: sprite per type, trigger, and the rings shown on pickup.
+    /// The powerdroid that rides with a formation: sprite per type, trigger, and the rings shown on pickup; on the
+    /// PowerUp layer, as the pickups.
     static Powerdroid PowerdroidTemplate()
     {
         GameObject go = Prefab("Powerdroid");
+        go.layer = LayerMask.NameToLayer("PowerUp");
         go.tag = GameGlobals.GameObjectTags.Powerdroid;
         go.AddComponent<SpriteRenderer>();
         Trigger(go, 16f, 16f);

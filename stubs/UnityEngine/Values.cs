@@ -229,7 +229,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] names = { "Default", "", "", "", "", "", "", "", "Flight", "GroundLevel", "Obstacle", "StarField", "SentinelFire", "Sentinel", "EnemyFlight", "HUD" };
+        static readonly string[] names = { "Default", "", "", "", "", "", "", "", "Flight", "GroundLevel", "Obstacle", "StarField", "SentinelFire", "Sentinel", "EnemyFlight", "HUD", "PowerUp", "PowerUpBonus" };
         public static int NameToLayer(string layerName)
         {
             return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);

@@ -35,10 +35,13 @@ public class PauseGameOverTests
         Assert.Equal(0f, Time.timeScale);
         Run("wait 0.3");
         Assert.True(Menu("PauseMenu").IsSelected);
+        GameObject curtain = GameObject.FindGameObjectWithTag("HUD").transform.Find("HUDCurtain").gameObject;
+        Assert.True(curtain.activeSelf); // under the menu
         Run("Return");
         Assert.False(LevelSupport.Gameplay.IsPaused);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Menu("PauseMenu").IsSelected);
+        Assert.False(curtain.activeSelf);
     }
 
     [Fact]
@@ -46,6 +49,9 @@ public class PauseGameOverTests
     {
         LevelSupport.StartLevel(1);
         LastHit();
+        // The alien zooms in (to five times its size) on the HUD.
+        Run("wait 1");
+        Assert.Equal(new Vector3(5f, 5f, 5f), GameObject.FindGameObjectWithTag("HUD").GetComponentInChildren<GameOverAlien>().transform.localScale);
         Run("DownArrow", "Return", "wait 2");
         Assert.Equal("EndGameScore", SceneManager.ActiveSceneName);
         Assert.Equal(1f, Time.timeScale);

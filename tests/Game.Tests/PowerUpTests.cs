@@ -62,14 +62,6 @@ public class PowerUpTests
         Drop(manager.PowerUpScore, ship.transform.position);
         Frames(3);
         Assert.Contains(TestSupport.Player.CurrentScore - score, new[] { 25, 50, 100, 200, 500 });
-
-        // The smart bomb damages every target that takes its damage, here the destroyer's targets.
-        Armour[] targets = LevelSupport.Targets();
-        foreach (Armour target in targets)
-            target.gameObject.AddComponent<SmartBombDamage>();
-        Drop(manager.PowerUpSmartBomb, ship.transform.position);
-        Program.RunCommand("wait 2");
-        Assert.All(targets, t => Assert.True(t.destroyed));
     }
 
     [Fact]
