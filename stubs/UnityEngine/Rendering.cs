@@ -208,7 +208,7 @@ namespace UnityEngine
 
     // Clip events are data in Unity: the scene setup gives them with AddClipEvent. A trigger's events (trigger null: the
     // clip played when the animator starts, i.e. becomes enabled and active) are sent to the animator's object by
-    // SendMessage after their time (scaled, times speed); triggering again restarts them.
+    // SendMessage after their time (scaled, times speed); triggering again while they are pending does not restart them.
     public class Animator : Behaviour
     {
         class ClipEvent { public string trigger, message; public float seconds; }
@@ -262,7 +262,7 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             parameters[name] = true;
-            if (isActiveAndEnabled) Begin(name);
+            if (isActiveAndEnabled && !pending.Exists(p => p.e.trigger == name)) Begin(name);
         }
         public void ResetTrigger(string name) { parameters[name] = false; }
         public void SetBool(string name, bool value) { parameters[name] = value; }

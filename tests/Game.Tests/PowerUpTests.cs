@@ -72,18 +72,25 @@ public class PowerUpTests
         Assert.All(targets, t => Assert.True(t.destroyed));
     }
 
+    /// A powerdroid of the type from the scene's template, just ahead of the ship, collected by the ship's touch.
+    static void CollectPowerdroid(GameGlobals.PowerdroidTypes type)
+    {
+        GameObject ship = LevelSupport.Ship;
+        Transform templates = ship.GetComponent<SentinelRender>().PowerdroidBuddy.transform.parent;
+        Powerdroid droid = Object.Instantiate(templates.Find("Powerdroid").GetComponent<Powerdroid>());
+        droid.PowerdroidType = type;
+        droid.transform.position = ship.transform.position + new Vector3(40f, 0f);
+        Frames(10);
+        Assert.True(droid == null);
+        Assert.True(SentinelRender.instance.IsAttached(type));
+    }
+
     [Fact]
     public void PlasmaRiflePowerdroidCollectedFiresAtATarget()
     {
         LevelSupport.StartLevel(2);
         GameObject ship = LevelSupport.Ship;
-        Transform templates = ship.GetComponent<SentinelRender>().PowerdroidBuddy.transform.parent;
-        Powerdroid droid = Object.Instantiate(templates.Find("Powerdroid").GetComponent<Powerdroid>());
-        droid.PowerdroidType = GameGlobals.PowerdroidTypes.PlasmaRifle;
-        droid.transform.position = ship.transform.position + new Vector3(40f, 0f);
-        Frames(10);
-        Assert.True(droid == null);
-        Assert.True(SentinelRender.instance.IsAttached(GameGlobals.PowerdroidTypes.PlasmaRifle));
+        CollectPowerdroid(GameGlobals.PowerdroidTypes.PlasmaRifle);
         GameObject.FindGameObjectWithTag("PowerdroidAttachment").GetComponent<PowerdroidAttachment>().AttachDuration = 2f;
 
         Armour target = LevelSupport.Targets()[0];
@@ -97,6 +104,19 @@ public class PowerUpTests
         // The rifle leaves after its time (shortened here from 15 s).
         UnityHost.RunSeconds(1.2f);
         Assert.False(SentinelRender.instance.HasPowerdroidAttachments());
+    }
+
+    /// The arc streamer's 20 shots last 1 s each, then detonate back into its pool: 4 s on, shots are used again, the
+    /// newest where the streamer is now.
+    [Fact]
+    public void ArcStreamerPowerdroidCollectedKeepsFiring()
+    {
+        LevelSupport.StartLevel(2);
+        CollectPowerdroid(GameGlobals.PowerdroidTypes.ArcStreamer);
+
+        UnityHost.RunSeconds(4f);
+        Vector3 streamer = Object.FindObjectOfType<ArcStreamer>().transform.position;
+        Assert.Contains(Object.FindObjectsOfType<ArcStreamerLazer>(), s => Vector3.Distance(s.transform.position, streamer) < 5f);
     }
 
     /// Attached without the fire button: each droid's own weapon hits a target, the beam, mace and buddy (whose fire
