@@ -214,6 +214,10 @@ public class LevelCompleteLoader : MonoBehaviour
     {
         HyperSentinel.PlayerSettings playerSetting = PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber);
         playerSetting.SetCurrentLevelCompleted();
+        if (HyperSentinel.PlayerCompletionStatus.GetSkillLevelCompletionPercent(HSGlobals.GameGlobals.PlayerNumber, playerSetting.SkillLevel) == 100)
+            HSGlobals.GameGlobals.gameEvent.SendCompletionPercent100Event(playerSetting.SkillLevel);
+        if (HyperSentinel.PlayerCompletionStatus.GetTotalCompletionPercent(HSGlobals.GameGlobals.PlayerNumber) == 100)
+            HSGlobals.GameGlobals.gameEvent.SendHyperCompletionEvent();
     }
 
     void UpdateScore()

@@ -57,6 +57,8 @@ namespace GameEvent
 		public void SendEnergyGaugeEvent( int currentEnergy ) { Send( new EnergyGaugeEvent { currentEnergy = currentEnergy } ); }
 		public void SendMineDetonatedEvent( int minesRemaining ) { Send( new MineDetonatedEvent { minesRemaining = minesRemaining } ); }
 		public void SendMultiplierEvent( int multiplierLevel ) { Send( new MultiplierEvent { multiplierLevel = multiplierLevel } ); }
+		public void SendCompletionPercent100Event( HSGlobals.GameGlobals.SkillLevel skillLevel ) { Send( new CompletionPercent100Event { skillLevel = skillLevel } ); }
+		public void SendHyperCompletionEvent() { Send( new HyperCompletionEvent() ); }
 
 		/// <summary>
 		/// Raised by MedalManager when a medal is won; medalNumber is the 1-based MedalInfo.MedalIndex.

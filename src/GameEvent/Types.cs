@@ -104,10 +104,6 @@ namespace GameEvent.Types
 		public int medalNumber;
 	}
 
-	/// <summary>
-	/// Declared for the achievements that listen for them; no code computes these totals at a point
-	/// where it could send them.
-	/// </summary>
 	public class CompletionPercent100Event : GameEvent
 	{
 		public HSGlobals.GameGlobals.SkillLevel skillLevel;

@@ -1,8 +1,9 @@
 // The scenes after play, through the start's own setups and keys: the level-complete tally after a won level and the
-// end-game score; then their rules (bonus sums, first-clear messages, the last level, medals kept).
+// end-game score; then their rules (bonus sums, first-clear messages, the last level, medals kept, 100 % achievements).
 using System.Linq;
 using HSGlobals;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static TestSupport;
@@ -194,5 +195,37 @@ public class LevelEndTests
         Assert.True(Player.IsMedalAchieved(1, 1));
         Assert.True(Player.IsMedalAchieved(1, 2));
         Assert.False(Player.IsMedalAchieved(1, 3));
+    }
+
+    /// Survival and Boss Run bought by the test's own calls, every mission of the three skills and every medal recorded
+    /// but Normal's arcade levels 11 and 12: level 11 won leaves Normal one mission short; level 12 won makes Normal,
+    /// and everything, 100 %.
+    [Fact]
+    public void TheLastMissionOfASkillAndOfEverythingUnlocksTheir100PercentAchievements()
+    {
+        AtTitle();
+        UnityPurchasing.TestCompletePurchase(StoreManager.kProductIDSurvival);
+        UnityPurchasing.TestCompletePurchase(StoreManager.kProductIDBossRun);
+        foreach (GameGlobals.SkillLevel skill in new[] { GameGlobals.SkillLevel.Normal, GameGlobals.SkillLevel.Hard, GameGlobals.SkillLevel.Retrogamer })
+            for (int level = 1; level <= 12; level++)
+            {
+                if (skill != GameGlobals.SkillLevel.Normal || level < 11)
+                    Player.MissionRecords.SetArcadeMissionComplete(level, skill);
+                Player.MissionRecords.SetBossRunMissionComplete(level, skill);
+                Player.MissionRecords.SetHordeMissionComplete(level, skill);
+                for (int medal = 1; medal <= 5; medal++)
+                    GameGlobals.medalManager.medalsRecord.SetMedalOwnedByIndex(level, medal);
+            }
+
+        WinLevel(11, 0, 30f);
+        Run("wait 1");
+        Assert.Equal(0.0, GooglePlayGames.PlayGamesPlatform.GetAchievementProgress("ACHIEVEMENT_ID_COMPLETE_NORMAL"));
+        Assert.Equal(0.0, GooglePlayGames.PlayGamesPlatform.GetAchievementProgress("ACHIEVEMENT_ID_COMPLETE_HYPER"));
+
+        WinLevel(12, 0, 30f);
+        Run("wait 1");
+        Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.GetAchievementProgress("ACHIEVEMENT_ID_COMPLETE_NORMAL"));
+        Assert.Equal(100.0, GooglePlayGames.PlayGamesPlatform.GetAchievementProgress("ACHIEVEMENT_ID_COMPLETE_HYPER"));
+        Assert.Equal(0.0, GooglePlayGames.PlayGamesPlatform.GetAchievementProgress("ACHIEVEMENT_ID_COMPLETE_HARD"));
     }
 }
