@@ -64,7 +64,7 @@ public static partial class Scenes
         foreach (string fx in new[] { "WarpIn", "SpeechEngageDestroyer", "SpeechSurge", "SpeechBossRun", "Celebrate2",
             "SpeechGuardianDetected", "EngineWarp", "ZoomOut", "Explosion3", "Explosion5", "FlipDodge", "Thud2", "Thud3",
             "Explosion4", "ExplosionSentryHit", "SpeechMaximumMultiplier", "SpeechEnergyCritical", "EnergyRestore", "LevelCleared",
-            "SurgeDread", "SpeechGameOver", "ScoreUp", "BestTime", "NoBest" })
+            "SurgeDread", "SpeechGameOver", "ScoreUp", "BestTime", "NoBest", "EnergyWarning", "EnergyLow" })
             Obj(fx, sound).AddComponent<AudioSource>();
 
         GameObject curtains = Obj("Curtains", null, "Curtains");

@@ -1,7 +1,7 @@
 // The level scenes' surge (see LevelScene.cs), which Survival runs from the start and arcade when few targets are left
 // (level 12 with alienoids): the SurgePooler's pools get their sizes and their templates what the scripts read (a
-// box, armour, the horde's shadow; the horde is solid, as the ship takes its hit by collision), and SurgeManager the
-// rocket and meteorite templates when the enemies' part hasn't given it its own. No art.
+// box, armour that the smart bomb damages, the horde's shadow; the horde is solid, as the ship takes its hit by
+// collision), and SurgeManager the rocket and meteorite templates when the enemies' part hasn't given it its own. No art.
 using HSGlobals;
 using UnityEngine;
 
@@ -14,7 +14,7 @@ public static partial class Scenes
         {
             GameObject template = pool._poolabeGameObject;
             SurgeBody(template, 16f, 10f).isTrigger = template.name != "Horde";
-            template.AddComponent<Armour>()._HitsToKill = 1;
+            Armoured(template, 1);
             if (template.name == "Horde")
             {
                 GameObject shadow = Obj("Shadow", template);
@@ -38,7 +38,7 @@ public static partial class Scenes
         {
             GameObject meteorite = Prefab("SurgeMeteorite");
             SurgeBody(meteorite, 24f, 24f).isTrigger = true;
-            meteorite.AddComponent<Armour>()._HitsToKill = 3;
+            Armoured(meteorite, 3);
             surge.SurgeMeteorite = meteorite.AddComponent<Meteorite>();
         }
     }

@@ -15,7 +15,7 @@ public class EnemiesTests
     static int Score { get { return TestSupport.Player.CurrentScore; } }
 
     /// The game's events as the medals get them, recorded while in use.
-    class Recorder : GameEvent.IGameEventReceiver, IDisposable
+    internal class Recorder : GameEvent.IGameEventReceiver, IDisposable
     {
         readonly GameEvent.EventBroker broker = GameGlobals.gameEvent;
         public readonly List<GameEvent.Types.GameEvent> Events = new List<GameEvent.Types.GameEvent>();

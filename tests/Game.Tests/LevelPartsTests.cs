@@ -39,8 +39,9 @@ public class LevelPartsTests
         Assert.False(edge.activeSelf);
 
         Player.CurrentEnergy = 3;
-        Run("wait 0.1");
+        Run("wait 0.5");
         Assert.True(edge.activeSelf);
+        Assert.True(GameObject.Find("SoundManager/EnergyWarning").GetComponent<AudioSource>().isPlaying);
 
         // Recharge after its wait (7 s, here 1 s: the ship rams the level's targets soon), a bar at a time, each drawn
         // full; the edge fade goes.
@@ -84,15 +85,24 @@ public class LevelPartsTests
     }
 
     [Fact]
-    public void SmartBombHitsTheTargetsAndTheEnemiesInTheAir()
+    public void SmartBombHitsTheTargetsAndTheEnemiesInTheAirAndTheSurgesHordes()
     {
         LevelSupport.StartLevel(2);
         Assert.True(LevelSupport.RunUntil(() => Object.FindObjectsOfType<Enemy>().Length > 0, 30f));
-        Armour[] enemies = Object.FindObjectsOfType<Enemy>().Select(e => e.GetComponent<Armour>()).ToArray();
         Armour[] targets = LevelSupport.Targets();
+        foreach (Armour target in targets.Skip(5)) // five left: the surge sends its hordes
+            target.TakeDamage(100);
+        Assert.True(LevelSupport.RunUntil(() => Object.FindObjectsOfType<Horde>().Length > 0, 15f));
+        Armour[] enemies = Object.FindObjectsOfType<Enemy>().Select(e => e.GetComponent<Armour>()).ToArray();
+        int hordes = Object.FindObjectsOfType<Horde>().Length;
 
-        Object.Instantiate(PowerUpManager.instance.PowerUpSmartBomb, LevelSupport.Ship.transform.position, Quaternion.identity);
-        Run("wait 2");
+        using (EnemiesTests.Recorder recorder = new EnemiesTests.Recorder())
+        {
+            Object.Instantiate(PowerUpManager.instance.PowerUpSmartBomb, LevelSupport.Ship.transform.position, Quaternion.identity);
+            Run("wait 2");
+            // A destroyed horde goes back to its pool at once, its armour reset: its event tells of it.
+            Assert.True(recorder.Events.OfType<GameEvent.Types.EnemyDestroyedEvent>().Count(e => e.type == EntityType.Horde) >= hordes);
+        }
         Assert.All(targets, t => Assert.True(t.destroyed));
         Assert.All(enemies, e => Assert.True(e.destroyed));
     }
