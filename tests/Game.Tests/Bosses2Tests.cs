@@ -54,36 +54,17 @@ public class Bosses2Tests
         Assert.True(ShootBoss(level));
     }
 
-    /// Counts the game events that report the pytharg destroyed.
-    class PythargKills : GameEvent.IGameEventReceiver
-    {
-        public int Count;
-        public void RecvEvt(GameEvent.Types.GameEvent evt)
-        {
-            GameEvent.Types.EnemyDestroyedEvent destroyed = evt as GameEvent.Types.EnemyDestroyedEvent;
-            if (destroyed != null && destroyed.type == EntityType.PythargControl)
-                Count++;
-        }
-    }
-
     [Fact]
     public void ThePythargIsReportedDestroyedOnceWhenItsSegmentsAreShot()
     {
         BossBattle(8);
-        GameEvent.EventBroker events = GameGlobals.gameEvent;
-        PythargKills kills = new PythargKills();
-        GameGlobals.gameEvent = new GameEvent.EventBroker(new TimeHandler.GameEventTimeAdapter(), new GameEvent.IGameEventReceiver[] { kills });
-        try
+        using (TestSupport.Recorder recorder = new TestSupport.Recorder())
         {
             Assert.True(ShootBoss(8));
             // On until the head's own end, the last piece gone.
             Assert.True(LevelSupport.RunUntil(() => UnityEngine.Object.FindObjectsOfType<PythargSegment>().Length == 0, 5f));
-            Assert.Equal(1, kills.Count);
+            Assert.Equal(1, recorder.Events.OfType<GameEvent.Types.EnemyDestroyedEvent>().Count(e => e.type == EntityType.PythargControl));
             Assert.Equal(0, TargetHandler.instance.TargetsRemaining);
-        }
-        finally
-        {
-            GameGlobals.gameEvent = events;
         }
     }
 

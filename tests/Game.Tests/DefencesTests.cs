@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using GameEvent.Types;
 using HSGlobals;
@@ -11,13 +10,6 @@ using static LevelSupport;
 public class DefencesTests
 {
     static int Energy { get { return TestSupport.Player.CurrentEnergy; } }
-
-    /// Keeps every game event the level sends, beside the game's own receivers.
-    class Recorder : GameEvent.IGameEventReceiver
-    {
-        public readonly List<GameEvent.Types.GameEvent> Events = new List<GameEvent.Types.GameEvent>();
-        public void RecvEvt(GameEvent.Types.GameEvent evt) { Events.Add(evt); }
-    }
 
     /// A level piece (under the destroyer) moved onto the ship for a frame, then away.
     static void Touch(string piece)
@@ -33,11 +25,7 @@ public class DefencesTests
     [Fact]
     public void Level3CannonFiresAtTheShipAndBurstsIntoBonusesWhenShot()
     {
-        GameEvent.EventBroker broker = GameGlobals.gameEvent;
-        Recorder recorder = new Recorder();
-        GameGlobals.gameEvent = new GameEvent.EventBroker(new TimeHandler.GameEventTimeAdapter(),
-            new GameEvent.IGameEventReceiver[] { GameGlobals.medalManager, GameGlobals.achievementManager, recorder });
-        try
+        using (TestSupport.Recorder recorder = new TestSupport.Recorder())
         {
             StartLevel(3);
             SingleCannon cannon = Object.FindObjectsOfType<SingleCannon>().OrderBy(c => c.transform.position.x).First();
@@ -50,10 +38,6 @@ public class DefencesTests
             Assert.True(cannon.IsDestroyed);
             Assert.Single(recorder.Events, e => e is EnemyDestroyedEvent && ((EnemyDestroyedEvent)e).type == EntityType.GroundCannon);
             Assert.InRange(Object.FindObjectsOfType<PowerUp>().Count(p => p.name == "PowerUpBonus(Clone)"), 5, 7);
-        }
-        finally
-        {
-            GameGlobals.gameEvent = broker;
         }
     }
 

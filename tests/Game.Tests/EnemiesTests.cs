@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using GameEvent.Types;
 using HSGlobals;
@@ -13,22 +11,6 @@ using static Scenes;
 public class EnemiesTests
 {
     static int Score { get { return TestSupport.Player.CurrentScore; } }
-
-    /// The game's events as the medals get them, recorded while in use.
-    internal class Recorder : GameEvent.IGameEventReceiver, IDisposable
-    {
-        readonly GameEvent.EventBroker broker = GameGlobals.gameEvent;
-        public readonly List<GameEvent.Types.GameEvent> Events = new List<GameEvent.Types.GameEvent>();
-
-        public Recorder()
-        {
-            GameGlobals.gameEvent = new GameEvent.EventBroker(new TimeHandler.GameEventTimeAdapter(),
-                new GameEvent.IGameEventReceiver[] { GameGlobals.medalManager, GameGlobals.achievementManager, this });
-        }
-
-        public void RecvEvt(GameEvent.Types.GameEvent evt) { Events.Add(evt); }
-        public void Dispose() { GameGlobals.gameEvent = broker; }
-    }
 
     /// Fire held, the ship kept level with the target and the given distance behind it, until it is gone (at most a
     /// second).
@@ -51,7 +33,7 @@ public class EnemiesTests
     {
         StartLevel(4);
         Ship.transform.position = new Vector3(ShipStartX, 60f); // above the targets, which it would ram
-        using (Recorder recorder = new Recorder())
+        using (TestSupport.Recorder recorder = new TestSupport.Recorder())
         {
             // The first formation flies in after the director's delay; it is met where no target is near.
             Formation formation = null;
@@ -129,7 +111,7 @@ public class EnemiesTests
     {
         StartLevel(10);
         Ship.transform.position = new Vector3(ShipStartX, 60f);
-        using (Recorder recorder = new Recorder())
+        using (TestSupport.Recorder recorder = new TestSupport.Recorder())
         {
             // The ship near a door opens it; its hunter holds still for the launch's second.
             HunterDoor door = UnityEngine.Object.FindObjectOfType<HunterDoor>();
@@ -161,7 +143,7 @@ public class EnemiesTests
     public void EnemyMinesSetOffNearTheShipGoOffInTurnCountingDownToNone()
     {
         StartLevel(7);
-        using (Recorder recorder = new Recorder())
+        using (TestSupport.Recorder recorder = new TestSupport.Recorder())
         {
             EnemyMine[] mines = UnityEngine.Object.FindObjectsOfType<EnemyMine>();
             Assert.Equal(6, EnemyMine.MinesRemaining());
@@ -183,7 +165,7 @@ public class EnemiesTests
         StartLevel(6);
         DestroyTargets();
         LevelSupport.RunUntil(() => State() == GameplayManager.GameplayState.BossBattle, 15f);
-        using (Recorder recorder = new Recorder())
+        using (TestSupport.Recorder recorder = new TestSupport.Recorder())
         {
             BattleOrb[] orbs = UnityEngine.Object.FindObjectsOfType<BattleOrb>();
             Assert.Equal(2, orbs.Length);

@@ -96,7 +96,7 @@ public class LevelPartsTests
         Armour[] enemies = Object.FindObjectsOfType<Enemy>().Select(e => e.GetComponent<Armour>()).ToArray();
         int hordes = Object.FindObjectsOfType<Horde>().Length;
 
-        using (EnemiesTests.Recorder recorder = new EnemiesTests.Recorder())
+        using (Recorder recorder = new Recorder())
         {
             Object.Instantiate(PowerUpManager.instance.PowerUpSmartBomb, LevelSupport.Ship.transform.position, Quaternion.identity);
             Run("wait 2");

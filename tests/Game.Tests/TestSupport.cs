@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using HSGlobals;
 using HyperSentinel;
@@ -45,4 +46,20 @@ public static class TestSupport
     public static MenuSelector Menu(string name) { return GameObject.Find(name).GetComponent<MenuSelector>(); }
 
     public static PlayerSettings Player { get { return PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber); } }
+
+    /// The game's events as the medals get them, recorded while in use.
+    public class Recorder : GameEvent.IGameEventReceiver, IDisposable
+    {
+        readonly GameEvent.EventBroker broker = GameGlobals.gameEvent;
+        public readonly List<GameEvent.Types.GameEvent> Events = new List<GameEvent.Types.GameEvent>();
+
+        public Recorder()
+        {
+            GameGlobals.gameEvent = new GameEvent.EventBroker(new TimeHandler.GameEventTimeAdapter(),
+                new GameEvent.IGameEventReceiver[] { GameGlobals.medalManager, GameGlobals.achievementManager, this });
+        }
+
+        public void RecvEvt(GameEvent.Types.GameEvent evt) { Events.Add(evt); }
+        public void Dispose() { GameGlobals.gameEvent = broker; }
+    }
 }
