@@ -112,7 +112,6 @@ public class AlienoidManager : MonoBehaviour
 				xPos = _sentinelMotion.transform.position.x - offScreenDistFromSentinel;
 			}
 
-			xPos = _sentinelMotion.transform.position.x;
             
 			// The integer overload excludes 2, so this is a 50/50 choice between the two vertical
 			// bounds.
