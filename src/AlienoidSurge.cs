@@ -160,9 +160,9 @@ public class AlienoidSurge : MonoBehaviour, IPoolableGameObject
             ScoreHandler.instance.UpdateScore(_HitScore);
         }
 
-        // The multiplier is only credited in surge mode. This dereferences the gameplay manager,
-        // which stays null if no Game tag was found.
-        if (_gameplayManager.IsSurgeMode && MultiplierHandler.instance != null)
+        // The multiplier is only credited in surge mode. The gameplay manager stays null if no
+        // Game tag was found, in which case no multiplier is credited.
+        if (_gameplayManager != null && _gameplayManager.IsSurgeMode && MultiplierHandler.instance != null)
         {
             PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber).CurrentMultiplier.TargetDestroyed(2);
         }
