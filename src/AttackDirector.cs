@@ -404,10 +404,11 @@ public class AttackDirector : MonoBehaviour {
 		FormationOut();
 
 		var attackCleanupSequence = DOTween.Sequence();
-		// The formation gets 3 seconds to fly off before removal; RemoveFormation returns early if
-		// it is already gone.
+		// The formation gets 3 seconds to fly off before removal; nothing is removed if it is no
+		// longer the current formation.
+		var exitingFormation = _currentFormation;
 		attackCleanupSequence.AppendInterval( 3.0f );
-		attackCleanupSequence.AppendCallback( () => { RemoveFormation( true ); } );
+		attackCleanupSequence.AppendCallback( () => { if ( _currentFormation == exitingFormation ) { RemoveFormation( true ); } } );
 		attackCleanupSequence.Play();
 	}
 
