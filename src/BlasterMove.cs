@@ -4,6 +4,7 @@ using DG.Tweening;
 public class BlasterMove : MonoBehaviour
 {
 	bool _allowMove = false;
+	Tween _pendingMove;
 	public float Speed = 1f;
 	public float MaximumExtent = 50f;
 	public float PauseDuration = 5f;
@@ -16,6 +17,10 @@ public class BlasterMove : MonoBehaviour
 	public void MoveStart()
 	{
 		_allowMove = true;
+		if (_pendingMove != null && _pendingMove.IsActive())
+		{
+			_pendingMove.Kill();
+		}
 		RunMove();
 	}
 
@@ -73,7 +78,7 @@ public class BlasterMove : MonoBehaviour
 		// _allowMove is checked first.
 		if (_allowMove)
 		{
-			DOVirtual.DelayedCall(PauseDuration, new TweenCallback(RunMove), false);
+			_pendingMove = DOVirtual.DelayedCall(PauseDuration, new TweenCallback(RunMove), false);
 		}
 	}
 
