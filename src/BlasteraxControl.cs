@@ -327,7 +327,7 @@ public class BlasteraxControl : MonoBehaviour
                 SetNewMoveState(MoveState.TrackPlayer);
             }
 		}
-        else if (_currentMoveState == MoveState.TrackPlayer)
+        else if (_currentMoveState == MoveState.TrackPlayer && IsInDetectionRadius)
         {
             // A new random move is started every MoveTimer seconds, and the fire state is chosen
             // only at such a move.
@@ -605,6 +605,10 @@ public class BlasteraxControl : MonoBehaviour
         }
 
         MoveStop();
+
+        if (_BeamMoveSequence != null)
+            _BeamMoveSequence.Kill();
+
         StartCoroutine(Explode());
 
         gameEvent.SendEnemyDestroyedEvent(transform.position, EntityType.BlasteraxControl);
