@@ -269,15 +269,16 @@ public class DualCannon : BaseCannon, ICannon
             _enemyGauge.Destroy();
         }
 
-        // The fire loop repeats forever with one random interval chosen when the sequence is
-        // built; nothing here stops it.
+        // The fire loop repeats with one random interval chosen when the sequence is
+        // built; it is killed when this object is destroyed.
         DOTween.Sequence()
             .AppendCallback(() =>
             {
                 GroundExplosion.CreateExplosion(targetRenderer, GroundExplosion.ParticleAnimationType.Fire);
             })
             .AppendInterval(Random.Range(0.35f, 1f))
-            .SetLoops(-1);
+            .SetLoops(-1)
+            .SetLink(gameObject);
     }
 
     /// <summary>

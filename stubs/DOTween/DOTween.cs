@@ -283,6 +283,7 @@ namespace DG.Tweening
         }
 
         public static T SetId<T>(this T t, string stringId) where T : Tween { t.id = stringId; return t; }
+        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween { t.link = gameObject; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { return t.SetLoops(loops, t.loopType); }
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween

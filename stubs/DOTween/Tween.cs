@@ -22,7 +22,7 @@ namespace DG.Tweening
     public class Tween : ABSSequentiable
     {
         const float Eps = 1e-4f;
-        internal object target, id;
+        internal object target, id, link;
         internal float delay, duration, at, pos = -1, amplitude, period;
         internal double elapsed;
         internal int loops = 1, doneLoops;
@@ -34,7 +34,7 @@ namespace DG.Tweening
         internal Tween() { }
 
         internal float Full { get { return delay + duration * Math.Max(loops, 1); } }
-        internal virtual bool Dead { get { return false; } }
+        internal virtual bool Dead { get { return DOTween.Gone(link); } }
         internal virtual void Startup() { }
         internal virtual void Render(float time, int loop, bool mute) { }
         internal virtual void Rewind() { }
@@ -113,7 +113,7 @@ namespace DG.Tweening
 
         internal Tweener() { ease = Ease.OutQuad; }
 
-        internal override bool Dead { get { return failed || DOTween.Gone(target); } }
+        internal override bool Dead { get { return failed || base.Dead || DOTween.Gone(target); } }
 
         internal override void Startup()
         {
