@@ -66,9 +66,6 @@ public class EndGameScoreLoader : MonoBehaviour
         // message, colour and sound.
         StartCoroutine(AnimateScore(isNewHiScore));
 
-        //Save
-        PlayerSettingManager.Instance.Save(HSGlobals.GameGlobals.PlayerNumber);
-
         //Advance player to next level
         var player = PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber);
         // The current level only changes when the next level is unlocked; otherwise the player
@@ -77,6 +74,9 @@ public class EndGameScoreLoader : MonoBehaviour
         {
             PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber).CurrentLevel = player.FindNextLevel();
         }
+
+        //Save
+        PlayerSettingManager.Instance.Save(HSGlobals.GameGlobals.PlayerNumber);
     }
 
     #endregion

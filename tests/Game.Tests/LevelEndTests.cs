@@ -192,6 +192,8 @@ public class LevelEndTests
             .Select(b => string.Join(" ", new[] { "Pos", "Score", "Name" }.Select(c => b.transform.Find(c).GetComponent<UnityEngine.UI.Text>().text))));
 
         Restart();
+        // The end score moved the player on to level 2, the next unlocked, and saved it.
+        Assert.Equal(2, Player.CurrentLevel);
         Assert.True(Player.IsMedalAchieved(1, 1));
         Assert.True(Player.IsMedalAchieved(1, 2));
         Assert.False(Player.IsMedalAchieved(1, 3));
