@@ -53,7 +53,7 @@ public class ExplosionSpinOut : MonoBehaviour
 
 	// Debris flies opposite to the sentinel's current direction: moving left sends it +50 on x,
 	// otherwise -50.
-	float xDest = _sentinelMotion.CurrentDirection == SentinelMotion.Direction.Left ? 50F : -50F;
+	float xDest = _sentinelMotion != null && _sentinelMotion.CurrentDirection == SentinelMotion.Direction.Left ? 50F : -50F;
 	float yDest = 0F;
 
 	if (_useRandomVerticalDirection)
