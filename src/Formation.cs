@@ -60,7 +60,7 @@ public class Formation : MonoBehaviour
 				// Enemies leave vertically toward the nearer top or bottom edge, twice past the
 				// bound.
 				float exitX = enemy.transform.localPosition.y >= 0.0f ? GameWorld.instance.maxBounds.y * 2.0f : GameWorld.instance.minBounds.y * 2.0f;
-				enemy.formationTargetPosition = new Vector3( 0, exitX, enemyPosition.z );
+				enemy.formationTargetPosition = new Vector3( enemyPosition.x, exitX, enemyPosition.z );
 			}
 		}
 	}
