@@ -160,9 +160,9 @@ public class Horde : MonoBehaviour, IPoolableGameObject, IMixerTaggable {
 
         if (SentinelMotion.instance.CurrentDirection == SentinelMotion.Direction.Left) {
             readyX = _gameCamera.transform.position.x + fOrthoWidth;
-            // Left-moving raiders stop 150 units inside the min bound, while right-moving ones go
+            // Left-moving raiders go 150 units beyond the min bound, while right-moving ones go
             // 150 beyond the max bound.
-            targetX = GameWorld.instance.minBounds.x + BoundsOffset;
+            targetX = GameWorld.instance.minBounds.x - BoundsOffset;
             _spriteRenderer.flipX = true;
 
             _shadow.flipX = true;
