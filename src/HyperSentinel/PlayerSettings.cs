@@ -179,7 +179,8 @@ namespace HyperSentinel
 
             //sets to 0
             this.MixerModeOn = false;
-            // levelNumber is not used here; CurrentLevel is left as it was.
+            // Sets the starting level to levelNumber.
+            this.CurrentLevel = levelNumber;
             this.WasGameJustCompleted = false;
             
 			this.LevelStartScore = 0;
