@@ -79,10 +79,9 @@ public class ImagePrompt : MonoBehaviour
 			this.enabled = false;
 		}
 
-		if (SupressForAndroid)
+		if (SupressForAndroid && Application.platform == RuntimePlatform.Android)
 		{
-			// This deactivates the prompt on every platform whenever the flag is set; the platform
-			// is not checked here.
+			// This deactivates the prompt on Android only when the flag is set.
 			this.gameObject.SetActive(false);
 		}
 
