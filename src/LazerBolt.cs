@@ -21,6 +21,8 @@ public class LazerBolt : MonoBehaviour, IPoolableGameObject
 
     private float _timeToDie;
 
+    private Sequence _destroySequence;
+
     public float _Speed = 500f;
     public float _LifeSpan = 1.5f;
 
@@ -34,6 +36,12 @@ public class LazerBolt : MonoBehaviour, IPoolableGameObject
 
     public void ResetForPool()
     {
+        if (_destroySequence != null)
+        {
+            _destroySequence.Kill();
+            _destroySequence = null;
+        }
+
         _rigidBody.velocity = new Vector3(0, 0, 0);
         _timeToDie = 0;
 
@@ -319,7 +327,12 @@ public class LazerBolt : MonoBehaviour, IPoolableGameObject
         {
             // The fade and the 180° spin both start at time 0 and run for the same duration. The
             // bolt is pooled when the sequence completes.
+            if (_destroySequence != null)
+            {
+                _destroySequence.Kill();
+            }
             Sequence s = DOTween.Sequence();
+            _destroySequence = s;
             s.Append(_spriteRenderer.DOFade(0, animSpeed));
             s.Insert(0, transform.DORotate(new Vector3(0, 0, 180), animSpeed, RotateMode.LocalAxisAdd).SetEase(Ease.Linear));
             s.OnComplete(() => { ResetForPool(); });
