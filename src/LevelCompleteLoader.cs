@@ -549,6 +549,7 @@ public class LevelCompleteLoader : MonoBehaviour
 
     private IEnumerator DisplayBonus(string bonusName, int bonusValue, Color textColour)
     {
+        LevelCompleteState bonusState = _sceneState;
         _allowKeyPress = false;
         if (_bonusNameObject != null)
         {
@@ -584,7 +585,7 @@ public class LevelCompleteLoader : MonoBehaviour
 
         yield return new WaitForSeconds(1.75f);
 
-        if (_allowKeyPress == true)
+        if ((_allowKeyPress == true) && (_sceneState == bonusState))
         {
             ButtonAWasPressed();
         }
