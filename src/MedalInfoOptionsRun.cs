@@ -190,8 +190,12 @@ public class MedalInfoOptionsRun : MonoBehaviour {
 			{
 				if (currentLevel == 2)
 				{
-					// From 2 a demo jumps to 5; from 5 it carries on to 6.
+					// From 2 a demo jumps to 5; from 5 it wraps back to 1.
 					currentLevel = 5; // skip to NEXT demo
+				}
+				else if (currentLevel == 5)
+				{
+					currentLevel = 1; // back to first level
 				}
 				else
 				{
