@@ -234,7 +234,6 @@ public class OptionInput : MonoBehaviour {
         }
 
         ControlsAreTouch = hasTouchControl;
-        ControlsAreTouch = true;
     }
 
     /// <summary>
