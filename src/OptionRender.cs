@@ -124,7 +124,7 @@ public class OptionRender : MonoBehaviour {
 
 
         // Only the Android flag is acted on; the other suppress flags are not read in this class.
-        if (SupressForAndroid) {
+        if (SupressForAndroid && Application.platform == RuntimePlatform.Android) {
             this.gameObject.SetActive(false);
         }
 	}
