@@ -27,6 +27,13 @@ public class OptionSingleButton : MonoBehaviour {
         m_ControlActions.Button.AddDefaultBinding(GameGlobals.RemappedAction2);
         m_ControlActions.Button.AddDefaultBinding(InputControlType.Menu);
 	}
+
+    void OnDestroy () {
+        if (m_ControlActions != null) {
+            m_ControlActions.Destroy();
+            m_ControlActions = null;
+        }
+    }
 	
 	void Update () {
         m_ControlActions.Device = PlatformUserManager.GetActiveInputDevice();

@@ -36,6 +36,7 @@ namespace InControl
 
         internal override float Read(bool lastFrame)
         {
+            if (owner.destroyed) return 0f;
             foreach (Key[] chord in keyBindings)
             {
                 bool all = chord.Length > 0;
@@ -61,6 +62,10 @@ namespace InControl
     public abstract class PlayerActionSet
     {
         public InputDevice Device { get; set; }
+        internal bool destroyed;
+
+        // A destroyed set's actions no longer read any input.
+        public void Destroy() { destroyed = true; }
 
         protected PlayerAction CreatePlayerAction(string name) { return new PlayerAction(this); }
 
