@@ -35,6 +35,14 @@ public class OptionSystemButton : MonoBehaviour
         m_ControlActions.SystemButton.AddDefaultBinding(HSGlobals.GameGlobals.RemappedAction2);
         m_ControlActions.SystemButton.AddDefaultBinding(InControl.InputControlType.Menu);
     }
+
+    void OnDestroy () {
+        if (m_ControlActions != null)
+        {
+            m_ControlActions.Destroy();
+            m_ControlActions = null;
+        }
+    }
 	
 	// Update is called once per frame
 	void Update () {
