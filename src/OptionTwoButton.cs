@@ -69,4 +69,11 @@ public class OptionTwoButton : MonoBehaviour {
             SendMessage("ButtonBWasPressed", SendMessageOptions.DontRequireReceiver);
         }
 	}
+
+    void OnDestroy () {
+        if (m_ControlActions != null) {
+            m_ControlActions.Destroy();
+            m_ControlActions = null;
+        }
+    }
 }
