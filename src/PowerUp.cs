@@ -101,6 +101,9 @@ public class PowerUp : MonoBehaviour, IPowerUpBehaviour, IMixerTaggable
     // The move sequence for destroying the power up after a timeout
     private Sequence _moveSequence;
 
+    // The delayed call and flashing for removing the power up after a timeout
+    private Tween _timeoutCall;
+
     // The rigid body for a bouncing power up
     private Rigidbody2D m_rigidBody;
 
@@ -421,6 +424,12 @@ public class PowerUp : MonoBehaviour, IPowerUpBehaviour, IMixerTaggable
     /// </summary>
     private void RemovePowerUp(bool destroyImmediately)
     {
+        // Stop the float path and timeout so they do not act on a destroyed power up
+        if (_moveSequence != null)
+            _moveSequence.Kill(false);
+        if (_timeoutCall != null)
+            _timeoutCall.Kill(false);
+
         // Destroy the outline object
         Destroy(m_Outline);
 
@@ -449,7 +458,7 @@ public class PowerUp : MonoBehaviour, IPowerUpBehaviour, IMixerTaggable
         float flashPeriod = 2.0f;
 
         // We call method to flicker power up when the speficied timeout period is reached
-        DOVirtual.DelayedCall(timeoutPeriod - flashPeriod, () =>
+        _timeoutCall = DOVirtual.DelayedCall(timeoutPeriod - flashPeriod, () =>
         {
             FlashRemoval(flashPeriod);
         });
@@ -463,6 +472,7 @@ public class PowerUp : MonoBehaviour, IPowerUpBehaviour, IMixerTaggable
         int flashingLoops = (int)(flashPeriod / timeOnOff);
 
         Sequence flashSequence = DOTween.Sequence();
+        _timeoutCall = flashSequence;
         flashSequence.Append(m_Renderer.DOFade(1.0f, 0.0f));
         flashSequence.AppendInterval(timeOnOff);
         flashSequence.Append(m_Renderer.DOFade(0.0f, 0.0f));
