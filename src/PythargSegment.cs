@@ -472,6 +472,10 @@ public class PythargSegment : MonoBehaviour
             {
                 return false;
             }
+            if (_segmentState == SegmentState.ShellDestroyed || _segmentState == SegmentState.Bone)
+            {
+                return false;
+            }
             return true;
         }
     }

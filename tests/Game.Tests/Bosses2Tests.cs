@@ -69,6 +69,19 @@ public class Bosses2Tests
     }
 
     [Fact]
+    public void APythargSegmentsEmptiedShellTakesNoHitsWhenItComesBackInFront()
+    {
+        BossBattle(8);
+        PythargSegment segment = UnityEngine.Object.FindObjectsOfType<PythargSegment>().First(p => p.CurrentSegmentState == PythargSegment.SegmentState.Shell
+            && p.GetComponent<Collider2D>().enabled);
+        segment.GetComponent<Armour>().TakeDamage(segment.GetComponent<Armour>()._HitsToKill);
+        Assert.Equal(PythargSegment.SegmentState.ShellDestroyed, segment.CurrentSegmentState);
+        Assert.True(LevelSupport.RunUntil(() => segment.CurrentDisplayState == PythargSegment.DisplayState.Behind, 20f));
+        Assert.True(LevelSupport.RunUntil(() => segment.CurrentDisplayState == PythargSegment.DisplayState.InFront, 20f));
+        Assert.False(segment.GetComponent<Collider2D>().enabled);
+    }
+
+    [Fact]
     public void TheEnergizersEyeStopsFiringWhenDestroyed()
     {
         BossBattle(7);
