@@ -86,7 +86,7 @@ public class RTDownSampler {
 			CreateRenderTextures();
 		}
 
-		if (_renderTextures.Length > 0)
+		if (_renderTextures != null && _renderTextures.Length > 0)
 		{
 			Graphics.Blit( source, _renderTextures[0] );
 
