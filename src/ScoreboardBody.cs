@@ -62,7 +62,7 @@ public class ScoreboardBody : MonoBehaviour
 
 	private void CreateScoreBars(List<ScoreItem> scoreItems, ScoreBar.ScoreFormat scoreFormat)
 	{
-		// The y offset steps by this body's whole rect height for each row.
+		// The y offset steps by each score bar's rect height for each row.
 		float xPos = 10;
 		float yPos = 0;
 		float delay = 0;
@@ -86,7 +86,7 @@ public class ScoreboardBody : MonoBehaviour
 			_scoreBars.Add(scoreBar);
 			
 			// Increment y.
-			yPos -= _transform.rect.height;
+			yPos -= scoreBarTransform.rect.height;
 			
 			// Increment the delay
 			delay += ScoreBarRotatorDelayTime;
@@ -95,13 +95,15 @@ public class ScoreboardBody : MonoBehaviour
 
 	void ShowLoading()
 	{
-		// Throws if the prefab has no Loading child, because _loading stays null.
-		_loading.SetActive(true);
+		// Does nothing if the prefab has no Loading child, because _loading stays null.
+		if (_loading != null)
+			_loading.SetActive(true);
 	}
 
 	void HideLoading()
 	{
-		_loading.SetActive(false);
+		if (_loading != null)
+			_loading.SetActive(false);
 	}
 
 	void SetScoreBarRotator(ScoreBar scorebar, float delay)
