@@ -287,9 +287,12 @@ public class SentinelInput : MonoBehaviour
 			{
 				if( Time.time > _boostTime )
 				{
-					// This runs on every frame past the threshold, so SpeedBoosts grows once per
-					// frame of held boost, not once per boost.
-					PlayerSettingManager.Instance.Player( GameGlobals.PlayerNumber ).CurrentLevelAggregates.SpeedBoosts++;
+					// This runs on every frame past the threshold; SpeedBoosts grows only on the
+					// first such frame, so once per boost.
+					if ( !_sentinelActions.boost )
+					{
+						PlayerSettingManager.Instance.Player( GameGlobals.PlayerNumber ).CurrentLevelAggregates.SpeedBoosts++;
+					}
 					_sentinelActions.boost = true;
 				}
 			}

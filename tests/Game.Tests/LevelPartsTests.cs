@@ -82,6 +82,8 @@ public class LevelPartsTests
         Object.Instantiate(template, ship.transform.position + new Vector3(60f, -30f), Quaternion.identity);
         Run("hold RightArrow 1");
         Assert.Equal(10, Player.CurrentEnergy);
+        // One boost held for a second counts once for the skill bonus, not once a frame.
+        Assert.Equal(1, Player.CurrentLevelAggregates.SpeedBoosts);
     }
 
     [Fact]
