@@ -466,7 +466,7 @@ public class SentinelRender : MonoBehaviour
 			// Rotation z is 0 only when facing right; the snap at the end sets 0 or 180.
 			if (transform.rotation.eulerAngles.z == 0.0f) {
 				// Facing right
-				if (_sentinelMotion.pitchSpeed > 180.0f) {
+				if (_sentinelMotion.pitchSpeed > 0.0f) {
 					s = _FlipRightToLeft [rightToLeftFrameFromPitch (rotationz)];
 				}
 			} else {
