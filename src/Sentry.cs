@@ -26,6 +26,7 @@ public class Sentry : SolidObject
 
 	private SentryMode _mode;
 	private float _currentScanAngle;
+	private Tween _scanTween;
 
 	private int _layerRaycastMask;
 
@@ -203,7 +204,7 @@ public class Sentry : SolidObject
 		_shadow.GetComponent<SentryScan>().ScanStart(scanAngle, ScanSpeed);
 
 		// new search pattern
-		DOVirtual.DelayedCall(ScanSpeed + Random.Range(0.25f, 1.5f), () =>
+		_scanTween = DOVirtual.DelayedCall(ScanSpeed + Random.Range(0.25f, 1.5f), () =>
 		{
 			if (_mode == SentryMode.Scan)
 			{
@@ -214,6 +215,11 @@ public class Sentry : SolidObject
 
 	private void StopScanning()
 	{
+		if (_scanTween != null)
+		{
+			_scanTween.Kill();
+			_scanTween = null;
+		}
 		_body.GetComponent<SentryScan>().ScanStop();
 		_shadow.GetComponent<SentryScan>().ScanStop();
 	}
