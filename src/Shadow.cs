@@ -55,14 +55,14 @@ public class Shadow : MonoBehaviour
 
         float shadowOffset = Mathf.Lerp(minShadowOffset, maxShadowOffset, shadowHeightFactor);
      
-        // Negative x and positive y, turned by the parent's rotation so the offset stays steady on
-        // screen.
+        // Negative x and positive y, turned by the inverse of the parent's rotation so the offset
+        // stays steady on screen.
         Vector2 localOffset = new Vector2(-shadowOffset, shadowOffset);
         // Cancels parent enlargement only; a parent scale of 2 gives 0.5, while scales below 1
         // clamp to 1 and are not undone.
         Vector2 parentLocalScale = new Vector2(Mathf.Clamp(1.0f / transform.parent.localScale.x, 0.0f, 1.0f), Mathf.Clamp(1.0f / transform.parent.localScale.y, 0.0f, 1.0f));
 
-        localOffset = transform.parent.localRotation * localOffset;
+        localOffset = Quaternion.Inverse(transform.parent.localRotation) * localOffset;
 
         transform.localPosition = localOffset;
         transform.localScale = parentLocalScale;
