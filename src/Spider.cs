@@ -138,7 +138,7 @@ public class Spider : MonoBehaviour
 			if (x < MinXMoveDistance)
 				x = MinXMoveDistance;
 			// Duration scales with distance over the world width, e.g. 18s × (100 − 0)/400 = 4.5s.
-			speed *= (x - transform.position.x) / GameWorld.instance.width;
+			speed *= Mathf.Abs(x - transform.position.x) / GameWorld.instance.width;
 		}
 		else
 		{
@@ -149,8 +149,8 @@ public class Spider : MonoBehaviour
 				x = MinXMoveDistance;
 
 			x = -x;
-			// The target is always on the far side of the centre, so this distance is positive.
-			speed *= (transform.position.x - x) / GameWorld.instance.width;
+			// The target may lie on either side of the spider, so the distance is taken as absolute.
+			speed *= Mathf.Abs(transform.position.x - x) / GameWorld.instance.width;
 		}
 		
 		MoveToLocationX(x, speed);
@@ -188,7 +188,7 @@ public class Spider : MonoBehaviour
 			if (y < MinYMoveDistance)
 				y = MinYMoveDistance;
 			// Same scaling as X, but over twice VerticalBounds.
-			speed *= (y - transform.position.y) / (GameWorld.instance.VerticalBounds * 2);
+			speed *= Mathf.Abs(y - transform.position.y) / (GameWorld.instance.VerticalBounds * 2);
 		}
 		else
 		{
@@ -199,7 +199,7 @@ public class Spider : MonoBehaviour
 				y = MinYMoveDistance;
 
 			y = -y;
-			speed *= (transform.position.y - y) / (GameWorld.instance.VerticalBounds * 2);
+			speed *= Mathf.Abs(transform.position.y - y) / (GameWorld.instance.VerticalBounds * 2);
 		}
 		
 		MoveToLocationY(y, speed);
