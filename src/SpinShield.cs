@@ -79,9 +79,8 @@ public class SpinShield : SolidObject
             DOTween.To(() => _shieldColour._ColorG, c => _shieldColour._ColorG = c, .7f, ColourCycleDuration));
         colourSequence.Append(
             DOTween.To(() => _shieldColour._ColorG, c => _shieldColour._ColorG = c, 1f, ColourCycleDuration));
-        // The loop never ends and is not tied to this object, so the tween continues after the
-        // object is destroyed.
-        colourSequence.SetEase(Ease.Linear).SetLoops(-1);
+        // The loop never ends, so it is linked to this object and killed when the object is destroyed.
+        colourSequence.SetEase(Ease.Linear).SetLoops(-1).SetLink(gameObject);
     }
     
     #endregion
