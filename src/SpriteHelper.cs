@@ -104,6 +104,7 @@ public static class SpriteHelper
         Color c = renderer.color;
         c.a = alpha;
         renderer.color = c;
+        if (includeChildren)
         foreach (SpriteRenderer sr in renderer.gameObject.GetComponentsInChildren<SpriteRenderer>())
         {
             c = sr.color;
