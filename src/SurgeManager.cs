@@ -504,6 +504,9 @@ public class SurgeManager : MonoBehaviour
         if (HunterPrefab == null)
             return;
 
+        if (!SentinelMotion.instance)
+            return;
+
         // Without the mixer only one Hunter may exist at a time; viewers can stack them.
         if (!_gameplayManager.IsMixerOn && GameObject.FindObjectOfType<Hunter>())
             return;
@@ -524,6 +527,9 @@ public class SurgeManager : MonoBehaviour
     private void GenerateSentient(MixerPlayerStat mixerPlayer = null)
     {
         if (SentientPrefab == null)
+            return;
+
+        if (!SentinelMotion.instance)
             return;
 
         if (!_gameplayManager.IsMixerOn && GameObject.FindObjectOfType<Sentient>())
@@ -550,6 +556,9 @@ public class SurgeManager : MonoBehaviour
     private void GenerateSauceroid(MixerPlayerStat mixerPlayer = null)
     {
         if (SauceroidPrefab == null)
+            return;
+
+        if (!SentinelMotion.instance)
             return;
 
         var newEnemy = Instantiate(SauceroidPrefab);
