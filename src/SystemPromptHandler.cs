@@ -177,6 +177,11 @@ public class SystemPromptHandler : MonoBehaviour {
 
     private void HideCurtain()
     {
+        if (_curtain == null)
+        {
+            return;
+        }
+
         _curtain.SetActive(false);
     }
 }
