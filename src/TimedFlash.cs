@@ -55,7 +55,7 @@ public class TimedFlash : MonoBehaviour
             // Each move takes DurationTimer / NumberOfMoves, e.g. 3 s over 3 moves gives 1 s per
             // move, and the moves add up along X.
             _moveSeqeuence.Append(transform.DOBlendableMoveBy(new Vector3(MoveXDistance, 0f, 0f), DurationTimer / NumberOfMoves, false));
-            _moveSeqeuence.SetLoops(NumberOfMoves);
+            _moveSeqeuence.SetLoops(NumberOfMoves, LoopType.Incremental);
         }
 
         
