@@ -4,6 +4,7 @@ using DG.Tweening;
 public class WarpOutHotGlow : MonoBehaviour
 {
     private _2dxFX_Additive _glowFx;
+    private bool _glowRequested;
 
     void Awake()
     {
@@ -14,12 +15,17 @@ public class WarpOutHotGlow : MonoBehaviour
     void Start()
     {
         // Starts invisible and inactive until AnimateGlow turns it on.
+        if (_glowRequested)
+        {
+            return;
+        }
         _glowFx._Alpha = 0.0f;
         gameObject.SetActive(false);
     }
 
     public void AnimateGlow(float duration)
     {
+        _glowRequested = true;
         gameObject.SetActive(true);
 
         // Fades alpha from its current value to 1 over duration; does not fade back.
