@@ -40,6 +40,15 @@ public class CreditSceneControls : MonoBehaviour
         m_ControlActions.BackButton.AddDefaultBinding(InputControlType.Menu);
     }
 
+    void OnDestroy()
+    {
+        if (m_ControlActions != null)
+        {
+            m_ControlActions.Destroy();
+            m_ControlActions = null;
+        }
+    }
+
     void Update()
     {
         // Set every frame so the actions follow whichever device is active.

@@ -33,6 +33,15 @@ public class DemoSellScreenControl : MonoBehaviour
         m_ControlActions.ContinueButton.AddDefaultBinding(InputControlType.RightBumper);
     }
 
+    void OnDestroy()
+    {
+        if (m_ControlActions != null)
+        {
+            m_ControlActions.Destroy();
+            m_ControlActions = null;
+        }
+    }
+
     void LoadTitleScene()
     {
         SceneFader.Instance.FadeToScene("Title", false);

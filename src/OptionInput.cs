@@ -179,6 +179,13 @@ public class OptionInput : MonoBehaviour {
         CurrentMenuSelector.HandlePointerEvent(m_PointerPosition, touchEnded, hasTouch);
     }
 
+    void OnDestroy() {
+        if (m_ControlActions != null) {
+            m_ControlActions.Destroy();
+            m_ControlActions = null;
+        }
+    }
+
 	// Update is called once per frame
 	void Update () {
         // The device is reassigned every frame so input follows the platform's active user, even

@@ -130,6 +130,16 @@ public class SentinelInput : MonoBehaviour
 	}
 
 
+	void OnDestroy()
+	{
+		if ( _controlActions != null )
+		{
+			_controlActions.Destroy();
+			_controlActions = null;
+		}
+	}
+
+
 	private void UpdateTouchControlVisibility()
 	{
 		bool	enable = TouchManager.ControlsEnabled;
