@@ -130,6 +130,16 @@ public class SentinelInput : MonoBehaviour
 	}
 
 
+	void OnDestroy()
+	{
+		if ( _controlActions != null )
+		{
+			_controlActions.Destroy();
+			_controlActions = null;
+		}
+	}
+
+
 	private void UpdateTouchControlVisibility()
 	{
 		bool	enable = TouchManager.ControlsEnabled;
@@ -287,9 +297,12 @@ public class SentinelInput : MonoBehaviour
 			{
 				if( Time.time > _boostTime )
 				{
-					// This runs on every frame past the threshold, so SpeedBoosts grows once per
-					// frame of held boost, not once per boost.
-					PlayerSettingManager.Instance.Player( GameGlobals.PlayerNumber ).CurrentLevelAggregates.SpeedBoosts++;
+					// This runs on every frame past the threshold; SpeedBoosts grows only on the
+					// first such frame, so once per boost.
+					if ( !_sentinelActions.boost )
+					{
+						PlayerSettingManager.Instance.Player( GameGlobals.PlayerNumber ).CurrentLevelAggregates.SpeedBoosts++;
+					}
 					_sentinelActions.boost = true;
 				}
 			}
