@@ -36,9 +36,9 @@ public static partial class Scenes
         GameObject hud = Hud();
 
         AddLevelMenus(hud);
-        AddBoss1(level);
-        AddBoss2(level);
-        AddBoss3(level);
+        AddBossesOfLevels1To4(level);
+        AddBossesOfLevels5To8(level);
+        AddBossesOfLevels9To12(level);
         AddEnemies(level);
         AddDefences(level);
         AddPowerUps(level);

@@ -24,10 +24,10 @@ public static partial class Scenes
     /// The pause and game-over menus under the HUD (LevelMenus.cs).
     static partial void AddLevelMenus(GameObject hud);
     /// The level's boss template and the scene objects its entrance needs, one part per group of levels
-    /// (Bosses1.cs: levels 1-4, Bosses2.cs: 5-8, Bosses3.cs: 9-12); each does nothing for the others' levels.
-    static partial void AddBoss1(int level);
-    static partial void AddBoss2(int level);
-    static partial void AddBoss3(int level);
+    /// (BossesOfLevels1To4.cs: levels 1-4, BossesOfLevels5To8.cs: 5-8, BossesOfLevels9To12.cs: 9-12); each does nothing for the others' levels.
+    static partial void AddBossesOfLevels1To4(int level);
+    static partial void AddBossesOfLevels5To8(int level);
+    static partial void AddBossesOfLevels9To12(int level);
     /// Enemy waves, alienoids and hazards in the air (Enemies.cs).
     static partial void AddEnemies(int level);
     /// Ground defences and hazards on the destroyer (Defences.cs).

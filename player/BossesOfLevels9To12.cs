@@ -7,7 +7,7 @@ using Side = HSGlobals.GameGlobals.HorizontalDirection;
 
 public static partial class Scenes
 {
-    static partial void AddBoss3(int level)
+    static partial void AddBossesOfLevels9To12(int level)
     {
         GameplayManager game = GameObject.FindGameObjectWithTag(HSGlobals.GameGlobals.GameObjectTags.Game).GetComponent<GameplayManager>();
         switch (level)

@@ -1,4 +1,4 @@
-// The bosses of levels 5-8 (see Scenes.cs, issue 20): each level's boss template under the inactive prefab holder, set
+// The bosses of levels 5-8 (see Scenes.cs): each level's boss template under the inactive prefab holder, set
 // on GameplayManager, with the parts, children and templates its code looks up without a check, and the scene objects
 // its entrance needs. Parts that carry Armour take the ship's bolts; every part hurts the ship by contact.
 using UnityEngine;
@@ -6,7 +6,7 @@ using Tags = HSGlobals.GameGlobals.GameObjectTags;
 
 public static partial class Scenes
 {
-    static partial void AddBoss2(int level)
+    static partial void AddBossesOfLevels5To8(int level)
     {
         if (level < 5 || level > 8)
             return;
@@ -18,23 +18,23 @@ public static partial class Scenes
             case 5:
                 SaucerDoor(0f);
                 game._Level5BossA = Sauceroid();
-                game._Level5BossB = Viper2();
+                game._Level5BossB = Viper();
                 break;
             case 6:
-                game._Level6Boss = Orb2();
+                game._Level6Boss = Orb();
                 break;
             case 7:
-                game._Level7Boss = Energizer2();
+                game._Level7Boss = Energizer();
                 break;
             case 8:
-                game._Level8Boss = Pytharg2();
+                game._Level8Boss = Pytharg();
                 break;
         }
     }
 
     /// Level 5's viper: the root's Armour takes one hit from the shell's end and one from the body's; the body and its
     /// shadow show when the shell is gone, and the body fires in pairs.
-    static GameObject Viper2()
+    static GameObject Viper()
     {
         GameObject viper = Prefab("Viper");
         viper.AddComponent<SpriteRenderer>();
@@ -57,7 +57,7 @@ public static partial class Scenes
     }
 
     /// Level 6's orb (spawned twice): the Body child is its art.
-    static GameObject Orb2()
+    static GameObject Orb()
     {
         GameObject orb = BossPart(Prefab("BattleOrb"), 50f, 40);
         BossGauge(orb);
@@ -69,7 +69,7 @@ public static partial class Scenes
 
     /// Level 7's energizer: two shells (one mirrored) to break first, then the eye and the two side cannons come up;
     /// the root's Armour counts the sections, and the root fires curling shots behind it.
-    static GameObject Energizer2()
+    static GameObject Energizer()
     {
         GameObject energizer = Prefab("Energizer");
         energizer.AddComponent<Armour>();
@@ -106,24 +106,24 @@ public static partial class Scenes
 
     /// Level 8's pytharg: head, body and tail segment templates with their shadow and glow children; the head fires
     /// long beams ahead, the body flesh fires when hit, the tail fires behind.
-    static GameObject Pytharg2()
+    static GameObject Pytharg()
     {
         GameObject pytharg = Prefab("Pytharg");
         pytharg.AddComponent<Armour>();
         PythargControl control = pytharg.AddComponent<PythargControl>();
-        control.PythargHead = Segment2("PythargHead", 0);
+        control.PythargHead = Segment("PythargHead", 0);
         FirePool(control.PythargHead, "FireLong", 4);
         control.PythargHead.AddComponent<PythargFrontLazer>();
-        control.PythargBody = Segment2("PythargBody", 20);
+        control.PythargBody = Segment("PythargBody", 20);
         FirePool(control.PythargBody, "Fire-Flesh", 4);
         control.PythargBody.AddComponent<PythargFlesh>();
-        control.PythargTail = Segment2("PythargTail", 20);
+        control.PythargTail = Segment("PythargTail", 20);
         FirePool(control.PythargTail, "PythargRearFire", 4);
         control.PythargTail.AddComponent<PythargTailLazer>();
         return pytharg;
     }
 
-    static GameObject Segment2(string name, int hits)
+    static GameObject Segment(string name, int hits)
     {
         GameObject go = BossPart(Prefab(name), 30f, hits);
         BossSprite("Shadow", go);

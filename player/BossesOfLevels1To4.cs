@@ -7,7 +7,7 @@ using Tags = HSGlobals.GameGlobals.GameObjectTags;
 
 public static partial class Scenes
 {
-    static partial void AddBoss1(int level)
+    static partial void AddBossesOfLevels1To4(int level)
     {
         if (level < 1 || level > 4)
             return;
