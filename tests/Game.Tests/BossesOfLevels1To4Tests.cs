@@ -5,7 +5,7 @@ using State = GameplayManager.GameplayState;
 
 // The bosses of levels 1-4 through the level setups: the boss comes in after the targets, fights and is destroyed
 // through its parts' Armour (the hit a bolt makes).
-public class Bosses1Tests
+public class BossesOfLevels1To4Tests
 {
     /// The level started and its targets destroyed, then frames through the boss's entrance and camera tour.
     static GameplayManager ToBossBattle(int level)

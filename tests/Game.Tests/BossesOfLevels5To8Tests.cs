@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 using State = GameplayManager.GameplayState;
 
-// The bosses of levels 5-8 (issue 20), through the start's level setups: each comes in and dies by its parts' hits.
-public class Bosses2Tests
+// The bosses of levels 5-8, through the start's level setups: each comes in and dies by its parts' hits.
+public class BossesOfLevels5To8Tests
 {
     /// The part kinds that take the ship's bolts, per level from 5.
     static readonly Type[][] Parts = {

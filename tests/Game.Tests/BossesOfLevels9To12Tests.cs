@@ -6,7 +6,7 @@ using State = GameplayManager.GameplayState;
 
 // The bosses of levels 9-12 through the level setup: the targets gone, the boss comes in, fights, and dies by hits on
 // its own parts.
-public class Bosses3Tests
+public class BossesOfLevels9To12Tests
 {
     /// The boss parts a bolt can hit now: live Armour with an enabled collider, on the boss's own parts.
     static Armour[] Hittable()

@@ -1,5 +1,5 @@
-// The title scenes' gaps (issue 25) through the start's own setups and typed commands: the overall board in the
-// friends view, and the disconnected-controller guard.
+// The title scenes through the start's own setups and typed commands: the overall board in the friends view, and the
+// disconnected-controller guard.
 using System.Linq;
 using GooglePlayGames;
 using HSGlobals;
@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestSupport;
 
-public class TitleGapsTests
+public class FriendsBoardAndControllerTests
 {
     const string GlobalBoard = "YOUR_GLOBAL_LEADERBOARD_ID";
 

@@ -1,4 +1,4 @@
-// Tests for issue 10's mends that change what a job does: graphics stepping, the survival achievement, the global board.
+// Graphics stepping, the survival achievement, the global board.
 using System;
 using System.IO;
 using GooglePlayGames;
@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-public class NameMendTests
+public class GraphicsAchievementAndBoardTests
 {
     [Fact]
     public void GraphicsSettingStepsRightAndLeft()

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static TestSupport;
 
-// The level's parts that its scripts look up (issue 28), through the start's level setups: the HUD's energy bars and
+// The level's parts that its scripts look up, through the start's level setups: the HUD's energy bars and
 // edge fade, the ship's perimeter and its boost's pull, the smart bomb's reach, and the music kept from the sound volume.
 public class LevelPartsTests
 {

@@ -1,4 +1,4 @@
-// Survival and Boss Run (issue 24): bought by the test's own purchase call, level 1 cleared in arcade, chosen and
+// Survival and Boss Run: bought by the test's own purchase call, level 1 cleared in arcade, chosen and
 // started in the title's mission select, played through the start's level setups; then the rules they rest on: the
 // gate, Survival's goal, Boss Run's next level.
 using System;

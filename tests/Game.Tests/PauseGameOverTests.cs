@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static TestSupport;
 
-// The level's pause and game-over menus (issue 21), through the start's level setup and typed keys.
+// The level's pause and game-over menus, through the start's level setup and typed keys.
 public class PauseGameOverTests
 {
     /// The ship's last energy point taken by a damaging object that overlaps it (its trigger contact, SentinelCollider),

@@ -1,4 +1,4 @@
-// Tests for issue 11's faults: the store starts unpaid from the title's load, a profile switch signs in and loads,
+// The store starts unpaid from the title's load, a profile switch signs in and loads,
 // the end-game screen survives level 12, a collected power-up's graphic is shown.
 using System.Linq;
 using System.Reflection;
@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class FaultTests
+    public class StoreProfileEndScoreAndPickupTests
     {
         // The start's title scene, then a key press at "press any button".
         static void PressAtTitle(bool switchProfile)
@@ -34,7 +34,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FaultStoreStartsUnpaidFromTheTitleLoad()
+        public void StoreStartsUnpaidFromTheTitleLoad()
         {
             TestSupport.Fresh();
             PressAtTitle(false);
@@ -57,7 +57,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FaultSwitchProfileSignsInAndStartsTheLoad()
+        public void SwitchProfileSignsInAndStartsTheLoad()
         {
             TestSupport.Fresh();
             PressAtTitle(true);
@@ -68,7 +68,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FaultSwitchProfileWaitsForAnotherPressWhenSignInFails()
+        public void SwitchProfileWaitsForAnotherPressWhenSignInFails()
         {
             TestSupport.Fresh();
             PlayGamesPlatform.ServiceAvailable = false;
@@ -83,7 +83,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FaultEndGameScoreAfterLevel12()
+        public void EndGameScoreAfterLevel12()
         {
             TestSupport.Fresh();
             Scenes.Obj("SoundManager", null, "SoundManager").AddComponent<SoundFxPlayer>();
@@ -97,7 +97,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FaultCollectedPowerUpGraphicIsShown()
+        public void CollectedPowerUpGraphicIsShown()
         {
             TestSupport.Fresh();
             Scenes.Obj("GameWorld").AddComponent<GameWorld>().VerticalBounds = 100;
