@@ -248,9 +248,9 @@ public class BlasteraxControl : MonoBehaviour
         _renderer = _body.GetComponent<SpriteRenderer>();
         _colourMask = _body.GetComponent<_2dxFX_Color>();
 
-        var gameObject = GameObject.FindGameObjectWithTag(GameObjectTags.Game);
-        if (gameObject != null)
-            _gameplayManager = gameObject.GetComponent<GameplayManager>();
+        var gameGameObject = GameObject.FindGameObjectWithTag(GameObjectTags.Game);
+        if (gameGameObject != null)
+            _gameplayManager = gameGameObject.GetComponent<GameplayManager>();
 
 		// Pools are matched by the name of their pooled prefab; a pool whose prefab has another
 		// name is ignored, and the matching weapon then never fires.

@@ -30,8 +30,8 @@ public class EnemyExplosion : MonoBehaviour
     /// </summary>
     public static EnemyExplosion Create(Transform transform, EnemyExplosionTypes explosionType)
     {
-        GameObject IcecreamImagePrefab = GamePrefabs.instance.EnemyExplosionPrefab;
-        GameObject go = Instantiate(IcecreamImagePrefab, transform.position, transform.rotation) as GameObject;
+        GameObject explosionPrefab = GamePrefabs.instance.EnemyExplosionPrefab;
+        GameObject go = Instantiate(explosionPrefab, transform.position, transform.rotation) as GameObject;
         EnemyExplosion enemyexplosion = go.GetComponent<EnemyExplosion>();
         enemyexplosion.explosionType = explosionType;
 

@@ -23,10 +23,10 @@ public class ExplosionSpinOut : MonoBehaviour
   {
 	_renderer = GetComponent<SpriteRenderer>();
 	
-	GameObject gameObject = GameObject.FindGameObjectWithTag(GameObjectTags.Sentinel);
-	if (gameObject != null)
+	GameObject sentinelObject = GameObject.FindGameObjectWithTag(GameObjectTags.Sentinel);
+	if (sentinelObject != null)
 	{
-	  _sentinelMotion = gameObject.GetComponent<SentinelMotion>();
+	  _sentinelMotion = sentinelObject.GetComponent<SentinelMotion>();
 	}
   }
 

@@ -59,8 +59,8 @@ public class Formation : MonoBehaviour
 				Vector3 enemyPosition = enemy.transform.localPosition;
 				// Enemies leave vertically toward the nearer top or bottom edge, twice past the
 				// bound.
-				float exitX = enemy.transform.localPosition.y >= 0.0f ? GameWorld.instance.maxBounds.y * 2.0f : GameWorld.instance.minBounds.y * 2.0f;
-				enemy.formationTargetPosition = new Vector3( enemyPosition.x, exitX, enemyPosition.z );
+				float exitY = enemy.transform.localPosition.y >= 0.0f ? GameWorld.instance.maxBounds.y * 2.0f : GameWorld.instance.minBounds.y * 2.0f;
+				enemy.formationTargetPosition = new Vector3( enemyPosition.x, exitY, enemyPosition.z );
 			}
 		}
 	}
@@ -154,13 +154,13 @@ public class Formation : MonoBehaviour
 	}
 
 	private void FormPattern( FormationPattern pattern ) {
-		int enemyTypesRequired = pattern.transform.childCount;
+		int patternPointCount = pattern.transform.childCount;
 
 		for (int i = 0; i < _enemies.Count; i++)
 		{
 			// Patterns with fewer points than enemies reuse points by wrapping; points past the
 			// enemy count stay empty.
-			int targetIndex = i % enemyTypesRequired;
+			int targetIndex = i % patternPointCount;
 			_enemies[i].formationTargetPosition = pattern.transform.GetChild(targetIndex).transform.localPosition;
 		}
 	}

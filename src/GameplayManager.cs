@@ -999,11 +999,11 @@ public class GameplayManager : MonoBehaviour
     private IEnumerator AnimateBossEntranceLevel9(float delay)
     {
         yield return new WaitForSeconds(delay);
-        GameObject energizer = GameObject.Instantiate(_Level9Boss);
-        energizer.transform.position = new Vector3(0f, -(GameWorld.instance.maxBounds.y * 1.5f), 1f);
-        var controller = energizer.GetComponent<SpirokControl>();
+        GameObject spirok = GameObject.Instantiate(_Level9Boss);
+        spirok.transform.position = new Vector3(0f, -(GameWorld.instance.maxBounds.y * 1.5f), 1f);
+        var controller = spirok.GetComponent<SpirokControl>();
         controller.MoveIntoView();
-        AddToBossList(energizer);
+        AddToBossList(spirok);
         if (IsBossRunMode)
         {
             CurrentState = GameplayState.BossBattle;
@@ -1017,12 +1017,12 @@ public class GameplayManager : MonoBehaviour
     private IEnumerator AnimateBossEntranceLevel10(float delay)
     {
         yield return new WaitForSeconds(delay);
-        GameObject energizer = GameObject.Instantiate(_Level10Boss);
-        energizer.transform.position = new Vector3(0f, -(GameWorld.instance.maxBounds.y * 1.5f), 0.75f);
+        GameObject blasterax = GameObject.Instantiate(_Level10Boss);
+        blasterax.transform.position = new Vector3(0f, -(GameWorld.instance.maxBounds.y * 1.5f), 0.75f);
 
-        var controller = energizer.GetComponent<BlasteraxControl>();
+        var controller = blasterax.GetComponent<BlasteraxControl>();
         controller.MoveIntoView();
-        AddToBossList(energizer);
+        AddToBossList(blasterax);
         if (IsBossRunMode)
         {
             CurrentState = GameplayState.BossBattle;

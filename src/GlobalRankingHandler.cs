@@ -147,12 +147,12 @@ public class GlobalRankingHandler : MonoBehaviour
         var rank = 0;
         try
         {
-            var id = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber);
+            var settings = PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber);
             var scores = _rankings.ToListHighToLow();
             // Ranks are 1-based in high-to-low order, matched by player id. The first match wins.
             for (var i = 1; i <= scores.Count; ++i)
             {
-                if (scores[i - 1].playerName == id.PlayerId)
+                if (scores[i - 1].playerName == settings.PlayerId)
                 {
                     rank = i;
                     break;

@@ -67,10 +67,10 @@ public class MissionPanelElement : MonoBehaviour
 			_levelObject = levelTransform.gameObject;
 		}
 
-		var missionPanel = transform.Find("Medals");
-		if (missionPanel != null)
+		var medalPanel = transform.Find("Medals");
+		if (medalPanel != null)
 		{
-			_medalPanel = missionPanel.gameObject;
+			_medalPanel = medalPanel.gameObject;
 		}
 
 		var arcadeModePip = transform.Find("ArcadeMode");

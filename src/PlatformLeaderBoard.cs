@@ -59,10 +59,10 @@ public class PlatformLeaderBoard : HyperSentinel.Leaderboard.ILeaderboard
     {
         Type ids = typeof(HyperSentinel.GPGSIds);
 
-        FieldInfo[] ficls = ids.GetFields(BindingFlags.Static | BindingFlags.Public);
+        FieldInfo[] fields = ids.GetFields(BindingFlags.Static | BindingFlags.Public);
 
         string varname = string.Format("leaderboard_{0}{1}{2}", LeaderboardGameModePartNames(gameMode), LeaderboardSkillLevelPartNames(skillLevel), LevelName(level1Indexed));
-        FieldInfo[] fiList = ficls.Where(fi => fi.Name == varname).ToArray();
+        FieldInfo[] fiList = fields.Where(fi => fi.Name == varname).ToArray();
 
         if (fiList.Count() == 0)
             return string.Empty;

@@ -105,10 +105,10 @@ public class PythargSegment : MonoBehaviour
         {
             _curtainRender = curtainObject.GetComponentInChildren<CurtainRender>();
         }
-        GameObject gameObject = GameObject.FindGameObjectWithTag(HSGlobals.GameGlobals.GameObjectTags.Game);
-        if (gameObject != null)
+        GameObject gameGameObject = GameObject.FindGameObjectWithTag(HSGlobals.GameGlobals.GameObjectTags.Game);
+        if (gameGameObject != null)
         {
-            _gameplayManager = gameObject.GetComponent<GameplayManager>();
+            _gameplayManager = gameGameObject.GetComponent<GameplayManager>();
         }
         GameObject mainCamera = GameObject.FindGameObjectWithTag(HSGlobals.GameGlobals.GameObjectTags.MainCamera);
         if (mainCamera != null)

@@ -66,12 +66,12 @@ public class SentinelWarp : MonoBehaviour {
 		
 		// Animate the warp-in.
             float XPosition = transform.position.x + WarpInStartOffset;
-            float distance = FirstWaveDelay;
+            float delay = FirstWaveDelay;
             for (int i = 0; i < NumberOfWaveFronts; i++)
             {
-				WarpFX.CreateWarp (WarpInPrefab, (Vector2)new Vector2 (XPosition, transform.position.y), distance, true);
+				WarpFX.CreateWarp (WarpInPrefab, (Vector2)new Vector2 (XPosition, transform.position.y), delay, true);
                 XPosition += WarpInStepOffset;
-                distance += DelayIncrease;
+                delay += DelayIncrease;
             }
 		
 

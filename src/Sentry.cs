@@ -171,10 +171,10 @@ public class Sentry : SolidObject
 		}
 
 		// The ray follows the body's local right axis, so it turns with the sweep.
-		Vector3 detectLineStart = _body.transform.TransformDirection(Vector3.right);
+		Vector3 detectDirection = _body.transform.TransformDirection(Vector3.right);
 
 		// note: do not cast beyond the screen width range
-		RaycastHit2D hit = Physics2D.Raycast(transform.position, detectLineStart, DetectionRayLength, _layerRaycastMask);
+		RaycastHit2D hit = Physics2D.Raycast(transform.position, detectDirection, DetectionRayLength, _layerRaycastMask);
 		// check for the collider of the hit object
 		if (hit && hit.collider != null)
 		{

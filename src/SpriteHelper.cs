@@ -15,8 +15,8 @@ public static class SpriteHelper
 		// Atan2 gives degrees from +x. angleDirectionAdjustment offsets this for sprites whose art
 		// faces another way, such as 90 for art facing +y.
 		float angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg - angleDirectionAdjustment;
-		var junk = Quaternion.AngleAxis(angle, Vector3.forward);
-		spriteTransform.rotation = Quaternion.Slerp(spriteTransform.rotation, junk, Time.deltaTime * speed);
+		var targetRotation = Quaternion.AngleAxis(angle, Vector3.forward);
+		spriteTransform.rotation = Quaternion.Slerp(spriteTransform.rotation, targetRotation, Time.deltaTime * speed);
 	}
 
     /// <summary>
@@ -27,9 +27,9 @@ public static class SpriteHelper
     {
         Vector3 diff = toLocation - spriteTransform.position;
         float angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg - angleDirectionAdjustment;
-        var junk = Quaternion.AngleAxis(angle, Vector3.forward);
+        var targetRotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
-        return spriteTransform.DORotate(junk.eulerAngles, duration, rotateMode);
+        return spriteTransform.DORotate(targetRotation.eulerAngles, duration, rotateMode);
     }
 
 	public static float DistanceToLocation(Transform spriteTransform, Vector3 toLocation)
