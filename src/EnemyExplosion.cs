@@ -41,7 +41,7 @@ public class EnemyExplosion : MonoBehaviour
     void Start()
     {
         _animator = GetComponent<Animator>();
-        _names = Enum.GetNames(typeof(EnemyExplosionTypes)) as string[];
+        _names = Enum.GetNames(typeof(EnemyExplosionTypes));
         
         // Trigger names must match enum names, since the index into the name list equals the enum
         // value.

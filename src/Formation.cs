@@ -72,7 +72,6 @@ public class Formation : MonoBehaviour
 	private void Awake()
 	{
 		_soundPlayer = AudioUtils.GetSoundFxPlayer();
-		var gameWorld = GameWorld.instance;
 		_sentinel = SentinelRender.instance;
 		var directorGo = GameObject.FindGameObjectWithTag ( GameObjectTags.AttackDirector );
 		if (directorGo != null)

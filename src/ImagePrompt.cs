@@ -318,8 +318,7 @@ public class ImagePrompt : MonoBehaviour
 		// Update the Prompt text label.
 		if (!PromptText.IsNullOrEmpty())
 		{
-			var LanguageManager = LocalizationManager.Instance;		
-			var sText = LanguageManager.Value(PromptText.ToLowerInvariant());
+			var sText = LocalizationManager.Instance.Value(PromptText.ToLowerInvariant());
 			Rect bounding;
 			_optionText = Charset.Instance.GetStringAsSprite(sText, out bounding, 
 			                                                 PromptSortingLayer, GameGlobals.GameLayers.HUD);

@@ -73,7 +73,7 @@ public class PauseOptionsRun : MonoBehaviour
    			if (optionsMenu != null)
    			{
   // The caption is shown before the swap, parented to the target menu so it moves with it.
-  LocalizationManager localizationManager = LocalizationManager.Instance;      		        DisplayCaption(" " + localizationManager.Value("options") + " ", optionsMenu.transform, 90f, 54f);
+  DisplayCaption(" " + LocalizationManager.Instance.Value("options") + " ", optionsMenu.transform, 90f, 54f);
       			m_ParentMenu.SwapMenuTo(optionsMenu.name);
       		}
    		break;

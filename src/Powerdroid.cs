@@ -374,9 +374,7 @@ public class Powerdroid : MonoBehaviour, IMixerTaggable
 
         NameTag nameTag = Instantiate(_NameTagPrefab);
 
-        var newPosition = transform.position;
-
-        nameTag.transform.position = newPosition;
+        nameTag.transform.position = transform.position;
 
         nameTag.TagColour = tagColour;
 

@@ -275,8 +275,7 @@ public class PythargSegment : MonoBehaviour
     public void MoveIntoView(float moveToXPosition, float duration)
     {
         // Only X is tweened, so the segment keeps its Y and Z while entering.
-        float xPos = moveToXPosition;
-        transform.DOMoveX(xPos, duration, false)
+        transform.DOMoveX(moveToXPosition, duration, false)
             .SetEase(Ease.Linear)
             .OnComplete(StartMove); // start full movement sequence when move into view is complete
     }

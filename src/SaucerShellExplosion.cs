@@ -12,9 +12,7 @@ public class SaucerShellExplosion : MonoBehaviour
 	GameObject prefab = GamePrefabs.instance.SaucerShellExplosionPrefab;
 	var instance = Instantiate(prefab, transform.position, transform.rotation);
 
-	SaucerShellExplosion component = instance.GetComponent<SaucerShellExplosion>();
-
-	return component;
+	return instance.GetComponent<SaucerShellExplosion>();
   }
 
   // Use this for initialization

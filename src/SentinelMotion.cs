@@ -503,7 +503,7 @@ public class SentinelMotion : MonoBehaviour
 		velocity.y = upDown;
 		// cos(pitch) is +1 at 0, -1 at 180 and 0 at 90, so mid-flip the ship has no horizontal
 		// speed.
-		velocity.x = CalculateHorizontalVelocity((float)Mathf.Cos( Mathf.Deg2Rad * (pitch)), deltaTime );
+		velocity.x = CalculateHorizontalVelocity(Mathf.Cos( Mathf.Deg2Rad * (pitch)), deltaTime );
 
 		_rigidBody.velocity = velocity;
 	}

@@ -69,7 +69,7 @@ public class SentinelWarp : MonoBehaviour {
             float delay = FirstWaveDelay;
             for (int i = 0; i < NumberOfWaveFronts; i++)
             {
-				WarpFX.CreateWarp (WarpInPrefab, (Vector2)new Vector2 (XPosition, transform.position.y), delay, true);
+				WarpFX.CreateWarp (WarpInPrefab, new Vector2 (XPosition, transform.position.y), delay, true);
                 XPosition += WarpInStepOffset;
                 delay += DelayIncrease;
             }

@@ -108,7 +108,7 @@ public class TargetHandler : MonoBehaviour {
         if(parent != null) {
             TargetDisplay[]   targets =   parent.GetComponentsInChildren<TargetDisplay>();
             if(targets != null) {
-                _TargetCount    =   (new List<TargetDisplay>(targets)).Count;
+                _TargetCount    =   targets.Length;
             }
         }
     }

@@ -57,8 +57,7 @@ public class TitleManager : MonoBehaviour
         Time.timeScale = 1;
         // When this flag is set, menu setup is deferred until StartLoad's player data load calls
         // LoadDone; otherwise the menus are set up straight away.
-        bool skipInitialEngagement = InitialEngagementPrompt._firstLaunchOrRelaunch;
-        if (skipInitialEngagement)
+        if (InitialEngagementPrompt._firstLaunchOrRelaunch)
         {
             _state = State.InitialEngagment;
         }

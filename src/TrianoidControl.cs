@@ -521,7 +521,7 @@ public class TrianoidControl : MonoBehaviour {
       if ((_armour.damagePercent % 10) == 0) {
         // Bonus level is the damage in tens, e.g. 60 percent damage gives level 6, which is also
         // the lowest level that can roll a mega bonus below.
-        GenerateBossRunBonus((int)((float)_armour.damagePercent * 0.1f));
+        GenerateBossRunBonus((int)(_armour.damagePercent * 0.1f));
       }
     }
   }

@@ -62,9 +62,7 @@ public class VersionNumberDisplay : MonoBehaviour
 			style.fontSize =  h * 2 / 100;
 			style.normal.textColor = new Color (1f, 1f, 1f, 1f);
 
-			string text = string.Empty;
-			text = t;
-			GUI.Label(rect, text, style);
+			GUI.Label(rect, t, style);
         }
     }
 }
