@@ -50,7 +50,7 @@ public class AlienoidManager : MonoBehaviour
         get
         {
             // The cap of four is per manager, with no reset.
-            return (_AlienoidsReleased < 4);
+            return (_AlienoidsReleased < GameGlobals.Alienoid_LevelMax);
         }
     }
 

@@ -309,7 +309,7 @@ public class AttackDirector : MonoBehaviour {
 				isPowerdroidWithFormation = Random.Range( 0, 2 ) == 0;
 			} else if ( _gameplayManager.IsBossRunMode ) {
 				isPowerdroidWithFormation = Random.Range( 0, 2 ) == 0;
-			} else if ( PlayerSettingManager.Instance.Player( HSGlobals.GameGlobals.PlayerNumber ).CurrentEnergy == 1 ) {
+			} else if ( PlayerSettingManager.Instance.Player( HSGlobals.GameGlobals.PlayerNumber ).CurrentEnergy == DangerLevel ) {
 				isPowerdroidWithFormation = true;
 			} else {
 				isPowerdroidWithFormation = !( Random.Range( 0, 3 ) == 0 );

@@ -70,7 +70,7 @@ public class EndGameScoreLoader : MonoBehaviour
         var player = PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber);
         // The current level only changes when the next level is unlocked; otherwise the player
         // stays on the level just played.
-        if (player.CurrentLevel < 12 && player.IsNextLevelUnlocked)
+        if (player.CurrentLevel < HSGlobals.GameGlobals.LevelNumber_Maximum && player.IsNextLevelUnlocked)
         {
             PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber).CurrentLevel = player.FindNextLevel();
         }

@@ -111,9 +111,9 @@ public class EnergyGauge : MonoBehaviour {
             return;
 
         // These thresholds of 1 and 3 match the danger and low colours in EnergyRenderer.
-        if (CurrentEnergy <= 1)
+        if (CurrentEnergy <= DangerLevel)
             _edgeFader.ShowEdgeFade (ColourHelper.RedColour, HUDEdgeFadeHandler.EdgeAmount.EdgeHigh);
-        else if (CurrentEnergy <= 3)
+        else if (CurrentEnergy <= LowLevel)
             _edgeFader.ShowEdgeFade (ColourHelper.YellowColour, HUDEdgeFadeHandler.EdgeAmount.EdgeSmall);
         else
             _edgeFader.HideEdgeFade ();
@@ -145,7 +145,7 @@ public class EnergyGauge : MonoBehaviour {
             return;
 
         // Adds one bar per tick up to a cap of 10, and only once a loss has scheduled a time.
-        if (CurrentEnergy < 10 && _NextRechargeTime != 0 && Time.time > _NextRechargeTime) {
+        if (CurrentEnergy < Energy_Maximum && _NextRechargeTime != 0 && Time.time > _NextRechargeTime) {
             UpdateEnergy (1);
             DrawEnergyGauge ();
 
@@ -185,18 +185,18 @@ public class EnergyGauge : MonoBehaviour {
                 // Each loss pushes recharge back by the full start delay, 7s by default.
                 _NextRechargeTime = Time.time + EnergyStartIncreaseTimer;
 
-                if (CurrentEnergy == 3) {
+                if (CurrentEnergy == LowLevel) {
                     _soundPlayer.Play ("SpeechEnergyCritical");
                 }
 
                 float pulseRate = 0;
 
                 // Lower energy pulses faster. Above 5 the rate stays 0 and nothing pulses.
-                if (CurrentEnergy <= 1) {
+                if (CurrentEnergy <= DangerLevel) {
                     pulseRate = 0.05f;
-                } else if (CurrentEnergy <= 3) {
+                } else if (CurrentEnergy <= LowLevel) {
                     pulseRate = 0.1f;
-                } else if (CurrentEnergy <= 5) {
+                } else if (CurrentEnergy <= MidLevel) {
                     pulseRate = 0.75f;
                 }
 

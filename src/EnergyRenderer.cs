@@ -60,9 +60,9 @@ public class EnergyRenderer : MonoBehaviour
         
         if(_IsColourPulsing == true){
             colour = _CurrentPulseColour;
-        }else if(_EnergyGauge.CurrentEnergy > 3){
+        }else if(_EnergyGauge.CurrentEnergy > LowLevel){
             colour = _FullColour;
-        }else if(_EnergyGauge.CurrentEnergy > 1) {
+        }else if(_EnergyGauge.CurrentEnergy > DangerLevel) {
             colour = _LowColour;
         }else{
             colour = _DangerColour;
@@ -151,10 +151,10 @@ public class EnergyRenderer : MonoBehaviour
         _fadeSequence.Append (_Renderer.DOFade (0, 0.25f));
         _fadeSequence.AppendCallback (() =>{
             
-            if(_EnergyGauge.CurrentEnergy <= 1){
+            if(_EnergyGauge.CurrentEnergy <= DangerLevel){
                 _soundPlayer.Play ("EnergyLow");
             }
-            else if(_EnergyGauge.CurrentEnergy <= 3){
+            else if(_EnergyGauge.CurrentEnergy <= LowLevel){
                 _soundPlayer.Play ("EnergyWarning");
             }
         });

@@ -305,7 +305,7 @@ public class GameplayManager : MonoBehaviour
     private void ClearPlayerState()
     {
         // The energy is reset before the gauge redraw so the gauge shows the full value at once.
-        PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber).CurrentEnergy = 10;
+        PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber).CurrentEnergy = HSGlobals.GameGlobals.Energy_Maximum;
         _energyGauge.DrawEnergyGauge();
         _mixerHostStat.ClearStats();
     }

@@ -267,7 +267,7 @@ public class Horde : MonoBehaviour, IPoolableGameObject, IMixerTaggable {
 		
         bool didDrop = false;
         // At energy 3 or below there is an even chance of a bomb.
-        if (PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber).CurrentEnergy <= 3) {
+        if (PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber).CurrentEnergy <= HSGlobals.GameGlobals.LowLevel) {
             didDrop = (UnityEngine.Random.Range(0,2) == 0);
         } else {
             didDrop = (UnityEngine.Random.Range(0,2) == 4);

@@ -294,7 +294,7 @@ public class LeaderboardOptionsRun : MonoBehaviour
         // Stepping left from the overall board lands on level 12, the last real level.
         if (currentLevel == m_Leaderboard.LevelNumber_Overall - 1)
         {
-            currentLevel = 12;
+            currentLevel = GameGlobals.LevelNumber_Maximum;
         }
         m_Leaderboard.CurrentLevel = currentLevel;
     }
@@ -326,7 +326,7 @@ public class LeaderboardOptionsRun : MonoBehaviour
         }
         // Past level 12 the selection goes to the overall board, and one past that wraps back to
         // 1.
-        if (currentLevel == 13)
+        if (currentLevel == GameGlobals.LevelNumber_Maximum + 1)
         {
             currentLevel = m_Leaderboard.LevelNumber_Overall;
         }

@@ -203,7 +203,7 @@ public class LevelCompleteLoader : MonoBehaviour
         {
             // Level 12 is excluded from the sector check, the same limit StartNextScene uses to
             // end the run.
-            if (playerSetting.CurrentLevel != 12)
+            if (playerSetting.CurrentLevel != HSGlobals.GameGlobals.LevelNumber_Maximum)
             {
                 _sectorLevelsToUnlock = playerSetting.MissionRecords.CheckSectorComplete(playerSetting.CurrentLevel, playerSetting.SkillLevel);
             }
@@ -796,7 +796,7 @@ public class LevelCompleteLoader : MonoBehaviour
             case HSGlobals.GameGlobals.GameMode.BossRun:
                 // Horde and Boss Run also require the next level to be unlocked. Arcade goes on to
                 // the next level whenever the level number is below 12.
-                if ((playerSetting.CurrentLevel < 12) && (playerSetting.IsNextLevelUnlocked == true))
+                if ((playerSetting.CurrentLevel < HSGlobals.GameGlobals.LevelNumber_Maximum) && (playerSetting.IsNextLevelUnlocked == true))
                 {
                     StartNextLevel();
                 }
@@ -807,7 +807,7 @@ public class LevelCompleteLoader : MonoBehaviour
                 break;
 
             case HSGlobals.GameGlobals.GameMode.Arcade:
-                if (playerSetting.CurrentLevel < 12)
+                if (playerSetting.CurrentLevel < HSGlobals.GameGlobals.LevelNumber_Maximum)
                 {
                     StartNextLevel();
                 }
@@ -857,7 +857,7 @@ public class LevelCompleteLoader : MonoBehaviour
         HyperSentinel.PlayerSettings playerSetting = PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber);
         // The save has already happened by this point, so this flag is set only in memory for the
         // end-game scene.
-        if (playerSetting.CurrentLevel >= 12)
+        if (playerSetting.CurrentLevel >= HSGlobals.GameGlobals.LevelNumber_Maximum)
         {
             playerSetting.WasGameJustCompleted = true;
         }

@@ -166,7 +166,7 @@ public class MedalInfoOptionsRun : MonoBehaviour {
 		
 		if (currentLevel < 1)
 		{
-			currentLevel = 12;
+			currentLevel = HSGlobals.GameGlobals.LevelNumber_Maximum;
 		}
 
 		PlayerSettingManager.Instance.Player(HSGlobals.GameGlobals.PlayerNumber).MedalInfoCurrentLevel = currentLevel;
@@ -210,7 +210,7 @@ public class MedalInfoOptionsRun : MonoBehaviour {
 		
 		
 		
-		if (currentLevel > 12)
+		if (currentLevel > HSGlobals.GameGlobals.LevelNumber_Maximum)
 		{
 			currentLevel = 1;
 		}

@@ -21,7 +21,7 @@ public class MessageBannerHandler : MonoBehaviour
     	GameObject messageSprite = Charset.Instance.GetStringAsSprite(messageText, out messageRect, GameGlobals.SortingLayers.Foreground, GameGlobals.GameLayers.HUD);
    	Charset.ColourCharSetSprite(messageSprite, MessageColour);
    	Charset.SortingOrder(messageSprite, 10);
-		messageSprite.layer = 15;
+		messageSprite.layer = (int)GameGlobals.GameLayers.HUD;
 		messageSprite.transform.parent = transform;
 		messageSprite.transform.localPosition= new Vector3 (0f, BannerYPos, 1f); 		
     	

@@ -301,7 +301,7 @@ public class MissionPanelElement : MonoBehaviour
 		var	xShift = 0.0f;
 
 		// Always five medals, placed 10 units apart at half scale, at x = 0, 10, 20, 30 and 40.
-		for (var i = 0; i < 5; i++)
+		for (var i = 0; i < HSGlobals.GameGlobals.Medals_Maximum; i++)
 		{
 			//-- instance mission element medal prefab
 			var medalStar = GameObject.Instantiate(MissionElementMedalPrefab);

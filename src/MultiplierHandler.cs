@@ -87,7 +87,7 @@ public class MultiplierHandler : MonoBehaviour
         {
             // Level 5 triggers the maximum-multiplier speech and animation; any other level stops
             // that animation.
-            if (currentMultiplier.MultiplierLevel == 5)
+            if (currentMultiplier.MultiplierLevel == Multiplier.MaximumLevel)
             {
                 _soundPlayer.Play("SpeechMaximumMultiplier", 0f);
                 _multiplier.MaxMultiplierAnimateStart();
@@ -108,7 +108,7 @@ public class MultiplierHandler : MonoBehaviour
         SpriteRenderer mulitplierSprite = multiplier.GetComponent<SpriteRenderer>();
         // Placed at 80% of the half-width to the left, and SafeAreaPaddingY below the top edge.
         float xPos = -(_ScreenBounds.extents.x * .8f);
-        multiplier.layer = 15;
+        multiplier.layer = (int)GameGlobals.GameLayers.HUD;
         multiplier.transform.parent = transform;
         multiplier.transform.localPosition = new Vector3(xPos, _ScreenBounds.extents.y - SafeAreaPaddingY, 1f); 
         mulitplierSprite.sortingLayerName = GameGlobals.SortingLayers.Foreground;

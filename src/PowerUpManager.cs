@@ -373,7 +373,7 @@ public class PowerUpManager : MonoBehaviour
 			GameObject powerUp;
 			// Energy at 3 or below gives a 1 in 3 chance of Invincible and 2 in 3 of Energy.
 			// Higher energy drops a score pickup.
-			if (PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber).CurrentEnergy <= 3) {
+			if (PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber).CurrentEnergy <= GameGlobals.LowLevel) {
 				if(UnityEngine.Random.Range(0, 3) == 0) {
 					powerUp = (GameObject)GameObject.Instantiate (PowerUpInvincible, sourcePosition, Quaternion.Euler (0, 0, 0));					
 				} else {
@@ -414,14 +414,14 @@ public class PowerUpManager : MonoBehaviour
 			// surge mode it refills straight to 10.
 			if (_gameplayManager.IsSurgeMode) {
 				int currentEnergy = PlayerSettingManager.Instance.Player (GameGlobals.PlayerNumber).CurrentEnergy;
-				currentEnergy += 5;
-				if (currentEnergy > 10) {
-					currentEnergy = 10;
+				currentEnergy += GameGlobals.Energy_SurgeRecharge;
+				if (currentEnergy > GameGlobals.Energy_Maximum) {
+					currentEnergy = GameGlobals.Energy_Maximum;
 				}
 				PlayerSettingManager.Instance.Player (GameGlobals.PlayerNumber).CurrentEnergy = currentEnergy;
 			}
 			else {
-				PlayerSettingManager.Instance.Player (GameGlobals.PlayerNumber).CurrentEnergy = 10;
+				PlayerSettingManager.Instance.Player (GameGlobals.PlayerNumber).CurrentEnergy = GameGlobals.Energy_Maximum;
 			}
 
 			_energyGauge.PulseColour (ColourHelper.RGBToUnity (255, 255, 255, 180), 2);

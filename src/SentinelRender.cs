@@ -488,7 +488,7 @@ public class SentinelRender : MonoBehaviour
 
 				// Smoke is only started or stopped in the Normal state, so it keeps its last state
 				// through collisions and hits.
-				if (_energyGauge.CurrentEnergy <= 1) {
+				if (_energyGauge.CurrentEnergy <= DangerLevel) {
 					SetSmokeState (true);
 				} else {
 					SetSmokeState (false);

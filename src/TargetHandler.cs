@@ -125,7 +125,7 @@ public class TargetHandler : MonoBehaviour {
         float xPosition     =   _ScreenBounds.extents.x * 0.75f;
         SpriteRenderer _spriteRenderer  =   _TargetImageSprite.GetComponent<SpriteRenderer>();
 
-        _TargetImageSprite.layer            =   15;
+        _TargetImageSprite.layer            =   (int)GameGlobals.GameLayers.HUD;
         _TargetImageSprite.transform.parent =   transform;
         _TargetImageSprite.transform.localPosition  =   new Vector3(
             xPosition,  
@@ -154,7 +154,7 @@ public class TargetHandler : MonoBehaviour {
         Rect _TargetBounds;
         GameObject _go  =   Charset.Instance.GetIntAsSprite(_TargetCount, out _TargetBounds, 2, GameGlobals.SortingLayers.Foreground, GameGlobals.GameLayers.HUD);
         Charset.ColourCharSetSprite(_go, TargetCountColour);
-        _go.layer = 15;
+        _go.layer = (int)GameGlobals.GameLayers.HUD;
 
         _go.transform.parent    =   transform;
         // The number sits one text-width to the right of the icon and on the same row, inset from

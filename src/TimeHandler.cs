@@ -256,7 +256,7 @@ public class TimeHandler : MonoBehaviour
 		float scale = _gameplayManager.IsSurgeMode ? 1.5f : 1f;
 		
 		// Change the drawling parameters.
-		_seperatorSprite.layer = 15;
+		_seperatorSprite.layer = (int)GameGlobals.GameLayers.HUD;
 		_seperatorSprite.transform.parent = transform;
 		// The z of 1 keeps the HUD sprites in front of a camera at the origin; the digits use the
 		// same y so they sit on the separator's line.
@@ -305,7 +305,7 @@ public class TimeHandler : MonoBehaviour
 		Charset.ColourCharSetSprite (spr, 
 		                             TimerColour);
 		// Change the drawling parameters.
-		spr.layer = 15;
+		spr.layer = (int)GameGlobals.GameLayers.HUD;
 		spr.transform.parent = transform;
 		// Minutes are centred half their scaled width plus a 3-unit scaled gap to the left of the
 		// separator. For example, a 20-wide number at scale 1.5 is centred 18 units left of it.
@@ -327,7 +327,7 @@ public class TimeHandler : MonoBehaviour
 		                            TimerColour);
 		
 		// Change the drawing parameters.
-		spr.layer = 15;
+		spr.layer = (int)GameGlobals.GameLayers.HUD;
 		spr.transform.parent = transform;
 		// Seconds mirror the minutes, to the right of the separator with the same gap.
 		spr.transform.localPosition = new Vector3(_seperatorSprite.transform.localPosition.x + (bounding.width * 0.5f * scale) + (3f * scale), 
@@ -365,7 +365,7 @@ public class TimeHandler : MonoBehaviour
 		                             SurgeMinuteCountColour);
 		
 		// Change the drawing parameters.
-		spr.layer = 15;
+		spr.layer = (int)GameGlobals.GameLayers.HUD;
 		spr.transform.parent = transform;
 		// The scale must start at 1, because the tween sequence below scales from whatever value
 		// it finds.

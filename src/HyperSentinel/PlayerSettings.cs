@@ -77,12 +77,12 @@ namespace HyperSentinel
         public PlayerSettings()
         {
 			MedalInfoCurrentLevel = 1;
-            InitialLevelMedalStatus = new bool[5];			
+            InitialLevelMedalStatus = new bool[GameGlobals.Medals_Maximum];			
             this.CurrentMultiplier = new Multiplier();
             this.CurrentScore = 0;
             // Ten is the full energy value, also restored by StartNewGame, RetryLevel and
             // StartNextLevel.
-            this.CurrentEnergy = 10; //hardcoded max for now
+            this.CurrentEnergy = GameGlobals.Energy_Maximum;
             this.CurrentTimer = 0;
             this.LevelStartScore = 0;
             this.CurrentLevelAggregates = new LevelAggregates();            
@@ -186,7 +186,7 @@ namespace HyperSentinel
 			this.LevelStartScore = 0;
             this.CurrentMultiplier.Reset();
             this.CurrentScore = 0;
-            this.CurrentEnergy = 10;
+            this.CurrentEnergy = GameGlobals.Energy_Maximum;
             this.CurrentTimer = 0;
             this.CurrentLevelAggregates.Reset();
             // Must run after any level change so later medal comparisons use this level's starting
@@ -214,7 +214,7 @@ namespace HyperSentinel
             // The score goes back to what it was at level start, dropping points earned in the
             // failed attempt.
             CurrentScore = LevelStartScore;
-            CurrentEnergy = 10;
+            CurrentEnergy = GameGlobals.Energy_Maximum;
             CurrentTimer = 0;
             CurrentLevelAggregates.Reset();
 
@@ -234,7 +234,7 @@ namespace HyperSentinel
             this.CurrentMultiplier.Reset();         
 			// The level must be chosen before SetLevelInitialMedalState reads CurrentLevel.
 			CurrentLevel = FindNextLevel();
-            CurrentEnergy = 10;
+            CurrentEnergy = GameGlobals.Energy_Maximum;
             CurrentTimer = 0;
             CurrentLevelAggregates.Reset();
 
@@ -640,7 +640,7 @@ namespace HyperSentinel
 
         private void SetLevelInitialMedalState()
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameGlobals.Medals_Maximum; i++)
             {
                 // Medal indices are 1-based, hence i+1 for the five slots.
                 InitialLevelMedalStatus[i] = IsMedalAchieved(CurrentLevel, i+1);
@@ -649,9 +649,9 @@ namespace HyperSentinel
 
         public bool[] GetNewMedalsAchieved()
         {
-            bool[] retVal = new bool[5];
+            bool[] retVal = new bool[GameGlobals.Medals_Maximum];
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameGlobals.Medals_Maximum; i++)
             {
                 //was it unowned initially AND is it owned now?
                 if (InitialLevelMedalStatus[i] == false && IsMedalAchieved(CurrentLevel, i + 1))

@@ -45,7 +45,7 @@ namespace HyperSentinel
                 return 0; 
             }
             
-            float theMaximumPossible = GameModeCount() * 12; // (num game modes) * (num missions total)
+            float theMaximumPossible = GameModeCount() * HSGlobals.GameGlobals.LevelNumber_Maximum; // (num game modes) * (num missions total)
             float theLevelTotal = GetMissionCompletionAmount(playerNumber, skill);
 
             return (int)(theLevelTotal / theMaximumPossible * 100f);
@@ -53,7 +53,7 @@ namespace HyperSentinel
 
         public static int GetMedalCompletionPercent(int playerNumber)
         {
-            float theMaximumPossible = 5 * 12; // (num medals per level) * (num levels total)
+            float theMaximumPossible = HSGlobals.GameGlobals.Medals_Maximum * HSGlobals.GameGlobals.LevelNumber_Maximum; // (num medals per level) * (num levels total)
             float theLevelTotal = GetMedalCompletionAmount(playerNumber);
 
             return (int)(theLevelTotal / theMaximumPossible * 100f);
@@ -63,9 +63,9 @@ namespace HyperSentinel
         {
             PlayerSettings playerSettings = PlayerSettingManager.Instance.Player(playerNumber);
             int totalMedals = 0;
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < HSGlobals.GameGlobals.LevelNumber_Maximum; i++)
             {
-                for (int j = 0; j < 5; j++) // medals per level
+                for (int j = 0; j < HSGlobals.GameGlobals.Medals_Maximum; j++) // medals per level
                 {
                     if (playerSettings.IsMedalAchieved(i + 1, j + 1))
                     {
@@ -80,7 +80,7 @@ namespace HyperSentinel
         {
             int completedMissions = 0;
             PlayerSettings playerSettings = PlayerSettingManager.Instance.Player(playerNumber);
-            for (int levelNumber = 0; levelNumber < 12; levelNumber++)
+            for (int levelNumber = 0; levelNumber < HSGlobals.GameGlobals.LevelNumber_Maximum; levelNumber++)
             {
                 if (playerSettings.MissionRecords.ArcadeMissionData(skill)[levelNumber].IsCompleted) { completedMissions++; }
                 if (playerSettings.MissionRecords.BossRunMissionData(skill)[levelNumber].IsCompleted) { completedMissions++; }
