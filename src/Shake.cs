@@ -23,7 +23,7 @@ public class Shake : MonoBehaviour
             return;
         }
 
-        // 0.5 s shake with vibrato 10 and randomness 90; the snapping flag is on and fade-out is
+        // 0.5 s shake with vibrato 10 and randomness 90; the z axis is ignored and fade-out is
         // off.
         DOTween.Shake(() => transform.position, x => transform.position = x, 0.5f, strength, 10, 90, true, false).SetId(ShakeID).OnComplete(() =>
         {
