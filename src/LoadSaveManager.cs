@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -30,6 +32,7 @@ class LoadSaveManager {
         try
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new SaveTypesBinder();
             MemoryStream memoryStream = new MemoryStream();
 
             memoryStream.Write(data, 0, data.Length);
@@ -43,6 +46,36 @@ class LoadSaveManager {
             Debug.Log(ex.Message);
         }
         deserialzedObject = default(T);
+    }
+
+    /// <summary>
+    /// Builds only the types a save is made of: the game's own, and lists and arrays of them or of
+    /// plain values. Any other type named in the bytes stops the load.
+    /// </summary>
+    class SaveTypesBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName, true);
+            if (!IsSaveType(type))
+            {
+                throw new SerializationException(string.Format("Not a save type:{0}", typeName));
+            }
+            return type;
+        }
+
+        static bool IsSaveType(Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsSaveType(type.GetElementType());
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return IsSaveType(type.GetGenericArguments()[0]);
+            }
+            return type.IsPrimitive || type == typeof(string) || type.Assembly == typeof(LoadSaveManager).Assembly;
+        }
     }
 
     static string Filename(PlatformUser user) {

@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using HSGlobals;
 using HyperSentinel;
 using UnityEngine;
@@ -81,6 +84,25 @@ public class TitleSceneTests
         Assert.True(Menu("MenuMain").IsSelected);
         Assert.Equal(GameGlobals.VolumeLevel.Low_2, Player.MusicVolume);
         Assert.Equal(GameGlobals.VolumeLevel.Normal_5, Player.SoundVolume);
+    }
+
+    [Serializable]
+    public class NotASave
+    {
+        public static bool Built;
+        [OnDeserialized] void Deserialized(StreamingContext context) { Built = true; }
+    }
+
+    [Fact]
+    public void ASaveFileHoldingATypeFromOutsideTheGameIsNotBuilt()
+    {
+        string dir = TestSupport.Fresh();
+        NotASave.Built = false;
+#pragma warning disable SYSLIB0011
+        using (FileStream file = File.Create(Path.Combine(dir, "1_save.dat"))) new BinaryFormatter().Serialize(file, new NotASave());
+        PlayerSettingManager.Instance.Load(GameGlobals.PlayerNumber, () => { });
+        Assert.False(NotASave.Built);
+        Assert.Equal(1, Player.CurrentLevel);
     }
 
     [Fact]
