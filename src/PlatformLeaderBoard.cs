@@ -249,7 +249,7 @@ public class PlatformLeaderBoard : HyperSentinel.Leaderboard.ILeaderboard
                 }
             }
         };
-        _latestDownloadLeaderboard = new DownloadLeaderboard(GetLeaderboardID(mode, skillLevel, levelNumber), DownloadLeaderboard.ScoreType.Top, fromPosition, toPosition, del);
+        _latestDownloadLeaderboard = new DownloadLeaderboard(GetLeaderboardID(mode, skillLevel, levelNumber), DownloadLeaderboard.ScoreType.Top, fromPosition, toPosition, del, LeaderboardCollection.Social);
     }
 
     public void RequestFriendsScoreboardGlobal(long fromPosition, long toPosition, HyperSentinel.Leaderboard.OnScoreboardRequestComplete requestCallback)
@@ -272,7 +272,7 @@ public class PlatformLeaderBoard : HyperSentinel.Leaderboard.ILeaderboard
                 }
             }
         };
-        _latestDownloadLeaderboard = new DownloadLeaderboard(GlobalLeaderboardId, DownloadLeaderboard.ScoreType.Top, fromPosition, toPosition, del);
+        _latestDownloadLeaderboard = new DownloadLeaderboard(GlobalLeaderboardId, DownloadLeaderboard.ScoreType.Top, fromPosition, toPosition, del, LeaderboardCollection.Social);
     }
 }
 
@@ -296,13 +296,13 @@ class DownloadLeaderboard
     }
     LeaderboardScoreData _scoreData;
     LeadeboardResultDelegate _resultsDelegate;
-    public DownloadLeaderboard(string leaderboardName, ScoreType scoreType, long leaderboardStart, long leaderboardEnd, LeadeboardResultDelegate resultDelegate)
+    public DownloadLeaderboard(string leaderboardName, ScoreType scoreType, long leaderboardStart, long leaderboardEnd, LeadeboardResultDelegate resultDelegate, LeaderboardCollection collection = LeaderboardCollection.Public)
     {
         _resultsDelegate = resultDelegate;
         _leaderboardStart = (int)leaderboardStart;
 
         // The top scores down to the end position are fetched; rows ranked above the start are dropped in OnUsersLoaded.
-        PlayGamesPlatform.Instance.LoadScores(leaderboardName, (LeaderboardStart)scoreType, (int)leaderboardEnd, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, OnLeaderboardDownloaded);
+        PlayGamesPlatform.Instance.LoadScores(leaderboardName, (LeaderboardStart)scoreType, (int)leaderboardEnd, collection, LeaderboardTimeSpan.AllTime, OnLeaderboardDownloaded);
     }
 
 

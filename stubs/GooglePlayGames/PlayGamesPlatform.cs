@@ -51,6 +51,7 @@ namespace GooglePlayGames
         static PlayGamesPlatform instance;
         static readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
         static readonly Dictionary<string, string> userNames = new Dictionary<string, string>();
+        static readonly HashSet<string> friends = new HashSet<string>();
         static readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
         static readonly List<Action> answers = new List<Action>();
 
@@ -65,6 +66,7 @@ namespace GooglePlayGames
                 DebugLogEnabled = false;
                 boards.Clear();
                 userNames.Clear();
+                friends.Clear();
                 achievements.Clear();
                 answers.Clear();
                 if (instance != null) instance.user.authenticated = false;
@@ -91,10 +93,12 @@ namespace GooglePlayGames
             return Instance;
         }
 
-        // Test hook: another player's score on a board (userName null: a player LoadUsers does not know).
-        public static void AddOtherPlayerScore(string board, string userId, string userName, long score)
+        // Test hook: another player's score on a board (userName null: a player LoadUsers does not know; friend: in the
+        // player's social collection).
+        public static void AddOtherPlayerScore(string board, string userId, string userName, long score, bool friend = false)
         {
             if (userName != null) userNames[userId] = userName;
+            if (friend) friends.Add(userId);
             KeepBest(board, userId, score);
         }
 
@@ -175,7 +179,9 @@ namespace GooglePlayGames
             }
             Dictionary<string, long> scores;
             boards.TryGetValue(leaderboardId, out scores);
+            // The social collection ranks the player among their friends only.
             List<KeyValuePair<string, long>> ranked = (scores ?? new Dictionary<string, long>())
+                .Where(s => collection == LeaderboardCollection.Public || s.Key == user.id || friends.Contains(s.Key))
                 .OrderByDescending(s => s.Value).ThenBy(s => s.Key, StringComparer.Ordinal).ToList();
             int mine = ranked.FindIndex(s => s.Key == user.id);
             int from = start == LeaderboardStart.PlayerCentered && mine >= 0 ? Math.Max(0, mine - rowCount / 2) : 0;

@@ -1,4 +1,4 @@
-// The title scenes through the start's own setups and typed commands: the overall board in the friends view, and the
+// The title scenes through the start's own setups and typed commands: the friends view of the boards, and the
 // disconnected-controller guard.
 using System.Linq;
 using GooglePlayGames;
@@ -13,27 +13,39 @@ using static TestSupport;
 public class FriendsBoardAndControllerTests
 {
     const string GlobalBoard = "YOUR_GLOBAL_LEADERBOARD_ID";
+    const string LevelBoard = "arcade_normal_1a";
 
     static string Cell(ScoreBar bar, string column) { return bar.transform.Find(column).GetComponent<Text>().text; }
 
+    static string[] Rows()
+    {
+        return GameObject.Find("ScoreboardBody").GetComponentsInChildren<ScoreBar>()
+            .Select(b => Cell(b, "Pos") + " " + Cell(b, "Score") + " " + Cell(b, "Name")).ToArray();
+    }
+
     [Fact]
-    public void OverallBoardInTheFriendsViewAnswersWithTheGlobalScores()
+    public void FriendsViewShowsOnlyFriendsOnALevelBoardAndOnTheOverallBoard()
     {
         Fresh();
         SceneManager.LoadScene("Leaderboard");
         PlayGamesPlatform.Activate();
         PlayGamesPlatform.Instance.Authenticate(null, false);
-        PlayGamesPlatform.AddOtherPlayerScore(GlobalBoard, "rival", "Rival", 2500);
+        foreach (string board in new[] { LevelBoard, GlobalBoard })
+        {
+            PlayGamesPlatform.AddOtherPlayerScore(board, "rival", "Rival", 2500, true);
+            PlayGamesPlatform.AddOtherPlayerScore(board, "stranger", "Stranger", 3000);
+        }
         PlayerSettings player = new PlayerSettings();
         player.CurrentScore = 1500;
         player.RefreshHiScore();
-        Run("wait 1", "LeftArrow", "wait 1", "DownArrow", "DownArrow", "DownArrow", "RightArrow", "wait 1");
         LeaderboardLoader loader = Object.FindObjectOfType<LeaderboardLoader>();
+        Run("wait 1", "DownArrow", "DownArrow", "DownArrow", "RightArrow", "wait 1");
+        Assert.Equal(GameGlobals.LeaderboardType.Friends, loader.LeaderboardType);
+        Assert.Equal(new[] { "1 2500 Rival", "2 1500 Player" }, Rows());
+        Run("UpArrow", "UpArrow", "UpArrow", "LeftArrow", "wait 1");
         Assert.Equal(loader.LevelNumber_Overall, loader.CurrentLevel);
         Assert.Equal(GameGlobals.LeaderboardType.Friends, loader.LeaderboardType);
-        string[] rows = GameObject.Find("ScoreboardBody").GetComponentsInChildren<ScoreBar>()
-            .Select(b => Cell(b, "Pos") + " " + Cell(b, "Score") + " " + Cell(b, "Name")).ToArray();
-        Assert.Equal(new[] { "1 2500 Rival", "2 1500 Player" }, rows);
+        Assert.Equal(new[] { "1 2500 Rival", "2 1500 Player" }, Rows());
     }
 
     [Fact]
