@@ -6,7 +6,6 @@ using HSGlobals;
 using HyperSentinel;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using static TestSupport;
 
@@ -14,14 +13,6 @@ public class FriendsBoardAndControllerTests
 {
     const string GlobalBoard = "YOUR_GLOBAL_LEADERBOARD_ID";
     const string LevelBoard = "arcade_normal_1a";
-
-    static string Cell(ScoreBar bar, string column) { return bar.transform.Find(column).GetComponent<Text>().text; }
-
-    static string[] Rows()
-    {
-        return GameObject.Find("ScoreboardBody").GetComponentsInChildren<ScoreBar>()
-            .Select(b => Cell(b, "Pos") + " " + Cell(b, "Score") + " " + Cell(b, "Name")).ToArray();
-    }
 
     [Fact]
     public void FriendsViewShowsOnlyFriendsOnALevelBoardAndOnTheOverallBoard()

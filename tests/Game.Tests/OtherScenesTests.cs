@@ -7,8 +7,8 @@ using HyperSentinel;
 using HyperSentinel.Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
+using static TestSupport;
 
 namespace Game.Tests
 {
@@ -33,14 +33,6 @@ namespace Game.Tests
         {
             PlayGamesPlatform.Activate();
             PlayGamesPlatform.Instance.Authenticate(null, false);
-        }
-
-        static string Cell(ScoreBar bar, string column) { return bar.transform.Find(column).GetComponent<Text>().text; }
-
-        static string[] Rows()
-        {
-            return GameObject.Find("ScoreboardBody").GetComponentsInChildren<ScoreBar>()
-                .Select(b => Cell(b, "Pos") + " " + Cell(b, "Score") + " " + Cell(b, "Name")).ToArray();
         }
 
         static float Alpha(string logo) { return GameObject.Find(logo).GetComponent<SpriteRenderer>().color.a; }

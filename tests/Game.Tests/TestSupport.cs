@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using HSGlobals;
 using HyperSentinel;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in is one static host, so tests run one at a time.
@@ -46,6 +48,16 @@ public static class TestSupport
     public static MenuSelector Menu(string name) { return GameObject.Find(name).GetComponent<MenuSelector>(); }
 
     public static PlayerSettings Player { get { return PlayerSettingManager.Instance.Player(GameGlobals.PlayerNumber); } }
+
+    /// A leaderboard row's column text.
+    public static string Cell(ScoreBar bar, string column) { return bar.transform.Find(column).GetComponent<Text>().text; }
+
+    /// The leaderboard's rows shown, each "position score name".
+    public static string[] Rows()
+    {
+        return GameObject.Find("ScoreboardBody").GetComponentsInChildren<ScoreBar>()
+            .Select(b => Cell(b, "Pos") + " " + Cell(b, "Score") + " " + Cell(b, "Name")).ToArray();
+    }
 
     /// The game's events as the medals get them, recorded while in use.
     public class Recorder : GameEvent.IGameEventReceiver, IDisposable
